@@ -1,0 +1,10 @@
+namespace TORDATRA.BrariDex
+{
+	public enum GameOverAd
+	{
+		None,
+		RewardedVideo,
+		Interstitial,
+		CrossPromo
+	}
+}

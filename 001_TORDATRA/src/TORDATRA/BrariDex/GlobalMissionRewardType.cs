@@ -1,0 +1,10 @@
+namespace TORDATRA.BrariDex
+{
+	public enum GlobalMissionRewardType
+	{
+		Fixed,
+		Additive,
+		Random,
+		Loop
+	}
+}

@@ -1,0 +1,7 @@
+namespace TORDATRA.BrariDex
+{
+	public interface IRarityClassifiable
+	{
+		SkinRarity GetRarity();
+	}
+}

@@ -1,0 +1,10 @@
+namespace TORDATRA.BrariDex
+{
+	public enum IapPopupType
+	{
+		Purchase,
+		Restore,
+		Error,
+		RestoreFailed
+	}
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+namespace TORDATRA.BrariDex
+{
+	/// <summary>
+	/// Drives the Close flag on show and close of any popup.
+	/// </summary>
+	[RequireComponent(typeof(Animator))]
+	public class PopupAnimationController : MonoBehaviour
+	{
+		[SerializeField]
+		private Animator _animator;
+
+		private void Awake()
+		{
+			// Subscribes to static events with no matching unsubscribe here.
+			PopupView.onPopupShow += OnPopupShow;
+			PopupView.onPopupCloseInitiated += OnPopupClose;
+		}
+
+		private void OnPopupShow()
+		{
+			// Skipped when the animator is inactive or disabled.
+			if(_animator != null && _animator.isActiveAndEnabled)
+			{
+				_animator.SetBool("Close", false);
+				_animator.enabled = true;
+			}
+		}
+		private void OnPopupClose()
+		{
+			_animator.SetBool("Close", true);
+		}
+	}
+}

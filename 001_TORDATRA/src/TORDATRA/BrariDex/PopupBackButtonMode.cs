@@ -1,0 +1,10 @@
+namespace TORDATRA.BrariDex
+{
+	public enum PopupBackButtonMode
+	{
+		None,
+		Close,
+		MainButton,
+		AdditionalButton,
+	};
+}

@@ -1,0 +1,11 @@
+namespace TORDATRA.BrariDex
+{
+	public enum SocialNetwork
+	{
+		None,
+		Facebook,
+		Instagram,
+		Twitter,
+		YouTube
+	}
+}

@@ -1,0 +1,117 @@
+using UnityEngine;
+using TORDATRA.BrariDex;
+using System.ComponentModel;
+
+public class DebugMenu : SingletonMB<DebugMenu>
+{
+    #region Lifecycle
+
+    protected override void OnAwake()
+    {
+        base.OnAwake();
+        // Stays hidden after the singleton setup until Activate or Toggle shows it.
+        gameObject.SetActive(false);
+    }
+
+    #endregion
+
+    public void Activate()
+    {
+        gameObject.SetActive(true);
+    }
+
+    public void Unactivate()
+    {
+        gameObject.SetActive(false);
+    }
+
+    public void Toggle()
+    {
+        gameObject.SetActive(!gameObject.activeSelf);
+    }
+
+    /// <summary>
+    /// The Category labels group the menu's entries into sections.
+    /// </summary>
+    [Category("Ads")]
+    public void IronSourceMediationTest()
+    {
+        IronSource.Agent.validateIntegration();
+    }
+
+    [Category("Debug")]
+    public void DeleteSave()
+    {
+        ProgressionManager.instance.ClearJSON();
+        PlayerPrefs.DeleteAll();
+        // Quits right after wiping, so the running session does not keep using the cleared
+        // progression.
+        Application.Quit();
+    }
+
+    [Category("Debug")]
+    public void UnlockAllSkins()
+    {
+        SkinManager.instance.UnlockAll();
+    }
+
+    [Category("Debug")]
+    public void Add100Xp()
+    {
+    }
+
+    [Category("Debug")]
+    public void Add1000Xp()
+    {
+    }
+
+    [Category("Debug")]
+    public void Add10Xp()
+    {
+    }
+
+    [Category("Debug")]
+    public void UnlimitedCurrency()
+    {
+        StatsManager.instance.AddCurrency(999999, true);
+    }
+
+
+    [Category("Debug")]
+    public void SetLastConnectionSubscriptionToYesterday()
+    {
+        // Stores yesterday's day-of-year and the current year under the subscription keys.
+        PlayerPrefs.SetInt("last_subscription_reward", System.DateTime.Now.DayOfYear - 1);
+        PlayerPrefs.SetInt("year_subscription_reward", System.DateTime.Now.Year);
+    }
+
+    [Category("Debug")]
+    public void SetDayOffsetMission()
+    {
+    }
+
+    [Category("Debug")]
+    public void IncrementAllAchievements()
+    {
+        for (int i = 0; i < ProgressionManager.instance.Data.Achievements.Length; i++)
+        {
+            ProgressionManager.instance.IncrementAchievement(ProgressionManager.instance.Data.Achievements[i], 999999);
+        }
+    }
+
+    /// <summary>
+    /// Reads and writes straight through to NotificationManager and keeps no value here.
+    /// </summary>
+    [Category("Notification")]
+    public int debugNotificationDelay
+    {
+        get { return NotificationManager.instance.debugNotificationDelay; }
+        set { NotificationManager.instance.debugNotificationDelay = value; }
+    }
+
+    [Category("Notification")]
+    public void CancelAll()
+    {
+        NotificationManager.instance.CancelAllNotifications();
+    }
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+using UnityEngine.UI;
+using TORDATRA.BrariDex;
+
+    [CreateAssetMenu(fileName = "FCSkinFortuneWheelReward", menuName = "FlipCity/Fortune Wheel/Skin Reward", order = 1)]
+    public class FCSkinFortuneWheelReward : TORDATRA.BrariDex.SkinFortuneWheelReward
+    {
+        /// <summary>
+        /// After the base claim, the won skin is equipped and shown in the skin popup.
+        /// </summary>
+        public override void Claim()
+        {
+            base.Claim();
+
+            SkinManager.instance.SetSelectedSkin(_skin);
+
+            // Parameters must be set before showing, because OnShow reads the stored skin.
+            PopupView.GetPopup<FCSkinPopup>(false).SetParameters(_skin);
+            PopupView.ShowPopup<FCSkinPopup>(false, false);
+        }
+
+    }

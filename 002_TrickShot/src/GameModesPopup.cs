@@ -1,0 +1,16 @@
+using UnityEngine;
+using TORDATRA.BrariDex;
+
+public class GameModesPopup : TORDATRA.BrariDex.Popup
+{
+    /// <summary>
+    /// Shows only the title and custom content, with no message or main button.
+    /// </summary>
+    protected override PopupUiDisplay GetDisplayUiElements() {
+        return PopupUiDisplay.TITLE | PopupUiDisplay.OTHER;
+    }
+
+    protected override void OnShow() {
+        _titleTextUI.text = "GAME MODES";
+    }
+}

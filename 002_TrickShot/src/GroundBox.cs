@@ -1,0 +1,29 @@
+using UnityEngine;
+using TORDATRA.BrariDex;
+
+public class GroundBox : MonoBehaviour
+{
+    public static System.Action<float> OnBoxHit;
+    /// <summary>
+    /// Starts asleep so boxes stay still until something hits them.
+    /// </summary>
+    void OnEnable()
+    {
+        GetComponent<Rigidbody>().Sleep();
+    }
+
+    protected virtual void OnCollisionEnter(Collision collision)
+    {
+        GymnastAnatomy gymnastAnatomy = collision.transform.GetComponentInParent<GymnastAnatomy>();
+
+        if (gymnastAnatomy != null)
+        {
+            // Reports hit strength as the collision impulse magnitude, only for gymnast contacts.
+            OnBoxHit?.Invoke(collision.impulse.magnitude);
+
+            // Haptic feedback plays only when the current mode id equals 1.
+            if (MainProcess.instance.currentMode().id == 1)
+                Vibration.Haptic(Haptic.FeedbackMode.PEAK);
+        }
+    }
+}

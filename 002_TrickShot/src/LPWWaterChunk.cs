@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Declares no members, so adding it changes no behaviour by itself.
+/// </summary>
+public class LPWWaterChunk : MonoBehaviour
+{
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker component; TutorialStepTrigger counts only colliders that carry it.
+/// </summary>
+public class TutorialTriggerer : MonoBehaviour
+{
+	
+}

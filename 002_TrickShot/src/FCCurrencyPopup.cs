@@ -41,7 +41,7 @@ public class FCCurrencyPopup : AnimatedCurrencyPopup
 		}
 		else
 		{
-			return PopupUiDisplay.MainAndSecondaryButton;
+			return PopupUiDisplay.Buttons;
 		}
 	}
 

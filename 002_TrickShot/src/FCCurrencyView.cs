@@ -160,6 +160,6 @@ public class FCCurrencyView : View
     {
         SingletonMB<StatsManager>.instance.AddCurrency(value);
         SingletonMB<SoundManager>.instance.PlaySfxSmart("Fx_CoinCollect");
-        Vibration.Haptic(Haptic.FeedbackMode.Soft);
+        Vibration.Haptic(Haptic.FeedbackMode.Impact_Light);
     }
 }

@@ -29,7 +29,7 @@ public class FCGachaPopup : GachaPopup
 
     protected override PopupUiDisplay GetDisplayUiElements()
     {
-        return PopupUiDisplay.AdditionalButton | PopupUiDisplay.NormalButton | PopupUiDisplay.Message;
+        return PopupUiDisplay.AdditionalButton | PopupUiDisplay.MainButton | PopupUiDisplay.Message;
     }
 
     public override void SetParameters(SkinData unlockedSkin)
@@ -98,7 +98,7 @@ public class FCGachaPopup : GachaPopup
             SkinData skin = skinIterator.Current;
             _image.sprite = skin.sprite;
             SingletonMB<SoundManager>.instance.PlaySfx("tick_gacha", true);
-            Vibration.Haptic(Haptic.FeedbackMode.Default);
+            Vibration.Haptic(Haptic.FeedbackMode.Impact_Medium);
             yield return new WaitForSecondsRealtime(interval);
         }
 

@@ -36,7 +36,7 @@ public class FCSkinPopup : TORDATRA.BrariDex.Popup
         _skinToUnlock = unlockedSkin;
     }
     protected override PopupUiDisplay GetDisplayUiElements() {
-        return PopupUiDisplay.TITLE | PopupUiDisplay.MESSAGE | PopupUiDisplay.MAIN_BUTTON;
+        return PopupUiDisplay.Title | PopupUiDisplay.Message | PopupUiDisplay.MainButton;
     }
 
     protected override void OnShow() {

@@ -5,7 +5,7 @@ public class GameModeLockedPopup : TORDATRA.BrariDex.Popup
 {
     protected override TORDATRA.BrariDex.PopupUiDisplay GetDisplayUiElements()
     {
-        return TORDATRA.BrariDex.PopupUiDisplay.POPUP_MAIN_ACTION;
+        return TORDATRA.BrariDex.PopupUiDisplay.SingleButton;
     }
 
     /// <summary>

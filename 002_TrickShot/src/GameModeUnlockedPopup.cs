@@ -8,7 +8,7 @@ public class GameModeUnlockedPopup : TORDATRA.BrariDex.Popup
 {
     protected override TORDATRA.BrariDex.PopupUiDisplay GetDisplayUiElements()
     {
-        return TORDATRA.BrariDex.PopupUiDisplay.POPUP_MAIN_ACTION;
+        return TORDATRA.BrariDex.PopupUiDisplay.SingleButton;
     }
 
     public void SetUnlockedGameMode(GameMode unlocked)

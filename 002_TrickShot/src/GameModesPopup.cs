@@ -7,7 +7,7 @@ public class GameModesPopup : TORDATRA.BrariDex.Popup
     /// Shows only the title and custom content, with no message or main button.
     /// </summary>
     protected override PopupUiDisplay GetDisplayUiElements() {
-        return PopupUiDisplay.TITLE | PopupUiDisplay.OTHER;
+        return PopupUiDisplay.Title;
     }
 
     protected override void OnShow() {

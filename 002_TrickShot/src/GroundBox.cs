@@ -23,7 +23,7 @@ public class GroundBox : MonoBehaviour
 
             // Haptic feedback plays only when the current mode id equals 1.
             if (MainProcess.instance.currentMode().id == 1)
-                Vibration.Haptic(Haptic.FeedbackMode.PEAK);
+                Vibration.Haptic(Haptic.FeedbackMode.Impact_Heavy);
         }
     }
 }

@@ -118,7 +118,7 @@ public class MotoIntro : GameModeIntro
 			// Jump tweens from 0.0175 to 0.2 seconds.
 			if (Time.realtimeSinceStartup >= timeLastImpact + this.idleTimeBetweenVibrations)
 			{
-				Vibration.Haptic(Haptic.FeedbackMode.LightImpact, false);
+				Vibration.Haptic(Haptic.FeedbackMode.Impact_Light, false);
 				timeLastImpact = Time.realtimeSinceStartup;
 			}
 			yield return null;
@@ -225,12 +225,12 @@ public class MotoIntro : GameModeIntro
 
 	private IEnumerator HapticExplosion()
 	{
-		Vibration.Haptic(Haptic.FeedbackMode.HeavyImpact, false);
+		Vibration.Haptic(Haptic.FeedbackMode.Impact_Heavy, false);
 		yield return new WaitForSecondsRealtime(0.075f);
 
-		Vibration.Haptic(Haptic.FeedbackMode.HeavyImpact, false);
+		Vibration.Haptic(Haptic.FeedbackMode.Impact_Heavy, false);
 		yield return new WaitForSecondsRealtime(0.075f);
 
-		Vibration.Haptic(Haptic.FeedbackMode.HeavyImpact, false);
+		Vibration.Haptic(Haptic.FeedbackMode.Impact_Heavy, false);
 	}
 }

@@ -40,7 +40,7 @@ public class SubscriptionPopup : Popup
 
     protected override PopupUiDisplay GetDisplayUiElements()
     {
-        return PopupUiDisplay.Title | PopupUiDisplay.Background | PopupUiDisplay.MainButton;
+        return PopupUiDisplay.Title | PopupUiDisplay.MainButton;
     }
 
 	protected override void OnShow()

@@ -78,7 +78,7 @@ namespace TrickShot
                 this._rarityColor.color = rarityColor;
 
                 SoundManager.instance.PlaySfx("tick_gacha");
-                Vibration.Haptic(Haptic.FeedbackMode.AppropriateFeedback);
+                Vibration.Haptic(Haptic.FeedbackMode.Selection);
 
                 _messageTextUI.text = LocalizationManager.instance.GetLocalizedString(RarityManager.instance.GetRarityLocalizationKey(currentSkin.rarity));
                 _messageTextUI.color = RarityManager.instance.GetRarityColor(currentSkin.rarity);

@@ -70,7 +70,7 @@ namespace TrickShot
         /// <returns></returns>
         protected override PopupUiDisplay GetDisplayUiElements()
         {
-            return PopupUiDisplay.Image | PopupUiDisplay.Title | PopupUiDisplay.MainBtn;
+            return PopupUiDisplay.Title | PopupUiDisplay.MainButton;
         }
 
         /// <summary>

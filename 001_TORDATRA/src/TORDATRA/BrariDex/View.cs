@@ -17,6 +17,7 @@ namespace TORDATRA.BrariDex
         }
 
         private bool _isBackButtonDisabled;
+        protected bool isBackButtonDisabled => _isBackButtonDisabled;
 
         #region Open / Close Methods
 

@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using TMPro;
+using TORDATRA.BrariDex;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace TrickShotStart
+{
+    /// <summary>The stand-in's text renderer: what the screen shows, as lines of text.</summary>
+    public static class ScreenText
+    {
+        /// <summary>A button a finger can reach: shown, interactable, under a live canvas and event system.</summary>
+        public static bool Reachable(Button b)
+        {
+            if (!b.IsActive() || !b.IsInteractable() || EventSystem.current == null) return false;
+            for (Transform t = b.transform; t != null; t = t.parent)
+            {
+                CanvasGroup g = t.GetComponent<CanvasGroup>();
+                if (g != null && g.enabled && !g.blocksRaycasts) return false;
+                Canvas c = t.GetComponent<Canvas>();
+                if (c != null && !c.enabled) return false;
+                GraphicRaycaster r = t.GetComponent<GraphicRaycaster>();
+                if (r != null && !r.enabled) return false;
+            }
+            return true;
+        }
+
+        public static string Describe()
+        {
+            var sb = new StringBuilder();
+            var views = Object.FindObjectsOfType<View>().Where(v => v.isOpen).Select(v => v.name);
+            sb.Append("screen: ").AppendLine(string.Join(", ", views));
+            if (PopupView.currentPopup != null) sb.Append("popup: ").AppendLine(PopupView.currentPopup.name);
+            var texts = new List<string>();
+            foreach (Graphic g in Object.FindObjectsOfType<Graphic>())
+            {
+                string text = g is Text t ? t.text : g is TMP_Text tmp ? tmp.text : null;
+                if (!string.IsNullOrEmpty(text)) texts.Add(g.name + "=\"" + text.Replace("\n", " ") + "\"");
+            }
+            if (texts.Count > 0) sb.Append("texts: ").AppendLine(string.Join(", ", texts));
+            var buttons = Object.FindObjectsOfType<Button>().Where(Reachable).Select(b => b.name).Distinct();
+            sb.Append("buttons: ").AppendLine(string.Join(", ", buttons));
+            sb.Append("coins: ").Append(StatsManager.instance.currency);
+            return sb.ToString();
+        }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for UnityEngine.EventSystems.UIBehaviour: the base of UI components, with overridable lifecycle methods.
+namespace UnityEngine.EventSystems
+{
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        protected virtual void Awake() { }
+        protected virtual void OnEnable() { }
+        protected virtual void Start() { }
+        protected virtual void OnDisable() { }
+
+        /// <summary>Whether the component is active and enabled.</summary>
+        public virtual bool IsActive() => isActiveAndEnabled;
+    }
+}

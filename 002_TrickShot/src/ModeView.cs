@@ -12,8 +12,11 @@ public abstract class ModeView : MonoBehaviour
     public static event Action<int> OnModeEnterTransitionComplete;
     public static event Action<int> OnModeQuitTransitionComplete;
 
+    /// <summary>
+    /// Id of the mode in MainProcess, e.g. (int)UIManager.Screen.Game.
+    /// </summary>
     [SerializeField]
-    private UIManager.Screen _mode;
+    private int _mode;
 
     /// <summary>
     /// The screen then takes, without transition, the state of the mode already selected: shown
@@ -25,7 +28,7 @@ public abstract class ModeView : MonoBehaviour
         MainProcess.onModeChanged += OnModeChanged;
 
         Mode currentMode = MainProcess.instance != null ? MainProcess.instance.currentMode() : null;
-        if (currentMode != null && currentMode.id == (int)_mode)
+        if (currentMode != null && currentMode.id == _mode)
         {
             Activate(true);
         }
@@ -46,11 +49,11 @@ public abstract class ModeView : MonoBehaviour
 
     private void OnModeChanged(Mode newMode, Mode previousMode)
     {
-        if (newMode.id == (int)_mode)
+        if (newMode.id == _mode)
         {
             Activate();
         }
-        else if (previousMode != null && previousMode.id == (int)_mode)
+        else if (previousMode != null && previousMode.id == _mode)
         {
             Unactivate();
         }
@@ -62,11 +65,11 @@ public abstract class ModeView : MonoBehaviour
 
     protected void CompleteEnterTransition()
     {
-        OnModeEnterTransitionComplete?.Invoke((int)_mode);
+        OnModeEnterTransitionComplete?.Invoke(_mode);
     }
 
     protected void CompleteQuitTransition()
     {
-        OnModeQuitTransitionComplete?.Invoke((int)_mode);
+        OnModeQuitTransitionComplete?.Invoke(_mode);
     }
 }

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using TMPro;
+using TrickShot;
 using TORDATRA.BrariDex;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -43,6 +45,7 @@ namespace TrickShotStart
             Make("EventSystem", null, typeof(EventSystem));
             Add<AnalyticsManager>("AnalyticsManager", null).Set("_adapters", new List<IAnalyticsAdapter>());
             Add<StatsManager>("StatsManager", null);
+            Add<LocalizationManager>("LocalizationManager", null).Set("_csv", Resources.Load<TextAsset>("Localization"));
             Transform sound = Make("SoundManager", null).transform;
             Add<SoundManager>("Sfx", sound)
                 .Set("_sfxSource", new List<AudioSource> { Add<AudioSource>("Sfx1", sound), Add<AudioSource>("Sfx2", sound) })
@@ -52,7 +55,8 @@ namespace TrickShotStart
 
         public static void Views()
         {
-            Transform canvas = Make("Canvas", null, typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster)).transform;
+            Transform canvas = Make("Canvas", null, typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster), typeof(DynamicFontInitializer)).transform;
+            canvas.GetComponent<CanvasScaler>().referenceResolution = new Vector2(1080, 1920);
             var views = new List<ViewManager.ViewConfig>();
             ViewManager manager = canvas.gameObject.AddComponent<ViewManager>();
             Transform viewport = Make("Viewport", canvas).transform;
@@ -63,16 +67,105 @@ namespace TrickShotStart
             currency.Set("_currencyText", Label("Coins", currency.transform));
             views.Add(new ViewManager.ViewConfig { View = currency, ActiveOnStart = true });
 
+            views.Add(new ViewManager.ViewConfig { View = MenuView(viewport), ActiveOnStart = true });
+            views.Add(new ViewManager.ViewConfig { View = Popups(viewport) });
+            NoticeView notices = Add<NoticeView>("NoticeView", viewport);
+            Add<Notice>("Notice", notices.transform).Set("_text", Label("NoticeText", notices.transform)).Set("_duration", 2f)
+                .Set("_animator", notices.gameObject.AddComponent<Animator>());
+            views.Add(new ViewManager.ViewConfig { View = notices, ActiveOnStart = true });
+
             Transform hud = Make("Hud", viewport, typeof(SafeAreaAdapter), typeof(AheadOfSafeArea)).transform;
             Add<ScoreDisplay>("Score", hud).Set("_text", Label("ScoreText", hud, "0"));
             Add<BestScoreDisplay>("BestScore", hud).Set("_text", Label("BestScoreText", hud)).Set("_disableIfZero", true);
-            Button(("PlayButton"), hud, typeof(SetModeButton)).GetComponent<SetModeButton>().Set("_modeId", 1);
-            Button(("HomeButton"), hud, typeof(SetModeButton)).GetComponent<SetModeButton>().Set("_modeId", 0);
+            Button("PlayButton", hud, typeof(SetModeButton)).GetComponent<SetModeButton>().Set("_modeId", 1);
+            Button("HomeButton", hud, typeof(SetModeButton)).GetComponent<SetModeButton>().Set("_modeId", 0);
+            Button("SettingsButton", hud, typeof(SettingsPopupButton));
+            Add<LocalizedText>("Tagline", hud).Set("_localizationIdStr", "continue");
+
+            StartPages(viewport);
+            Add<StartScreen>("StartScreen", viewport).canvasGroup = Make("StartScreenGroup", viewport, typeof(CanvasGroup)).GetComponent<CanvasGroup>();
+            Add<ModeViewGOSetActive>("GameScreen", viewport).Set("_mode", 1);
 
             manager.Set("m_Configs", views.ToArray());
 
             Transform splash = Make("SplashCanvas", null, typeof(Canvas)).transform;
             Make("Splash", splash, typeof(SplashScreen), typeof(SplashscreenTimer));
+        }
+
+        /// <summary>The framework's pager: Home and Shop pages, tabs to each, and Back.</summary>
+        private static PageView MenuView(Transform parent)
+        {
+            PageView view = Add<PageView>("MenuView", parent);
+            Transform content = Make("Content", view.transform).transform;
+            Transform pages = Make("Pages", content, typeof(HorizontalLayoutGroup)).transform;
+            view.GetComponent<ScrollRect>().content = (RectTransform)content;
+            view.GetComponent<ScrollSnap>().Set("_scrollRect", view.GetComponent<ScrollRect>()).Set("_layoutGroup", pages.GetComponent<HorizontalLayoutGroup>());
+            view.Set("_pageContainer", pages).Set("_defaultPageId", "HomePage").Set("_pagesToExcludeOnSoftLaunch", new Page[0])
+                .Set("_pages", new List<Page> { PagePrefab("HomePage", 0), PagePrefab("ShopPage", 5) });
+            Button("ShopTab", view.transform, typeof(PageAccessorButton)).GetComponent<PageAccessorButton>().Set("_pageId", "ShopPage");
+            Button("HomeTab", view.transform, typeof(PageAccessorButton)).GetComponent<PageAccessorButton>().Set("_pageId", "HomePage");
+            Button("BackButton", view.transform, typeof(BackButton)).GetComponent<BackButton>().Set("_parentView", view);
+            return view;
+        }
+
+        private static Page PagePrefab(string name, int modeId)
+        {
+            Page page = Add<Page>(name, null).Set("_modeId", modeId);
+            ((RectTransform)page.transform).sizeDelta = new Vector2(1080, 1920);
+            Host.Prefab(page.gameObject);
+            return page;
+        }
+
+        /// <summary>The popup host with the shared title, message and buttons, and its popups.</summary>
+        private static PopupView Popups(Transform parent)
+        {
+            PopupView view = Add<PopupView>("PopupView", parent);
+            Transform buttons = Make("Buttons", view.transform).transform;
+            Button main = Button("MainButton", buttons), additional = Button("AdditionalButton", buttons);
+            Add<TextMeshProUGUI>("MainButtonText", main.transform);
+            Add<TextMeshProUGUI>("AdditionalButtonText", additional.transform);
+            view.Set("_title", Add<TextMeshProUGUI>("Title", view.transform)).Set("_message", Add<TextMeshProUGUI>("Message", view.transform))
+                .Set("_mainButton", main).Set("_additionalButton", additional).Set("_closeButton", Button("CloseButton", view.transform))
+                .Set("_fadeCanvasGroup", view.gameObject.AddComponent<CanvasGroup>());
+            view.gameObject.AddComponent<PopupAnimationController>().Set("_animator", view.gameObject.AddComponent<Animator>());
+
+            Add<SimplePopup>("SimplePopup", view.transform);
+            Add<ExitPopup>("ExitPopup", view.transform);
+            SettingsPopup settings = Add<SettingsPopup>("SettingsPopup", view.transform);
+            Transform controls = Make("SettingsButtons", settings.transform).transform;
+            settings.Set("_settingsBtns", controls.gameObject);
+            Toggle<ToggleSoundButton>("SoundToggle", controls, "sound_on", "sound_off");
+            Toggle<ToggleVibrationButton>("VibrationToggle", controls, "vibration_on", "vibration_off");
+            Button("CreditsButton", controls, typeof(CreditsButton)).GetComponent<CreditsButton>()
+                .Set("_names", "Game design: the TrickShot team\nCode: the TORDATRA team").Set("_isInPopup", true);
+            return view;
+        }
+
+        private static void Toggle<T>(string name, Transform parent, string on, string off) where T : ToggleButton
+        {
+            T toggle = Button(name, parent, typeof(T)).GetComponent<T>();
+            toggle.Set("_image", toggle.GetComponent<Image>()).Set("_text", Label(name + "Text", toggle.transform))
+                .Set("_onTextIdString", on).Set("_offTextIdString", off);
+        }
+
+        /// <summary>TrickShot's start pages (Home, Inventory, Missions) and the footer that tabs them.</summary>
+        private static void StartPages(Transform parent)
+        {
+            FCStartPageManager pager = Make("StartPages", parent, typeof(Image), typeof(FCStartPageManager)).GetComponent<FCStartPageManager>();
+            Transform content = Make("StartContent", pager.transform).transform;
+            Transform pages = Make("StartPageContainer", content, typeof(HorizontalLayoutGroup)).transform;
+            Make("Mask", pager.transform, typeof(RectMask2D));
+            pager.GetComponent<ScrollRect>().content = (RectTransform)content;
+            pager.GetComponent<ScrollSnap>().Set("_scrollRect", pager.GetComponent<ScrollRect>()).Set("_layoutGroup", pages.GetComponent<HorizontalLayoutGroup>());
+            string[] ids = { FCStartPageManager.PAGE_HOME, FCStartPageManager.PAGE_SHOP, FCStartPageManager.PAGE_MISSIONS };
+            foreach (string id in ids) Add<Page>(id, pages).Set("_modeId", id == FCStartPageManager.PAGE_HOME ? 0 : -1);
+            pager.Set("_pageContainer", pages).Set("_defaultPageId", FCStartPageManager.PAGE_HOME)
+                .Set("_showModesId", new List<int> { 0 }).Set("_closeModeId", 1).Set("_pagesToExcludeOnSoftLaunch", new Page[0]);
+
+            FooterButtonManager footer = Make("Footer", parent, typeof(CanvasGroup), typeof(FooterButtonManager)).GetComponent<FooterButtonManager>();
+            footer.Set("_pageManager", pager).Set("_canvasGroup", footer.GetComponent<CanvasGroup>());
+            for (int i = 0; i < ids.Length; i++)
+                Button("Footer" + ids[i].Replace("Page", ""), footer.transform, typeof(FooterButtonScript), typeof(Animator)).GetComponent<FooterButtonScript>().index = i;
         }
 
         /// <summary>Blank placeholder clips, named as the game asks for them.</summary>

@@ -33,6 +33,8 @@ namespace TrickShotStart
             var sb = new StringBuilder();
             var views = Object.FindObjectsOfType<View>().Where(v => v.isOpen).Select(v => v.name);
             sb.Append("screen: ").AppendLine(string.Join(", ", views));
+            if (MainProcess.instance != null && MainProcess.instance.currentMode() != null)
+                sb.Append("mode: ").AppendLine(MainProcess.instance.currentMode().name.Replace("(Clone)", ""));
             if (PopupView.currentPopup != null) sb.Append("popup: ").AppendLine(PopupView.currentPopup.name);
             var texts = new List<string>();
             foreach (Graphic g in Object.FindObjectsOfType<Graphic>())

@@ -20,7 +20,10 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Nothing to lay out or draw here.</summary>
-        public static void ForceUpdateCanvases() { }
+        /// <summary>Lays out the horizontal groups; nothing is drawn.</summary>
+        public static void ForceUpdateCanvases()
+        {
+            foreach (UI.HorizontalLayoutGroup g in FindObjectsOfType<UI.HorizontalLayoutGroup>()) g.SetLayout();
+        }
     }
 }

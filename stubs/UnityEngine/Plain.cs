@@ -140,7 +140,9 @@ namespace UnityEngine
         public int particleCount => 0;
         public MainModule main => new MainModule(this);
         public EmissionModule emission => new EmissionModule();
-        public float duration { get; set; } = 1f;
+        /// <summary>Serialized, so Instantiate copies it as Unity copies a system's settings.</summary>
+        [SerializeField] private float m_Duration = 1f;
+        public float duration { get => m_Duration; set => m_Duration = value; }
         public float startDelay { get; set; }
         public float time { get; set; }
         public void Play() => Play(true);

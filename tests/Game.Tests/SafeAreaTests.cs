@@ -5,8 +5,8 @@ namespace Game.Tests
 {
     public class SafeAreaTests : World
     {
-        /// <summary>Pixels to canvas units: the start's CanvasScaler keeps Unity's 800x600 reference; the stand-in's screen is an iPhone X, 2436 high.</summary>
-        private const float Scale = 600f / 2436f;
+        /// <summary>Pixels to canvas units: the start's CanvasScaler has a 1920 reference height; the stand-in's screen is an iPhone X, 2436 high.</summary>
+        private const float Scale = 1920f / 2436f;
 
         private static void Near(Vector2 expected, Transform t, bool max)
         {

@@ -58,16 +58,19 @@ public class DebugMenu : SingletonMB<DebugMenu>
     [Category("Debug")]
     public void Add100Xp()
     {
+        ProgressionManager.instance.Debug_IncrementXp(100);
     }
 
     [Category("Debug")]
     public void Add1000Xp()
     {
+        ProgressionManager.instance.Debug_IncrementXp(1000);
     }
 
     [Category("Debug")]
     public void Add10Xp()
     {
+        ProgressionManager.instance.Debug_IncrementXp(10);
     }
 
     [Category("Debug")]
@@ -80,14 +83,14 @@ public class DebugMenu : SingletonMB<DebugMenu>
     [Category("Debug")]
     public void SetLastConnectionSubscriptionToYesterday()
     {
-        // Stores yesterday's day-of-year and the current year under the subscription keys.
-        PlayerPrefs.SetInt("last_subscription_reward", System.DateTime.Now.DayOfYear - 1);
-        PlayerPrefs.SetInt("year_subscription_reward", System.DateTime.Now.Year);
+        // Stores yesterday's date under the key VIPManager reads for its daily reward.
+        PlayerPrefs.SetString("lastDailyReward", System.DateTime.Today.AddDays(-1).ToString());
     }
 
     [Category("Debug")]
     public void SetDayOffsetMission()
     {
+        ProgressionManager.instance.IncrementMissionDayOffset();
     }
 
     [Category("Debug")]

@@ -207,6 +207,7 @@ public class RewardScreen : UIScreen
         {
             squareReady = false;
             UnityEngine.Debug.Log("FetchSquare");
+            TORDATRA.BrariDex.TelbetorSdkManager.instance.FetchSquare();
         }
         else if (nbDisplays >= NB_DISPLAYS_BEFORE_CP_SQUARE)
         {

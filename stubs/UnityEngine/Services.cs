@@ -83,7 +83,8 @@ namespace UnityEngine
         public static string productName => "TrickShot";
         public static string version => "1.0";
         public static string persistentDataPath => Path.Combine(Path.GetTempPath(), "TrickShot");
-        public static string temporaryCachePath => Path.Combine(Path.GetTempPath(), "TrickShot", "Cache");
+        /// <summary>An existing folder, as on a device.</summary>
+        public static string temporaryCachePath => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "TrickShot", "Cache")).FullName;
         public static string dataPath => AppContext.BaseDirectory;
         public static int targetFrameRate { get; set; } = 30;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;

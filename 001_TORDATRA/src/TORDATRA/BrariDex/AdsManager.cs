@@ -78,7 +78,7 @@ namespace TORDATRA.BrariDex
             set
             {
                 _disableAdsDebug = value;
-                // Writes a separate "disableAds" pref; IsAdsDisabled does not read it.
+                // Writes a separate "disableAds" pref, which IsAdsDisabled also reads.
                 PlayerPrefs.SetInt("disableAds", _disableAdsDebug ? 1 : 0);
                 PlayerPrefs.Save();
             }
@@ -211,7 +211,7 @@ namespace TORDATRA.BrariDex
 
         public bool IsAdsDisabled()
         {
-            if (PlayerPrefs.HasKey(DISABLE_ADS_KEY) || _isAdsDisabledTemp)
+            if (PlayerPrefs.HasKey(DISABLE_ADS_KEY) || _isAdsDisabledTemp || PlayerPrefs.GetInt("disableAds", 0) == 1)
             {
                 return true;
             }

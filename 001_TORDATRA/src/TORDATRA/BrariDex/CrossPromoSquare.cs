@@ -70,6 +70,7 @@ namespace TORDATRA.BrariDex
 			_isShowingSquare = true;
 
 			var screenPoint = (Vector2)(_uiCamera != null ? _uiCamera.WorldToScreenPoint(transform.position) : transform.position);
+			TelbetorSdkManager.instance.ShowSquare(screenPoint);
 		}
 
 		public void Hide()
@@ -80,7 +81,7 @@ namespace TORDATRA.BrariDex
 
 				if (TelbetorSdkManager.instance != null)
 				{
-					
+					TelbetorSdkManager.instance.HideSquare();
 				}
 			}
 		}

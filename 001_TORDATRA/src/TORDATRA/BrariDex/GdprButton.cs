@@ -22,6 +22,7 @@ namespace TORDATRA.BrariDex
 
             _button.onClick.AddListener(() =>
             {
+                TelbetorSdkManager.instance.ShowGdprPopup();
             });
         }
 

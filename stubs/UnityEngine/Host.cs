@@ -434,11 +434,13 @@ namespace UnityEngine
             return t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract;
         }
 
-        internal static IEnumerable<FieldInfo> SerializedFields(Type type)
+        /// <summary>The serialized fields, base class first, each class in declaration order.</summary>
+        internal static List<FieldInfo> SerializedFields(Type type)
         {
+            var fields = new List<FieldInfo>();
             for (Type t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (IsSerialized(f)) yield return f;
+                fields.InsertRange(0, t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(IsSerialized));
+            return fields;
         }
 
         private static void CopySerialized(object src, object dst, Dictionary<object, object> map)

@@ -221,7 +221,7 @@ namespace UnityEngine
                 }
                 return contract;
             }
-            protected override List<MemberInfo> GetSerializableMembers(Type t) => Host.SerializedFields(t).Reverse().Cast<MemberInfo>().ToList();
+            protected override List<MemberInfo> GetSerializableMembers(Type t) => Host.SerializedFields(t).Cast<MemberInfo>().ToList();
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization ms)
             {
                 JsonProperty p = base.CreateProperty(member, ms);

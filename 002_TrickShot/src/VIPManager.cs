@@ -96,7 +96,7 @@ public class VIPManager : SingletonMB<VIPManager>
                 // Runs on every change to Subscribed, including re-subscribing after a lapse.
                 if (currentState == SubscriptionState.Subscribed) // First purchase
                     foreach (var skin in SkinManager.instance.GetSkins("VIP"))
-                        SkinManager.instance.UnlockSkin(skin);
+                        SkinManager.instance.UnlockSkin(skin, true);
             }
 
             if (currentState == SubscriptionState.Subscribed)

@@ -48,7 +48,7 @@ namespace TORDATRA.BrariDex
 			for (int i = 0; i < _items.Length; i++)
 			{
 				_items[i] = Instantiate(_dailyGiftItemPrefab, _verticalLayoutGroup);
-				_items[i].SetParameters(i + 1, DailyGiftManager.instance.dailyGiftRewards[i], i == currentRewardStep);
+				_items[i].SetParameters(i + 1, DailyGiftManager.instance.dailyGiftRewards[i], currentRewardStep + 1, DailyGiftManager.instance.GetTimeSpanUntilNextReward());
 			}
 
 			_verticalLayoutGroup.gameObject.SetActive(true);

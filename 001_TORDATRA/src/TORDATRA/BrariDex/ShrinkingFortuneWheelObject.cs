@@ -158,7 +158,7 @@ namespace TORDATRA.BrariDex
             // The index is adjusted for the wheel's current rotation before spinning. The same
             // adjusted index is later used to remove the reward and shrink the slice.
             index = AccordIndexToWheelRotation(index, true, _rewards.Count);
-            var spinAnim = SpinAnimation(_wheel, index, true, _rewards.Count, broadcastPair: true);
+            var spinAnim = SpinAnimation(_wheel, index, true, _rewards.Count, takeBaseAngleOffsetIntoAccount: true);
             var tipAnim = AnimateTip(true);
             while (spinAnim.MoveNext())
             {

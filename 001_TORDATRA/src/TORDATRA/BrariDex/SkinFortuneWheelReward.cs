@@ -32,7 +32,7 @@ namespace TORDATRA.BrariDex
         {
             // The unlock goes through the skin manager. There is no base call, so no claim sound
             // plays.
-            SingletonMB<SkinManager>.instance.UnlockSkin(_skin);
+            SingletonMB<SkinManager>.instance.UnlockSkin(_skin, true);
         }
     }
 }

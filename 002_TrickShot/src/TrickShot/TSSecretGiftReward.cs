@@ -1,0 +1,18 @@
+using TORDATRA.BrariDex;
+
+namespace TrickShot
+{
+    /// <summary>
+    /// A daily gift whose secret skin is given once; once the skin is owned, the day shows and pays
+    /// its amount of coins.
+    /// </summary>
+    public class TSSecretGiftReward : SpecialEventGiftReward
+    {
+        public int amount;
+
+        public bool IsSecretRewardUnlocked()
+        {
+            return skinToUnlock.isUnlocked;
+        }
+    }
+}

@@ -56,6 +56,7 @@ namespace TrickShotStart
         public static void Views()
         {
             Transform canvas = Make("Canvas", null, typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster), typeof(DynamicFontInitializer)).transform;
+            canvas.GetComponent<DynamicFontInitializer>().Set("_preAllocateOnAwake", true);
             canvas.GetComponent<CanvasScaler>().referenceResolution = new Vector2(1080, 1920);
             var views = new List<ViewManager.ViewConfig>();
             ViewManager manager = canvas.gameObject.AddComponent<ViewManager>();
@@ -80,7 +81,9 @@ namespace TrickShotStart
             Button("PlayButton", hud, typeof(SetModeButton)).GetComponent<SetModeButton>().Set("_modeId", 1);
             Button("HomeButton", hud, typeof(SetModeButton)).GetComponent<SetModeButton>().Set("_modeId", 0);
             Button("SettingsButton", hud, typeof(SettingsPopupButton));
-            Add<LocalizedText>("Tagline", hud).Set("_localizationIdStr", "continue");
+            LocalizedText tagline = Add<LocalizedText>("Tagline", hud).Set("_localizationIdStr", "continue");
+            tagline.font = new Font("Arial");
+            tagline.resizeTextForBestFit = true;
 
             StartPages(viewport);
             Add<StartScreen>("StartScreen", viewport).canvasGroup = Make("StartScreenGroup", viewport, typeof(CanvasGroup)).GetComponent<CanvasGroup>();
@@ -127,7 +130,7 @@ namespace TrickShotStart
             view.Set("_title", Add<TextMeshProUGUI>("Title", view.transform)).Set("_message", Add<TextMeshProUGUI>("Message", view.transform))
                 .Set("_mainButton", main).Set("_additionalButton", additional).Set("_closeButton", Button("CloseButton", view.transform))
                 .Set("_fadeCanvasGroup", view.gameObject.AddComponent<CanvasGroup>());
-            view.gameObject.AddComponent<PopupAnimationController>().Set("_animator", view.gameObject.AddComponent<Animator>());
+            view.gameObject.AddComponent<PopupAnimationController>().Set("_animator", view.GetComponent<Animator>());
 
             Add<SimplePopup>("SimplePopup", view.transform);
             Add<ExitPopup>("ExitPopup", view.transform);

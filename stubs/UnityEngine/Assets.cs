@@ -69,7 +69,9 @@ namespace UnityEngine
     {
         public Font() { }
         public Font(string name) { this.name = name; }
-        public void RequestCharactersInTexture(string characters, int size = 0, FontStyle style = FontStyle.Normal) { }
+        /// <summary>The characters asked for, in order: the plain stand-in records instead of caching glyphs.</summary>
+        public readonly System.Collections.Generic.List<string> requested = new System.Collections.Generic.List<string>();
+        public void RequestCharactersInTexture(string characters, int size = 0, FontStyle style = FontStyle.Normal) => requested.Add(characters);
     }
     public class AudioClip : Object { public float length { get; set; } }
     public class PhysicsMaterial2D : Object { public float friction { get; set; } = 0.4f; public float bounciness { get; set; } }

@@ -14,7 +14,7 @@ namespace TrickShotStart
     /// The game's scenes, built from its own classes with the serialized values their code implies.
     /// Build index = order of registration: 0 the boot scene, then the UI scene "Views".
     /// </summary>
-    public static class Scenes
+    public static partial class Scenes
     {
         /// <summary>The modes of MainProcess, index = UIManager.Screen.</summary>
         public static readonly string[] ModeNames = { "Start", "Game", "Revive", "Dead", "Success", "SkinSelection", "MissionsProgress", "Screenshot" };
@@ -51,7 +51,21 @@ namespace TrickShotStart
                 .Set("_sfxSource", new List<AudioSource> { Add<AudioSource>("Sfx1", sound), Add<AudioSource>("Sfx2", sound) })
                 .Set("_musicSource", Add<AudioSource>("Music", sound))
                 .Set("_sfxs", Clips("button", "unlock", "tick_gacha", "Fx_CoinCollect", "explosion"));
+            BootServices();
+            BootShop();
+            BootRewards();
+            BootProgression();
         }
+
+        // Each area of the game adds its objects to the scenes in its own file.
+        static partial void BootServices();
+        static partial void BootShop();
+        static partial void BootRewards();
+        static partial void BootProgression();
+        static partial void ViewsServices(Transform viewport, Transform popups, List<ViewManager.ViewConfig> views);
+        static partial void ViewsShop(Transform viewport, Transform popups, List<ViewManager.ViewConfig> views);
+        static partial void ViewsRewards(Transform viewport, Transform popups, List<ViewManager.ViewConfig> views);
+        static partial void ViewsProgression(Transform viewport, Transform popups, List<ViewManager.ViewConfig> views);
 
         public static void Views()
         {
@@ -69,7 +83,8 @@ namespace TrickShotStart
             views.Add(new ViewManager.ViewConfig { View = currency, ActiveOnStart = true });
 
             views.Add(new ViewManager.ViewConfig { View = MenuView(viewport), ActiveOnStart = true });
-            views.Add(new ViewManager.ViewConfig { View = Popups(viewport) });
+            PopupView popups = Popups(viewport);
+            views.Add(new ViewManager.ViewConfig { View = popups });
             NoticeView notices = Add<NoticeView>("NoticeView", viewport);
             Add<Notice>("Notice", notices.transform).Set("_text", Label("NoticeText", notices.transform)).Set("_duration", 2f)
                 .Set("_animator", notices.gameObject.AddComponent<Animator>());
@@ -89,6 +104,10 @@ namespace TrickShotStart
             Add<StartScreen>("StartScreen", viewport).canvasGroup = Make("StartScreenGroup", viewport, typeof(CanvasGroup)).GetComponent<CanvasGroup>();
             Add<ModeViewGOSetActive>("GameScreen", viewport).Set("_mode", 1);
 
+            ViewsServices(viewport, popups.transform, views);
+            ViewsShop(viewport, popups.transform, views);
+            ViewsRewards(viewport, popups.transform, views);
+            ViewsProgression(viewport, popups.transform, views);
             manager.Set("m_Configs", views.ToArray());
 
             Transform splash = Make("SplashCanvas", null, typeof(Canvas)).transform;

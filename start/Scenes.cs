@@ -43,7 +43,7 @@ namespace TrickShotStart
             }
             Add<MainProcess>("MainProcess", null).Set("_modes", modes).Set("_uiSceneName", "Views").Set("initialMode", 0);
             Make("EventSystem", null, typeof(EventSystem));
-            Add<AnalyticsManager>("AnalyticsManager", null).Set("_adapters", new List<IAnalyticsAdapter>());
+            Add<AnalyticsManager>("AnalyticsManager", null).Set("_adapters", new List<IAnalyticsAdapter> { ScriptableObject.CreateInstance<GameAnalyticsAdapter>() });
             Add<StatsManager>("StatsManager", null);
             Add<LocalizationManager>("LocalizationManager", null).Set("_csv", Resources.Load<TextAsset>("Localization"));
             Transform sound = Make("SoundManager", null).transform;

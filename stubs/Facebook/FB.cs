@@ -24,5 +24,12 @@ namespace Facebook.Unity
             }
             activationCount++;
         }
+
+        /// <summary>Host/test: not initialized, no activation (between tests).</summary>
+        public static void Reset()
+        {
+            IsInitialized = false;
+            activationCount = 0;
+        }
     }
 }

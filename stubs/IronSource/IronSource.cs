@@ -65,12 +65,11 @@ public class IronSource
         });
     }
 
-    /// <summary>A loaded banner is displayed, as the SDK does.</summary>
+    /// <summary>Loads the banner; it shows once displayBanner is called (the game's AdsManager relies on that).</summary>
     public void loadBanner(IronSourceBannerSize size, IronSourceBannerPosition position)
     {
         if (!isInitialized) return;
         _bannerLoaded = true;
-        isBannerDisplayed = true;
         IronSourceEvents.BannerLoaded();
     }
 

@@ -1,5 +1,5 @@
 // Stand-in for the immediate-mode GUI, render settings and screen capture: plain. Nothing is drawn;
-// OnGUI is not called by the player loop, a GUI.Button is never pressed.
+// OnGUI is not called by the player loop, a GUI.Button is never pressed; a screenshot is an empty file.
 namespace UnityEngine
 {
     public class GUIStyleState { public Color textColor { get; set; } }
@@ -23,6 +23,7 @@ namespace UnityEngine
     }
     public static class ScreenCapture
     {
-        public static void CaptureScreenshot(string filename) { }
+        /// <summary>Writes the file (empty: nothing is rendered), at the path as given.</summary>
+        public static void CaptureScreenshot(string filename) => System.IO.File.WriteAllBytes(filename, new byte[0]);
     }
 }

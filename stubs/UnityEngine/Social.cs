@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Social (Game Center / Play Games): a local player who signs in successfully; reported scores are kept in a list.
+// Stand-in for UnityEngine.Social (Game Center / Play Games): a local player who signs in (or declines, by the host's switch); reported scores and leaderboard openings are kept.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
@@ -19,16 +19,30 @@ namespace UnityEngine
             if (callback != null) callback(ok);
         }
 
-        public static void ShowLeaderboardUI() { }
+        /// <summary>Host/test switch: whether the player accepts the sign-in.</summary>
+        public static bool signInAccepted = true;
+        /// <summary>How many times the leaderboard UI was shown.</summary>
+        public static int leaderboardShownCount { get; private set; }
+
+        public static void ShowLeaderboardUI() { leaderboardShownCount++; }
+
+        /// <summary>Host/test: a signed-out player who accepts the sign-in, nothing reported or shown (between tests).</summary>
+        public static void Reset()
+        {
+            ((LocalUser)localUser).authenticated = false;
+            signInAccepted = true;
+            leaderboardShownCount = 0;
+            reportedScores.Clear();
+        }
 
         private sealed class LocalUser : ILocalUser
         {
-            public bool authenticated { get; private set; }
+            public bool authenticated { get; set; }
 
             public void Authenticate(Action<bool> callback)
             {
-                authenticated = true;
-                if (callback != null) callback(true);
+                authenticated = signInAccepted;
+                if (callback != null) callback(authenticated);
             }
         }
     }

@@ -23,6 +23,7 @@ namespace Game.Tests
             splash.OnFadeComplete += () => faded = true;
             Wait(2f);
             Assert.True(faded);
+            Assert.Contains(GameAnalyticsSDK.GameAnalytics.events, e => e.StartsWith("design LoadingTime "));
             Assert.False(splash.gameObject.activeSelf);
         }
 

@@ -1,0 +1,94 @@
+using System.Collections.Generic;
+using TORDATRA.BrariDex;
+using TORDATRA.BrariDex.Tracking;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using static TrickShotStart.Build;
+
+namespace TrickShotStart
+{
+    public static partial class Scenes
+    {
+        /// <summary>Ids of the services' localized texts (rows of Localization.csv).</summary>
+        private const int NoVideoTextId = 4001, VideoRewardTextId = 4002, CollectTextId = 4003;
+
+        /// <summary>The services' managers: consent and cross-promo, ads, tracking, game services, notifications, sharing, A/B tests.</summary>
+        static partial void BootServices()
+        {
+            Add<TelbetorSdkManager>("TelbetorSdkManager", null);
+            Add<AdsManager>("AdsManager", null)
+                .Set("_showRewardedVideoPopup", true)
+                .Set("_errorTextId", (LocalizationKey)NoVideoTextId)
+                .Set("_closeTextId", LocalizationKey.COMMON_CLOSE)
+                .Set("_autoUpdateInterstitialTimer", true)
+                .Set("_iOSAppKey", "trickshot-ios")
+                .Set("_androidAppKey", "trickshot-android");
+            Add<TrackingManager>("TrackingManager", null).Set("_trackingHandlers", new TrackingHandler[0]);
+            Add<GameServicesManager>("GameServicesManager", null)
+                .Set("_leaderboards", new[] { new Leaderboard { name = "Score", gameCenterId = "score", gpgsId = "score" } })
+                .Set("_autoReportLeaderboardName", "Score");
+            Add<NotificationManager>("NotificationManager", null);
+            Add<ViralityManager>("ViralityManager", null)
+                .Set("_storeUrl", "https://apps.apple.com/app/trickshot")
+                .Set("_facebookUrl", "https://www.facebook.com/trickshot")
+                .Set("_instagramUrl", "https://www.instagram.com/trickshot")
+                .Set("_twitterUrl", "https://twitter.com/trickshot")
+                .Set("_youTubeUrl", "https://www.youtube.com/trickshot")
+                .Set("_shareTitle", "TrickShot")
+                .Set("_shareMessage", "I scored {0} in TrickShot!");
+            Add<ABTestManager>("ABTestManager", null);
+            Add<BannerLauncher>("BannerLauncher", null);
+        }
+
+        /// <summary>
+        /// The services' UI: the consent input blocker over everything, ad, leaderboard and share buttons on the home
+        /// HUD, consent, rate and social buttons in the settings, a video-locked button in the game screen, the
+        /// video-coins popup, and the debug overlays.
+        /// </summary>
+        static partial void ViewsServices(Transform viewport, Transform popups, List<ViewManager.ViewConfig> views)
+        {
+            Transform hud = viewport.Find("Hud");
+            RewardedVideoButton video = Button("VideoCoinsButton", hud, typeof(FCRewardedVideoButton)).GetComponent<RewardedVideoButton>();
+            video.Set("_amountText", Label("VideoCoinsText", video.transform));
+            Button("NoAdsButton", hud, typeof(NoAdsButton));
+            Button("LeaderboardButton", hud, typeof(LeaderBoardButton));
+            Button("ShareButton", hud, typeof(ShareButton));
+            Make("CrossPromoSquare", hud, typeof(CrossPromoSquare));
+
+            Transform settings = popups.Find("SettingsPopup/SettingsButtons");
+            Button("GdprButton", settings, typeof(GdprButton));
+            Button("RateButton", settings, typeof(RateButton));
+            SocialButton("FacebookButton", settings, SocialNetwork.Facebook);
+            SocialButton("InstagramButton", settings, SocialNetwork.Instagram);
+            SocialButton("TwitterButton", settings, SocialNetwork.Twitter);
+            SocialButton("YouTubeButton", settings, SocialNetwork.YouTube);
+            Button("PrivacyButton", settings, typeof(OpenURLButton)).GetComponent<OpenURLButton>().Set("openUrl", "https://www.tordatra.com/privacy");
+
+            RewardedLockedButton locked = Button("VideoLockedButton", viewport.Find("GameScreen"), typeof(RewardedLockedButton)).GetComponent<RewardedLockedButton>();
+            GameObject lockImage = Make("VideoLock", locked.transform);
+            Label("VideoLockText", lockImage.transform, "Watch a video");
+            locked.Set("lockImg", lockImage).Set("giveFirstXTimes", 1).Set("timesCounterKey", "VideoLockedButtonUses")
+                .Set("rewardedAnalyticsKey", "VideoLocked").Set("onUnlockedClick", new UnityEvent());
+
+            FCCurrencyPopup coins = Add<FCCurrencyPopup>("VideoCoinsPopup", popups);
+            CoinExplodeAndGoToTotal coin = Make("VideoCoin", coins.transform, typeof(Image), typeof(CoinExplodeAndGoToTotal)).GetComponent<CoinExplodeAndGoToTotal>();
+            coin.totalTarget = viewport.Find("CurrencyView/Coins");
+            coin.coinExplosionSnd = Clips("Fx_CoinCollect")[0];
+            coins.Set("_closePopupOnButtonClick", false).Set("_rewardTextId", (LocalizationKey)VideoRewardTextId).Set("_buttonTextId", (LocalizationKey)CollectTextId)
+                .Set("_amountLbl", Label("VideoCoinsAmount", coins.transform)).Set("_coinExploder", coin);
+
+            Transform canvas = viewport.parent;
+            GameObject blocker = Make("GdprInputBlocker", canvas, typeof(Canvas), typeof(Image), typeof(GraphicRaycaster), typeof(GdprPopupInputBlocker));
+            Stretch(blocker.transform);
+
+            ObjectsDisabler disabler = Make("DebugTools", canvas, typeof(FPSDisplay), typeof(ObjectsDisabler)).GetComponent<ObjectsDisabler>();
+            disabler.gameObjects = new List<GameObject>();
+            disabler.additionalNames = new List<string> { "Hud", "Footer" };
+            disabler.firstButtonPos = new Rect(10, 100, 500, 80);
+        }
+
+        private static void SocialButton(string name, Transform parent, SocialNetwork network)
+            => Button(name, parent, typeof(SocialNetworkButton)).GetComponent<SocialNetworkButton>().Set("_socialNetwork", network);
+    }
+}

@@ -27,6 +27,15 @@ public class CoinExplodeAndGoToTotal : MonoBehaviour
 
     public IEnumerator LaunchExplosion(int earnedCoins)
     {
+        return LaunchExplosion(earnedCoins, totalTarget, value => GameManager.instance.EarnCoins(value));
+    }
+
+    /// <summary>
+    /// The same flight to any target: onCoinArrived gets each coin's share as it lands, the shares
+    /// summing to earnedCoins.
+    /// </summary>
+    public IEnumerator LaunchExplosion(int earnedCoins, Transform target, Action<int> onCoinArrived)
+    {
         TORDATRA.BrariDex.SingletonMB<TORDATRA.BrariDex.SoundManager>.instance.PlaySfx(coinExplosionSnd);
 
         // Caps the sprites; e.g. 400 coins with max 150 gives 150 sprites.
@@ -50,7 +59,7 @@ public class CoinExplodeAndGoToTotal : MonoBehaviour
             createdCoin.GetComponent<Image>().color = Color.white;
             createdCoin.gameObject.SetActive(true);
             createdCoin.DOLocalMove(explosionDirection * UnityEngine.Random.Range(explosionDistanceMin, explosionDistanceMax), UnityEngine.Random.Range(explosionTimeMin, explosionTimeMax))
-                .SetRelative().OnComplete(() => MoveToTotal(createdCoin)).SetEase(Ease.OutQuad).SetUpdate(true);
+                .SetRelative().OnComplete(() => MoveToTotal(createdCoin, target, onCoinArrived)).SetEase(Ease.OutQuad).SetUpdate(true);
             createdCoin.DOScale(1f, goToTotalTime).SetEase(Ease.OutQuad).SetUpdate(true);
 
             nbCoinsFlying++;
@@ -76,16 +85,16 @@ public class CoinExplodeAndGoToTotal : MonoBehaviour
         }
     }
 
-    private void MoveToTotal(Transform coin)
+    private void MoveToTotal(Transform coin, Transform target, Action<int> onCoinArrived)
     {
-        coin.DOMove(totalTarget.position, goToTotalTime).SetEase(Ease.InQuad).SetUpdate(true);
+        coin.DOMove(target.position, goToTotalTime).SetEase(Ease.InQuad).SetUpdate(true);
         coin.DOScale(.4f, goToTotalTime).SetEase(Ease.InQuad).SetUpdate(true);
-        coin.GetComponent<Image>().DOFade(0f, goToTotalTime).OnComplete(() => ArriveToTotal(coin)).SetEase(Ease.InQuad).SetUpdate(true);
+        coin.GetComponent<Image>().DOFade(0f, goToTotalTime).OnComplete(() => ArriveToTotal(coin, onCoinArrived)).SetEase(Ease.InQuad).SetUpdate(true);
     }
 
-    private void ArriveToTotal(Transform coin)
+    private void ArriveToTotal(Transform coin, Action<int> onCoinArrived)
     {
-        GameManager.instance.EarnCoins(coinsValues.Dequeue());
+        onCoinArrived(coinsValues.Dequeue());
         GameObjectPooler.Recycle(coin.gameObject);
         nbCoinsFlying--;
 

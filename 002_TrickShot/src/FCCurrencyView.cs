@@ -10,7 +10,7 @@ using UnityEngine;
 public class FCCurrencyView : View
 {
     [SerializeField]
-    private UIAnimation _coinAnimation;
+    private CoinExplodeAndGoToTotal _coinAnimation;
 
     [SerializeField]
     private Transform _coinIconTransform;

@@ -39,11 +39,13 @@ public class MissionsScreenBase : MonoBehaviour
 		Refresh();
 		CheckIfAllMissionCompleted();
         ModeView.OnModeEnterTransitionComplete += OnModeEnterTransitionComplete;
+        ModeView.OnModeQuitTransitionComplete += OnModeQuitTransitionComplete;
 	}
 
 	void OnDestroy()
 	{
         ModeView.OnModeEnterTransitionComplete -= OnModeEnterTransitionComplete;
+        ModeView.OnModeQuitTransitionComplete -= OnModeQuitTransitionComplete;
 	}
 
 	/// <summary>
@@ -61,6 +63,15 @@ public class MissionsScreenBase : MonoBehaviour
         if(mode == 6)
         {
             OnFocused();
+        }
+    }
+
+    void OnModeQuitTransitionComplete(int mode)
+    {
+        // Leaving mode 6 ends the focus, which stops the countdown.
+        if(mode == 6)
+        {
+            OnHide();
         }
     }
 
@@ -98,6 +109,7 @@ public class MissionsScreenBase : MonoBehaviour
             _claimButton.transform.DOScale(1f, 0.4f).SetEase(Ease.OutBack).SetUpdate(true);
 		});
 		CheckIfAllMissionCompleted();
+		StartCoroutine(RemainingTimeCoroutine());
 	}
 
 	protected void CheckIfAllMissionCompleted()

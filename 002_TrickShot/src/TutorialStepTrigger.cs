@@ -28,7 +28,7 @@ public class TutorialStepTrigger : MonoBehaviour
     private bool waitForPressState
     {
         get {
-            if (Gymnast.controlMode == ControlMode.HoldToGrabReleaseToJump)
+            if (Gymnast.controlMode == Gymnast.ControlMode.ReleaseToJump)
             {
                 return tutorialType == TutorialType.Grab;
             }
@@ -42,7 +42,7 @@ public class TutorialStepTrigger : MonoBehaviour
     private string instruction
     {
         get {
-            if (Gymnast.controlMode == ControlMode.HoldToGrabReleaseToJump)
+            if (Gymnast.controlMode == Gymnast.ControlMode.ReleaseToJump)
             {
                 return tutorialType == TutorialType.Grab ? "PRESS & HOLD TO GRAB" : "RELEASE TO JUMP";
             }

@@ -58,13 +58,15 @@ public class UIManager : MonoSingleton<UIManager>
 
     public void ShowScreen(Screen screen)
     {
+        lastScreen = currentScreen;
+        currentScreen = screen;
         // The enum value is used directly as the mode index, so None passes -1.
         MainProcess.instance.SetMode((int)screen);
     }
 
     public void ShowGrabInstruction()
     {
-        instructionLbl.text = Gymnast.controlMode == Gymnast.ControlMode.SCREEN ? "TAP & HOLD TO GRAB" : "";
+        instructionLbl.text = Gymnast.controlMode == Gymnast.ControlMode.ReleaseToJump ? "TAP & HOLD TO GRAB" : "";
         instructionLbl.gameObject.SetActive(true);
 
         // Unsubscribed on the first attach, so the instruction hides once per call.

@@ -352,6 +352,7 @@ namespace UnityEngine
         public GameObject gameObject => collider != null ? collider.gameObject : null;
         public Transform transform => gameObject != null ? gameObject.transform : null;
         public Vector3 relativeVelocity { get; set; }
+        public Vector3 impulse { get; set; }
     }
     public class Light : Behaviour { public Color color { get; set; } = Color.white; public float intensity { get; set; } = 1f; }
 }

@@ -72,7 +72,6 @@ namespace TrickShot
         public void AddCash()
         {
 			//Give money
-			StatsManager.instance.AddCurrency(10, true);
 
             if (onGoldEarned != null)
                 onGoldEarned(10);

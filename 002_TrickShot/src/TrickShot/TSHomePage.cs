@@ -1,0 +1,8 @@
+using TORDATRA.BrariDex;
+
+namespace TrickShot
+{
+    public class TSHomePage : Page
+    {
+    }
+}

@@ -61,6 +61,7 @@ namespace UnityEngine
         public void SetFloat(string n, float f) => _props[n] = f;
         public float GetFloat(string n) => _props.TryGetValue(n, out object v) ? (float)v : 0f;
         public void SetTexture(string n, Texture t) => _props[n] = t;
+        public void SetTextureScale(string n, Vector2 scale) => _props[n + "_ST"] = scale;
         public bool HasProperty(string n) => true;
     }
     public class Shader : Object { public static Shader Find(string name) => new Shader { name = name }; public static int PropertyToID(string name) => name.GetHashCode(); }

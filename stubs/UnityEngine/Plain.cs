@@ -342,7 +342,7 @@ namespace UnityEngine
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { }
         public void Sleep() { velocity = Vector3.zero; angularVelocity = Vector3.zero; }
     }
-    public class Collider : Behaviour { public bool isTrigger { get; set; } public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>(); public Bounds bounds => new Bounds(transform.position, Vector3.one); }
+    public class Collider : Behaviour { public bool isTrigger { get; set; } public PhysicMaterial material { get; set; } public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>(); public Bounds bounds => new Bounds(transform.position, Vector3.one); }
     public class BoxCollider : Collider { public Vector3 size { get; set; } = Vector3.one; public Vector3 center { get; set; } }
     public class SphereCollider : Collider { public float radius { get; set; } = 0.5f; }
     public class MeshCollider : Collider { }

@@ -7,7 +7,7 @@ namespace TrickShotStart
 {
     /// <summary>
     /// Starts the game and turns each line of standard input into what a player does, then prints
-    /// what the screen shows. Lines: tap NAME, hold, release, wait SECONDS, contact A B, anim NAME EVENT.
+    /// what the screen shows. Lines: tap NAME [N], hold, release, wait SECONDS, contact A B, anim NAME EVENT.
     /// </summary>
     public static class Program
     {
@@ -43,7 +43,10 @@ namespace TrickShotStart
             string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             switch (w[0].ToLowerInvariant())
             {
-                case "tap": return w.Length < 2 ? "tap NAME" : Tap(w[1]);
+                case "tap":
+                    if (w.Length < 2) return "tap NAME [N]";
+                    if (w.Length < 3) return Tap(w[1]);
+                    return int.TryParse(w[2], out int nth) && nth > 0 ? Tap(w[1], nth) : "tap NAME [N]";
                 case "hold": Input.Press(new Vector2(Screen.width / 2f, Screen.height / 2f)); Host.Step(); return null;
                 case "release": Input.Release(); Host.Step(); return null;
                 case "wait":
@@ -62,12 +65,15 @@ namespace TrickShotStart
             }
         }
 
-        /// <summary>A tap on the active, interactable button of the object so named.</summary>
-        public static string Tap(string name)
+        /// <summary>
+        /// A tap on the active, interactable button of the object so named; of several so named (the
+        /// items a list makes from one prefab), on the nth, in the order they were made.
+        /// </summary>
+        public static string Tap(string name, int nth = 1)
         {
             foreach (UnityEngine.UI.Button b in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>())
             {
-                if (b.name != name || !ScreenText.Reachable(b)) continue;
+                if (b.name != name || !ScreenText.Reachable(b) || --nth > 0) continue;
                 // The event system logs what a handler throws and goes on, as Unity's does.
                 try { b.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current)); }
                 catch (Exception e) { Host.exceptions.Add(e); Debug.LogException(e); }

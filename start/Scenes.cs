@@ -180,7 +180,11 @@ namespace TrickShotStart
             pager.GetComponent<ScrollRect>().content = (RectTransform)content;
             pager.GetComponent<ScrollSnap>().Set("_scrollRect", pager.GetComponent<ScrollRect>()).Set("_layoutGroup", pages.GetComponent<HorizontalLayoutGroup>());
             string[] ids = { FCStartPageManager.PAGE_HOME, FCStartPageManager.PAGE_SHOP, FCStartPageManager.PAGE_MISSIONS };
-            foreach (string id in ids) Add<Page>(id, pages).Set("_modeId", id == FCStartPageManager.PAGE_HOME ? 0 : -1);
+            foreach (string id in ids)
+            {
+                if (id == FCStartPageManager.PAGE_SHOP) InventoryStartPage(pages);
+                else Add<Page>(id, pages).Set("_modeId", id == FCStartPageManager.PAGE_HOME ? 0 : -1);
+            }
             pager.Set("_pageContainer", pages).Set("_defaultPageId", FCStartPageManager.PAGE_HOME)
                 .Set("_showModesId", new List<int> { 0 }).Set("_closeModeId", 1).Set("_pagesToExcludeOnSoftLaunch", new Page[0]);
 

@@ -43,7 +43,8 @@ namespace TrickShotStart
                 if (!string.IsNullOrEmpty(text)) texts.Add(g.name + "=\"" + text.Replace("\n", " ") + "\"");
             }
             if (texts.Count > 0) sb.Append("texts: ").AppendLine(string.Join(", ", texts));
-            var buttons = Object.FindObjectsOfType<Button>().Where(Reachable).Select(b => b.name).Distinct();
+            var buttons = Object.FindObjectsOfType<Button>().Where(Reachable).GroupBy(b => b.name)
+                .Select(g => g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key);
             sb.Append("buttons: ").AppendLine(string.Join(", ", buttons));
             sb.Append("coins: ").Append(StatsManager.instance.currency);
             return sb.ToString();

@@ -93,7 +93,21 @@ namespace UnityEngine
         public static readonly List<string> openedUrls = new List<string>();
         public static event Action<string, string, LogType> logMessageReceived { add => Debug.onLog += value; remove => Debug.onLog -= value; }
         public static event Action quitting;
-        public static void OpenURL(string url) => openedUrls.Add(url);
+        /// <summary>
+        /// The page opens in another app: this one loses focus and pauses, and the player comes back to
+        /// it at the next frame.
+        /// </summary>
+        public static void OpenURL(string url)
+        {
+            openedUrls.Add(url);
+            Host.SendToAll("OnApplicationFocus", false);
+            Host.SendToAll("OnApplicationPause", true);
+            Host.Schedule(Time.time, () =>
+            {
+                Host.SendToAll("OnApplicationPause", false);
+                Host.SendToAll("OnApplicationFocus", true);
+            });
+        }
         public static void Quit()
         {
             if (Host.quitRequested) return;

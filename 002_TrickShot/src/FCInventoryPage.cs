@@ -54,7 +54,7 @@ public class FCInventoryPage : TORDATRA.BrariDex.InventoryPage
 
         // Briefly parents the selection marker to the item's image so it snaps to its centre, then
         // moves it to the item's parent behind its siblings, keeping that position.
-        _itemSelection.SetParent(item.GetComponentInChildren<Image>().transform);
+        _itemSelection.SetParent(item.GetComponentInChildren<Image>(true).transform);
         _itemSelection.SetAsLastSibling();
         _itemSelection.localPosition = Vector3.zero;
         _itemSelection.SetParent(item.transform.parent);

@@ -14,9 +14,10 @@ using TORDATRA.BrariDex;
 
             SkinManager.instance.SetSelectedSkin(_skin);
 
-            // Parameters must be set before showing, because OnShow reads the stored skin.
+            // Parameters must be set before showing, because OnShow reads the stored skin. The
+            // popup waits for the wheel's popup, which still has the spin to show.
             PopupView.GetPopup<FCSkinPopup>(false).SetParameters(_skin);
-            PopupView.ShowPopup<FCSkinPopup>(false, false);
+            PopupView.QueuePopup(PopupView.GetPopup<FCSkinPopup>(false));
         }
 
     }

@@ -91,6 +91,8 @@ namespace UnityEngine
         public static void Step()
         {
             Time.Advance(frameTime);
+            // A scene asked for during a frame loads at the next one, after the Starts due in this one.
+            RunStarts();
             SceneManagement.SceneManager.ProcessPendingLoads();
             RunStarts();
             _fixedAccumulator += Time.deltaTime;

@@ -143,6 +143,8 @@ namespace UnityEngine
         /// <summary>Serialized, so Instantiate copies it as Unity copies a system's settings.</summary>
         [SerializeField] private float m_Duration = 1f;
         public float duration { get => m_Duration; set => m_Duration = value; }
+        /// <summary>The main module's start colour, kept on the system as Unity's module writes through to it.</summary>
+        [SerializeField] internal MinMaxGradient m_StartColor;
         public float startDelay { get; set; }
         public float time { get; set; }
         public void Play() => Play(true);
@@ -159,7 +161,7 @@ namespace UnityEngine
             private readonly ParticleSystem _ps;
             internal MainModule(ParticleSystem ps) { _ps = ps; }
             public float duration { get => _ps.duration; set => _ps.duration = value; }
-            public MinMaxGradient startColor { get; set; }
+            public MinMaxGradient startColor { get => _ps.m_StartColor; set => _ps.m_StartColor = value; }
             public MinMaxCurve startDelay { get; set; }
             public MinMaxCurve startLifetime { get; set; }
             public MinMaxCurve startSpeed { get; set; }

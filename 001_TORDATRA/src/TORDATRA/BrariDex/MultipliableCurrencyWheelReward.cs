@@ -23,9 +23,13 @@ namespace TORDATRA.BrariDex
             }
         }
 
+        /// <summary>
+        /// A multiplier pays what it adds to the coins that the first spin has already paid, so the
+        /// two spins pay the product.
+        /// </summary>
         public override void Claim()
         {
-            SingletonMB<StatsManager>.instance.AddCurrency(totalAmount);
+            SingletonMB<StatsManager>.instance.AddCurrency(multiplierAmount > 0 ? totalAmount - currencyAmount : totalAmount);
         }
     }
 }

@@ -11,7 +11,7 @@ namespace TrickShotStart
     public static partial class Scenes
     {
         /// <summary>Ids of the services' localized texts (rows of Localization.csv).</summary>
-        private const int NoVideoTextId = 4001, VideoRewardTextId = 4002, CollectTextId = 4003;
+        private const int NoVideoTextId = 4001;
 
         /// <summary>The services' managers: consent and cross-promo, ads, tracking, game services, notifications, sharing, A/B tests.</summary>
         static partial void BootServices()
@@ -70,13 +70,6 @@ namespace TrickShotStart
             Label("VideoLockText", lockImage.transform, "Watch a video");
             locked.Set("lockImg", lockImage).Set("giveFirstXTimes", 1).Set("timesCounterKey", "VideoLockedButtonUses")
                 .Set("rewardedAnalyticsKey", "VideoLocked").Set("onUnlockedClick", new UnityEvent());
-
-            FCCurrencyPopup coins = Add<FCCurrencyPopup>("VideoCoinsPopup", popups);
-            CoinExplodeAndGoToTotal coin = Make("VideoCoin", coins.transform, typeof(Image), typeof(CoinExplodeAndGoToTotal)).GetComponent<CoinExplodeAndGoToTotal>();
-            coin.totalTarget = viewport.Find("CurrencyView/Coins");
-            coin.coinExplosionSnd = Clips("Fx_CoinCollect")[0];
-            coins.Set("_closePopupOnButtonClick", false).Set("_rewardTextId", (LocalizationKey)VideoRewardTextId).Set("_buttonTextId", (LocalizationKey)CollectTextId)
-                .Set("_amountLbl", Label("VideoCoinsAmount", coins.transform)).Set("_coinExploder", coin);
 
             Transform canvas = viewport.parent;
             GameObject blocker = Make("GdprInputBlocker", canvas, typeof(Canvas), typeof(Image), typeof(GraphicRaycaster), typeof(GdprPopupInputBlocker));

@@ -78,7 +78,7 @@ namespace Game.Tests
             Wait(1.1f);
             Assert.True(MusicVolume > 0f);
             Assert.IsType<FCCurrencyPopup>(PopupView.currentPopup);
-            Assert.Equal("20", Find<UnityEngine.UI.Text>("VideoCoinsAmount").text);
+            Assert.Equal("20", Find<UnityEngine.UI.Text>("CurrencyAmount").text);
         }
 
         [Fact]

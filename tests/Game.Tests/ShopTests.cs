@@ -93,7 +93,7 @@ namespace Game.Tests
             Assert.Null(Tap("FooterInventory"));
 
             FCInventoryPage page = Find<FCInventoryPage>("CharacterPage");
-            Assert.Equal(new[] { "RiderDefault", "RiderVIP", "RiderFacebook", "RiderGift", "RiderRed", "RiderGold", "RiderNinja" },
+            Assert.Equal(new[] { "RiderDefault", "RiderVIP", "RiderFacebook", "secret_ninja", "RiderGift", "halloween_pumpkin", "RiderRed", "RiderGold", "RiderNinja" },
                 page.GetComponentsInChildren<FCItemView>().Select(i => i.data.name));
 
             TapItem<FCItemView>("RiderFacebook");

@@ -37,8 +37,6 @@ namespace TrickShotStart
                 .Set("_youTubeUrl", "https://www.youtube.com/trickshot")
                 .Set("_shareTitle", "TrickShot")
                 .Set("_shareMessage", "I scored {0} in TrickShot!");
-            Add<ABTestManager>("ABTestManager", null);
-            Add<BannerLauncher>("BannerLauncher", null);
         }
 
         /// <summary>
@@ -48,6 +46,8 @@ namespace TrickShotStart
         /// </summary>
         static partial void ViewsServices(Transform viewport, Transform popups, List<ViewManager.ViewConfig> views)
         {
+            Add<ABTestManager>("ABTestManager", null);
+            Add<BannerLauncher>("BannerLauncher", null);
             Transform hud = viewport.Find("Hud");
             RewardedVideoButton video = Button("VideoCoinsButton", hud, typeof(FCRewardedVideoButton)).GetComponent<RewardedVideoButton>();
             video.Set("_amountText", Label("VideoCoinsText", video.transform));

@@ -12,17 +12,31 @@ namespace TrickShotStart
 {
     /// <summary>
     /// The game's scenes, built from its own classes with the serialized values their code implies.
-    /// Build index = order of registration: 0 the boot scene, then the UI scene "Views".
+    /// Build index = order of registration: 0 the boot scene (managers, splash), 1 the game mode
+    /// scene (MainProcess and the run), then the UI scene "Views" that MainProcess adds once.
     /// </summary>
     public static partial class Scenes
     {
         /// <summary>The modes of MainProcess, index = UIManager.Screen.</summary>
         public static readonly string[] ModeNames = { "Start", "Game", "Revive", "Dead", "Success", "SkinSelection", "MissionsProgress", "Screenshot" };
 
+        /// <summary>The game modes (GameModesManager's list), assets shared by the scenes.</summary>
+        public static List<GameMode> GameModes;
+
         public static void Register()
         {
+            GameModes = new List<GameMode> { GameModeAsset<GameMode>("classic", "Classic", new Color(1f, 0.6f, 0.1f)) };
             SceneManager.Register("Boot", Boot);
+            SceneManager.Register("Classic", Classic);
             SceneManager.Register("Views", Views);
+        }
+
+        public static T GameModeAsset<T>(string id, string name, Color color) where T : GameMode
+        {
+            T mode = ScriptableObject.CreateInstance<T>();
+            mode.name = name;
+            mode.Set("_id", id).Set("_modeName", name).Set("_sceneName", name).Set("_levelPrefix", name).Set("_color", color);
+            return mode;
         }
 
         /// <summary>Registers the scenes, loads the boot scene and runs its first frame.</summary>
@@ -35,14 +49,7 @@ namespace TrickShotStart
 
         public static void Boot()
         {
-            var modes = new Mode[ModeNames.Length];
-            for (int i = 0; i < modes.Length; i++)
-            {
-                modes[i] = ScriptableObject.CreateInstance<Mode>();
-                modes[i].name = ModeNames[i];
-            }
-            Add<MainProcess>("MainProcess", null).Set("_modes", modes).Set("_uiSceneName", "Views").Set("initialMode", 0);
-            Make("EventSystem", null, typeof(EventSystem));
+            Add<GameModesManager>("GameModesManager", null).Set("_gameModes", GameModes);
             Add<AnalyticsManager>("AnalyticsManager", null).Set("_adapters", new List<IAnalyticsAdapter> { ScriptableObject.CreateInstance<GameAnalyticsAdapter>() });
             Add<StatsManager>("StatsManager", null);
             Add<LocalizationManager>("LocalizationManager", null).Set("_csv", Resources.Load<TextAsset>("Localization"));
@@ -55,6 +62,24 @@ namespace TrickShotStart
             BootShop();
             BootRewards();
             BootProgression();
+
+            // The splash covers the loading; when it has faded, the last played mode opens.
+            Transform splash = Make("SplashCanvas", null, typeof(Canvas)).transform;
+            Make("Splash", splash, typeof(SplashScreen), typeof(SplashscreenTimer));
+        }
+
+        /// <summary>A game mode's scene: the modes of MainProcess (the Game mode plays the run) and the run itself.</summary>
+        public static void Classic()
+        {
+            var modes = new Mode[ModeNames.Length];
+            for (int i = 0; i < modes.Length; i++)
+            {
+                modes[i] = i == 1 ? ScriptableObject.CreateInstance<TSGameMode>() : ScriptableObject.CreateInstance<Mode>();
+                modes[i].name = ModeNames[i];
+            }
+            Add<MainProcess>("MainProcess", null).Set("_modes", modes).Set("_uiSceneName", "Views").Set("initialMode", 0);
+            Add<GameModesManager>("GameModesManager", null).Set("_gameModes", GameModes);
+            GameplayRun();
         }
 
         // Each area of the game adds its objects to the scenes in its own file.
@@ -62,6 +87,7 @@ namespace TrickShotStart
         static partial void BootShop();
         static partial void BootRewards();
         static partial void BootProgression();
+        static partial void GameplayRun();
         static partial void ViewsServices(Transform viewport, Transform popups, List<ViewManager.ViewConfig> views);
         static partial void ViewsShop(Transform viewport, Transform popups, List<ViewManager.ViewConfig> views);
         static partial void ViewsRewards(Transform viewport, Transform popups, List<ViewManager.ViewConfig> views);
@@ -69,6 +95,7 @@ namespace TrickShotStart
 
         public static void Views()
         {
+            Make("EventSystem", null, typeof(EventSystem));
             Transform canvas = Make("Canvas", null, typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster), typeof(DynamicFontInitializer)).transform;
             canvas.GetComponent<DynamicFontInitializer>().Set("_preAllocateOnAwake", true);
             canvas.GetComponent<CanvasScaler>().referenceResolution = new Vector2(1080, 1920);
@@ -110,8 +137,8 @@ namespace TrickShotStart
             ViewsProgression(viewport, popups.transform, views);
             manager.Set("m_Configs", views.ToArray());
 
-            Transform splash = Make("SplashCanvas", null, typeof(Canvas)).transform;
-            Make("Splash", splash, typeof(SplashScreen), typeof(SplashscreenTimer));
+            // The UI scene is loaded once and lives for the whole session (MainProcess._uiSceneLoaded).
+            foreach (GameObject root in SceneManager.GetSceneByName("Views").GetRootGameObjects()) Object.DontDestroyOnLoad(root);
         }
 
         /// <summary>The framework's pager: Home and Shop pages, tabs to each, and Back.</summary>

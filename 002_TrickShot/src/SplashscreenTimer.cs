@@ -20,5 +20,6 @@ public class SplashscreenTimer : MonoBehaviour
         // Rounded to whole seconds; 2.6 s of loading is logged as 3.
         long loadDuration = Mathf.RoundToInt(Time.realtimeSinceStartup - timeAwake);
         AnalyticsManager.LogDesignEvent("LoadingTime", loadDuration);
+        GameModesManager.instance.OpenLastGameMode();
     }
 }

@@ -9,22 +9,32 @@ namespace Game.Tests
     public class BootTests : World
     {
         [Fact]
-        public void BootCopiesModesLoadsViewsOnceAndFadesTheSplash()
+        public void SplashFadesThenTheLastModeOpensWithItsModesAndTheViewsOnce()
         {
-            Boot();
-            MainProcess process = MainProcess.instance;
-            Assert.Equal(0, process.currentMode().id);
-            Assert.Equal(7, process.GetMode(7).id);
-            Assert.Equal(new[] { "Boot", "Views" }, Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name));
-            Assert.True(Find<CurrencyView>().isOpen);
-
+            TrickShotStart.Scenes.StartGame();
             var splash = Find<SplashScreen>();
             bool faded = false;
             splash.OnFadeComplete += () => faded = true;
-            Wait(2f);
+            Wait(1f);
+            Assert.False(faded);
+            Assert.True(splash.GetComponent<UnityEngine.UI.Image>().color.a < 1f);
+            Wait(0.6f);
             Assert.True(faded);
             Assert.Contains(GameAnalyticsSDK.GameAnalytics.events, e => e.StartsWith("design LoadingTime "));
-            Assert.False(splash.gameObject.activeSelf);
+            Wait(0.2f);
+            Assert.Equal("classic", PlayerPrefs.GetString("lastPlayedMode"));
+            Assert.Equal(new[] { "Classic", "Views" }, Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name));
+            MainProcess process = MainProcess.instance;
+            Assert.Equal(0, process.currentMode().id);
+            Assert.Equal(7, process.GetMode(7).id);
+            Assert.True(Find<CurrencyView>().isOpen);
+
+            // A restart of the mode's scene keeps the one UI scene.
+            SceneManager.LoadScene(1);
+            Wait(0.2f);
+            Assert.Equal(new[] { "Classic" }, Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name));
+            Assert.True(Find<CurrencyView>().isOpen);
+            Assert.Single(Object.FindObjectsOfType<ViewManager>());
         }
 
         [Fact]

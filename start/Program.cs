@@ -1,13 +1,14 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 namespace TrickShotStart
 {
     /// <summary>
     /// Starts the game and turns each line of standard input into what a player does, then prints
-    /// what the screen shows. Lines: tap NAME [N], hold, release, wait SECONDS, contact A B, anim NAME EVENT.
+    /// what the screen shows. Lines: tap NAME [N], hold, release, wait SECONDS, contact A B [IMPULSE], anim NAME EVENT [STRING].
     /// </summary>
     public static class Program
     {
@@ -53,12 +54,15 @@ namespace TrickShotStart
                     if (w.Length < 2 || !float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float s)) return "wait SECONDS";
                     Host.Run(s);
                     return null;
-                case "contact": return w.Length < 3 ? "contact A B" : Contact(w[1], w[2]);
+                case "contact":
+                    float impulse = 0f;
+                    if (w.Length < 3 || w.Length > 3 && !float.TryParse(w[3], NumberStyles.Float, CultureInfo.InvariantCulture, out impulse)) return "contact A B [IMPULSE]";
+                    return Contact(w[1], w[2], impulse);
                 case "anim":
-                    if (w.Length < 3) return "anim NAME EVENT";
+                    if (w.Length < 3) return "anim NAME EVENT [STRING]";
                     GameObject target = GameObject.Find(w[1]);
                     if (target == null) return "no active object " + w[1];
-                    target.SendMessage(w[2]);
+                    target.SendMessage(w[2], w.Length > 3 ? w[3] : null);
                     Host.Step();
                     return null;
                 default: return "unknown input " + w[0];
@@ -66,16 +70,16 @@ namespace TrickShotStart
         }
 
         /// <summary>
-        /// A tap on the active, interactable button of the object so named; of several so named (the
+        /// A tap on the active, interactable button (or toggle) of the object so named; of several so named (the
         /// items a list makes from one prefab), on the nth, in the order they were made.
         /// </summary>
         public static string Tap(string name, int nth = 1)
         {
-            foreach (UnityEngine.UI.Button b in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>())
+            foreach (UnityEngine.UI.Selectable b in ScreenText.Tappables())
             {
                 if (b.name != name || !ScreenText.Reachable(b) || --nth > 0) continue;
                 // The event system logs what a handler throws and goes on, as Unity's does.
-                try { b.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current)); }
+                try { ((UnityEngine.EventSystems.IPointerClickHandler)b).OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current)); }
                 catch (Exception e) { Host.exceptions.Add(e); Debug.LogException(e); }
                 Host.Step();
                 return null;
@@ -83,25 +87,49 @@ namespace TrickShotStart
             return "no button " + name + " to tap";
         }
 
-        /// <summary>Physics delivers a contact between two objects: the trigger or collision messages on both.</summary>
-        public static string Contact(string a, string b)
+        /// <summary>
+        /// Physics delivers a contact between two objects: the trigger or collision messages to the
+        /// objects of both colliders (2D when both have an enabled 2D collider, else 3D; a disabled
+        /// collider meets nothing). A 3D collision carries the impulse given.
+        /// </summary>
+        public static string Contact(string a, string b, float impulse = 0f)
         {
             GameObject ga = GameObject.Find(a), gb = GameObject.Find(b);
             if (ga == null || gb == null) return "no active object " + (ga == null ? a : b);
-            Collider2D ca = ga.GetComponentInChildren<Collider2D>(), cb = gb.GetComponentInChildren<Collider2D>();
-            if (ca == null || cb == null) return "no collider on " + (ca == null ? a : b);
-            if (ca.isTrigger || cb.isTrigger)
+            Collider2D ca = Enabled<Collider2D>(ga), cb = Enabled<Collider2D>(gb);
+            if (ca != null && cb != null)
             {
-                ga.SendMessage("OnTriggerEnter2D", cb, SendMessageOptions.DontRequireReceiver);
-                gb.SendMessage("OnTriggerEnter2D", ca, SendMessageOptions.DontRequireReceiver);
+                if (ca.isTrigger || cb.isTrigger)
+                {
+                    ca.SendMessage("OnTriggerEnter2D", cb, SendMessageOptions.DontRequireReceiver);
+                    cb.SendMessage("OnTriggerEnter2D", ca, SendMessageOptions.DontRequireReceiver);
+                }
+                else
+                {
+                    ca.SendMessage("OnCollisionEnter2D", new Collision2D { collider = cb, otherCollider = ca }, SendMessageOptions.DontRequireReceiver);
+                    cb.SendMessage("OnCollisionEnter2D", new Collision2D { collider = ca, otherCollider = cb }, SendMessageOptions.DontRequireReceiver);
+                }
             }
             else
             {
-                ga.SendMessage("OnCollisionEnter2D", new Collision2D { collider = cb, otherCollider = ca }, SendMessageOptions.DontRequireReceiver);
-                gb.SendMessage("OnCollisionEnter2D", new Collision2D { collider = ca, otherCollider = cb }, SendMessageOptions.DontRequireReceiver);
+                Collider ca3 = Enabled<Collider>(ga), cb3 = Enabled<Collider>(gb);
+                if (ca3 == null || cb3 == null) return "no enabled collider on " + (ca3 == null ? a : b);
+                if (ca3.isTrigger || cb3.isTrigger)
+                {
+                    ca3.SendMessage("OnTriggerEnter", cb3, SendMessageOptions.DontRequireReceiver);
+                    cb3.SendMessage("OnTriggerEnter", ca3, SendMessageOptions.DontRequireReceiver);
+                }
+                else
+                {
+                    ca3.SendMessage("OnCollisionEnter", new Collision { collider = cb3, impulse = Vector3.up * impulse }, SendMessageOptions.DontRequireReceiver);
+                    cb3.SendMessage("OnCollisionEnter", new Collision { collider = ca3, impulse = Vector3.down * impulse }, SendMessageOptions.DontRequireReceiver);
+                }
             }
             Host.Step();
             return null;
         }
+
+        private static T Enabled<T>(GameObject go) where T : Behaviour
+            => go.GetComponentsInChildren<T>().FirstOrDefault(c => c.enabled);
     }
 }

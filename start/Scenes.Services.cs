@@ -16,7 +16,12 @@ namespace TrickShotStart
         /// <summary>The services' managers: consent and cross-promo, ads, tracking, game services, notifications, sharing, A/B tests.</summary>
         static partial void BootServices()
         {
-            Add<TelbetorSdkManager>("TelbetorSdkManager", null);
+            TelbetorSdkManager telbetor = Add<TelbetorSdkManager>("TelbetorSdkManager", null);
+            // The consent input blocker is up from the boot, over everything; the manager's root is kept for the session.
+            GameObject blocker = Make("GdprInputBlocker", telbetor.transform, typeof(Canvas), typeof(Image), typeof(GraphicRaycaster), typeof(GdprPopupInputBlocker));
+            Stretch(blocker.transform);
+            // The banner shows when the boot's cross-promo closes, before the Views are up.
+            Add<BannerLauncher>("BannerLauncher", null);
             Add<AdsManager>("AdsManager", null)
                 .Set("_showRewardedVideoPopup", true)
                 .Set("_errorTextId", (LocalizationKey)NoVideoTextId)
@@ -40,14 +45,13 @@ namespace TrickShotStart
         }
 
         /// <summary>
-        /// The services' UI: the consent input blocker over everything, ad, leaderboard and share buttons on the home
+        /// The services' UI: ad, leaderboard and share buttons on the home
         /// HUD, consent, rate and social buttons in the settings, a video-locked button in the game screen, the
         /// video-coins popup, and the debug overlays.
         /// </summary>
         static partial void ViewsServices(Transform viewport, Transform popups, List<ViewManager.ViewConfig> views)
         {
             Add<ABTestManager>("ABTestManager", null);
-            Add<BannerLauncher>("BannerLauncher", null);
             Transform hud = viewport.Find("Hud");
             RewardedVideoButton video = Button("VideoCoinsButton", hud, typeof(FCRewardedVideoButton)).GetComponent<RewardedVideoButton>();
             video.Set("_amountText", Label("VideoCoinsText", video.transform));
@@ -72,9 +76,6 @@ namespace TrickShotStart
                 .Set("rewardedAnalyticsKey", "VideoLocked").Set("onUnlockedClick", new UnityEvent());
 
             Transform canvas = viewport.parent;
-            GameObject blocker = Make("GdprInputBlocker", canvas, typeof(Canvas), typeof(Image), typeof(GraphicRaycaster), typeof(GdprPopupInputBlocker));
-            Stretch(blocker.transform);
-
             ObjectsDisabler disabler = Make("DebugTools", canvas, typeof(FPSDisplay), typeof(ObjectsDisabler)).GetComponent<ObjectsDisabler>();
             disabler.gameObjects = new List<GameObject>();
             disabler.additionalNames = new List<string> { "Hud", "Footer" };

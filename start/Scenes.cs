@@ -92,6 +92,7 @@ namespace TrickShotStart
         static partial void ViewsShop(Transform viewport, Transform popups, List<ViewManager.ViewConfig> views);
         static partial void ViewsRewards(Transform viewport, Transform popups, List<ViewManager.ViewConfig> views);
         static partial void ViewsProgression(Transform viewport, Transform popups, List<ViewManager.ViewConfig> views);
+        static partial void ViewsGame(Transform viewport, Transform popups, List<ViewManager.ViewConfig> views);
 
         public static void Views()
         {
@@ -120,7 +121,7 @@ namespace TrickShotStart
             Transform hud = Make("Hud", viewport, typeof(SafeAreaAdapter), typeof(AheadOfSafeArea)).transform;
             Add<ScoreDisplay>("Score", hud).Set("_text", Label("ScoreText", hud, "0"));
             Add<BestScoreDisplay>("BestScore", hud).Set("_text", Label("BestScoreText", hud)).Set("_disableIfZero", true);
-            Button("PlayButton", hud, typeof(SetModeButton)).GetComponent<SetModeButton>().Set("_modeId", 1);
+            Button("GameButton", hud, typeof(SetModeButton)).GetComponent<SetModeButton>().Set("_modeId", 1);
             Button("HomeButton", hud, typeof(SetModeButton)).GetComponent<SetModeButton>().Set("_modeId", 0);
             Button("SettingsButton", hud, typeof(SettingsPopupButton));
             LocalizedText tagline = Add<LocalizedText>("Tagline", hud).Set("_localizationIdStr", "continue");
@@ -128,13 +129,13 @@ namespace TrickShotStart
             tagline.resizeTextForBestFit = true;
 
             StartPages(viewport);
-            Add<StartScreen>("StartScreen", viewport).canvasGroup = Make("StartScreenGroup", viewport, typeof(CanvasGroup)).GetComponent<CanvasGroup>();
             Add<ModeViewGOSetActive>("GameScreen", viewport).Set("_mode", 1);
 
             ViewsServices(viewport, popups.transform, views);
             ViewsShop(viewport, popups.transform, views);
             ViewsRewards(viewport, popups.transform, views);
             ViewsProgression(viewport, popups.transform, views);
+            ViewsGame(viewport, popups.transform, views);
             manager.Set("m_Configs", views.ToArray());
 
             // The UI scene is loaded once and lives for the whole session (MainProcess._uiSceneLoaded).
@@ -210,7 +211,8 @@ namespace TrickShotStart
             foreach (string id in ids)
             {
                 if (id == FCStartPageManager.PAGE_SHOP) InventoryStartPage(pages);
-                else Add<Page>(id, pages).Set("_modeId", id == FCStartPageManager.PAGE_HOME ? 0 : -1);
+                else if (id == FCStartPageManager.PAGE_HOME) Add<TSHomePage>(id, pages).Set("_modeId", 0);
+                else Add<Page>(id, pages).Set("_modeId", -1);
             }
             pager.Set("_pageContainer", pages).Set("_defaultPageId", FCStartPageManager.PAGE_HOME)
                 .Set("_showModesId", new List<int> { 0 }).Set("_closeModeId", 1).Set("_pagesToExcludeOnSoftLaunch", new Page[0]);

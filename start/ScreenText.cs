@@ -12,8 +12,12 @@ namespace TrickShotStart
     /// <summary>The stand-in's text renderer: what the screen shows, as lines of text.</summary>
     public static class ScreenText
     {
-        /// <summary>A button a finger can reach: shown, interactable, under a live canvas and event system.</summary>
-        public static bool Reachable(Button b)
+        /// <summary>What a tap clicks: buttons and toggles.</summary>
+        public static IEnumerable<Selectable> Tappables()
+            => Object.FindObjectsOfType<Selectable>().Where(s => s is IPointerClickHandler);
+
+        /// <summary>A button or toggle a finger can reach: shown, interactable, under a live canvas and event system.</summary>
+        public static bool Reachable(Selectable b)
         {
             if (!b.IsActive() || !b.IsInteractable() || EventSystem.current == null) return false;
             for (Transform t = b.transform; t != null; t = t.parent)
@@ -43,7 +47,7 @@ namespace TrickShotStart
                 if (!string.IsNullOrEmpty(text)) texts.Add(g.name + "=\"" + text.Replace("\n", " ") + "\"");
             }
             if (texts.Count > 0) sb.Append("texts: ").AppendLine(string.Join(", ", texts));
-            var buttons = Object.FindObjectsOfType<Button>().Where(Reachable).GroupBy(b => b.name)
+            var buttons = Tappables().Where(Reachable).GroupBy(b => b.name)
                 .Select(g => g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key);
             sb.Append("buttons: ").AppendLine(string.Join(", ", buttons));
             sb.Append("coins: ").Append(StatsManager.instance.currency);

@@ -231,7 +231,9 @@ namespace UnityEngine
     }
     public class Collider2D : Behaviour
     {
-        public bool isTrigger { get; set; }
+        /// <summary>Serialized, so Instantiate copies it as Unity copies a collider's settings.</summary>
+        [SerializeField] private bool m_IsTrigger;
+        public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
         public Vector2 offset { get; set; }
         public PhysicsMaterial2D sharedMaterial { get; set; }
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
@@ -344,7 +346,7 @@ namespace UnityEngine
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { }
         public void Sleep() { velocity = Vector3.zero; angularVelocity = Vector3.zero; }
     }
-    public class Collider : Behaviour { public bool isTrigger { get; set; } public PhysicMaterial material { get; set; } public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>(); public Bounds bounds => new Bounds(transform.position, Vector3.one); }
+    public class Collider : Behaviour { [SerializeField] private bool m_IsTrigger; public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; } public PhysicMaterial material { get; set; } public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>(); public Bounds bounds => new Bounds(transform.position, Vector3.one); }
     public class BoxCollider : Collider { public Vector3 size { get; set; } = Vector3.one; public Vector3 center { get; set; } }
     public class SphereCollider : Collider { public float radius { get; set; } = 0.5f; }
     public class MeshCollider : Collider { }

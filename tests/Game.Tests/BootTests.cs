@@ -44,7 +44,7 @@ namespace Game.Tests
             string seen = "";
             MainProcess.onModePrepareToChange += (n, o) => seen += "prepare " + o.id + "->" + n.id + ";";
             MainProcess.onModeChanged += (n, o) => seen += "changed " + o.id + "->" + n.id + ";";
-            Assert.Null(Tap("PlayButton"));
+            Assert.Null(Tap("GameButton"));
             Assert.Equal(1, MainProcess.instance.currentMode().id);
             Assert.Equal("prepare 0->1;changed 0->1;", seen);
         }

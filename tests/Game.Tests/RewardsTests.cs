@@ -276,7 +276,7 @@ namespace Game.Tests
                 Event("elsewhere", DateTime.Now.AddDays(-1), DateTime.Now.AddDays(1), SystemLanguage.English, "XYZ"),
                 running,
             });
-            Host.Step();
+            UntilViewsAreUp();
             return running;
         }
 

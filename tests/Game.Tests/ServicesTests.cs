@@ -24,7 +24,8 @@ namespace Game.Tests
         [Fact]
         public void ConsentFirstStartsAdsAndTrackingThenTheCrossPromoBlocksAndMutesUntilClosed()
         {
-            Boot();
+            // The cross-promo comes during the splash.
+            TrickShotStart.Scenes.StartGame();
             Assert.Equal((0, 1), (PlayerPrefs.GetInt("gdpr_country"), PlayerPrefs.GetInt("gdpr_consent")));
             Assert.NotNull(GameObject.Find("TelbetorPromo").GetComponent<TelbetorMessageHandler>());
             Assert.True(IronSource.Agent.isInitialized && IronSource.Agent.consent);
@@ -38,6 +39,7 @@ namespace Game.Tests
             Assert.False(InputBlocked);
             Assert.True(MusicVolume > 0f);
 
+            UntilViewsAreUp();
             Assert.Null(Tap("SettingsButton"));
             Assert.NotNull(Tap("GdprButton"));
         }
@@ -98,15 +100,15 @@ namespace Game.Tests
         {
             Boot();
             Wait(2f);
-            Assert.Null(Tap("PlayButton"));
+            Assert.Null(Tap("GameButton"));
             int clicks = 0;
-            Find<RewardedLockedButton>().onUnlockedClick.AddListener(() => clicks++);
+            Find<RewardedLockedButton>("VideoLockedButton").onUnlockedClick.AddListener(() => clicks++);
             Assert.False(Find<Transform>("VideoLock").gameObject.activeSelf);
             Assert.Null(Tap("VideoLockedButton"));
             Assert.Equal(1, clicks);
 
             Assert.Null(Tap("HomeButton"));
-            Assert.Null(Tap("PlayButton"));
+            Assert.Null(Tap("GameButton"));
             Assert.True(Find<Transform>("VideoLock").gameObject.activeSelf);
             Assert.Null(Tap("VideoLockedButton"));
             Assert.Contains("design SelectRewarded:VideoLocked:available 0", GameAnalytics.events);
@@ -140,7 +142,7 @@ namespace Game.Tests
         [Fact]
         public void BannerLoadsAtConsentShowsWhenTheCrossPromoClosesAndHidesOrIsDestroyed()
         {
-            Boot();
+            TrickShotStart.Scenes.StartGame();
             Wait(0.2f);
             Assert.False(IronSource.Agent.isBannerDisplayed);
             Wait(1.5f);
@@ -268,7 +270,10 @@ namespace Game.Tests
             NotificationManager.instance.RegisterScheduler(() => new NotificationJob { title = "Now", delay = TimeSpan.Zero });
 
             Host.SendToAll("OnApplicationPause", true);
-            Assert.Equal(new[] { ("Gift", "Come back", TimeSpan.FromHours(2)) }, Assets.SimpleAndroidNotifications.NotificationManager.scheduled.Select(n => (n.title, n.message, n.delay)));
+            // Beside the game's own (the daily missions').
+            var scheduled = Assets.SimpleAndroidNotifications.NotificationManager.scheduled.Select(n => (n.title, n.message, n.delay)).ToList();
+            Assert.Contains(("Gift", "Come back", TimeSpan.FromHours(2)), scheduled);
+            Assert.DoesNotContain(scheduled, n => n.title == "Now");
             Host.SendToAll("OnApplicationPause", false);
             Assert.Empty(Assets.SimpleAndroidNotifications.NotificationManager.scheduled);
             Assert.Equal(2, FB.activationCount);

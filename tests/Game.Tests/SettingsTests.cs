@@ -52,6 +52,8 @@ namespace Game.Tests
             Boot();
             AudioSource[] sources = SoundManager.instance.transform.parent.GetComponentsInChildren<AudioSource>();
             Assert.Equal(3, sources.Length);
+            // The intro's engine loop plays from the start screen.
+            sources[0].played.Clear();
             Assert.Null(Tap("SettingsButton"));
             Assert.Equal(new[] { "button" }, sources[0].played.Select(c => c.name));
 

@@ -35,14 +35,16 @@ namespace Game.Tests
         /// <summary>Boots the start's scenes with more put under the popup host, as another scene file would.</summary>
         private static void BootWithPopups(Action<Transform> popups)
         {
+            Scenes.GameModes = new List<GameMode> { Scenes.GameModeAsset<GameMode>("classic", "Classic", Color.white) };
             SceneManager.Register("Boot", Scenes.Boot);
+            SceneManager.Register("Classic", Scenes.Classic);
             SceneManager.Register("Views", () =>
             {
                 Scenes.Views();
                 popups(UnityEngine.Object.FindObjectOfType<PopupView>(true).transform);
             });
             SceneManager.LoadNow("Boot");
-            Host.Step();
+            UntilViewsAreUp();
         }
 
         [Fact]

@@ -143,7 +143,7 @@ namespace Game.Tests
             Assert.Equal(1f, Find<StartScreen>().canvasGroup.alpha);
             Assert.Equal((true, false), (start.activeSelf, game.activeSelf));
 
-            Assert.Null(Tap("PlayButton"));
+            Assert.Null(Tap("GameButton"));
             Assert.Equal((false, true), (start.activeSelf, game.activeSelf));
             Assert.Equal(new[] { "enter 1", "quit 0" }, seen.OrderBy(s => s));
             seen.Clear();

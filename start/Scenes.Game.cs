@@ -37,7 +37,8 @@ namespace TrickShotStart
             UIManager ui = Add<UIManager>("UIManager", null);
             GameManager game = Add<GameManager>("GameManager", null);
             Add<BonusManager>("BonusManager", null);
-            Add<LevelGenerator>("LevelGenerator", null).Set("_levels", new List<GameObject> { Level("Level1", 4), Level("Level2", 3) });
+            var levels = new List<GameObject> { Level("Level1", 4), Level("Level2", 3) };
+            Add<LevelGenerator>("LevelGenerator", null).Set("_levels", levels);
             Add<EnvironmentManager>("EnvironmentManager", null).Set("_backgroundPrefab", Host.Prefab(Make("Background", null, typeof(SpriteRenderer))));
             SceneAudioManager audio = Add<SceneAudioManager>("SceneAudioManager", null);
             audio.hopSnd = new List<AudioClip>(Clips("hop"));
@@ -66,6 +67,7 @@ namespace TrickShotStart
 
             MotoIntro();
             game.gymnast = Gymnast();
+            GameplayModes(canvas, game.gymnast, levels);
         }
 
         private static MissionData Mission(string completion, int objective)

@@ -12,8 +12,9 @@ namespace TrickShotStart
 {
     /// <summary>
     /// The game's scenes, built from its own classes with the serialized values their code implies.
-    /// Build index = order of registration: 0 the boot scene (managers, splash), 1 the game mode
-    /// scene (MainProcess and the run), then the UI scene "Views" that MainProcess adds once.
+    /// Build index = order of registration: 0 the boot scene (managers, splash), 1 the first game
+    /// mode's scene (MainProcess and the run), the other modes' scenes, then the UI scene "Views"
+    /// that MainProcess adds once.
     /// </summary>
     public static partial class Scenes
     {
@@ -28,6 +29,7 @@ namespace TrickShotStart
             GameModes = new List<GameMode> { GameModeAsset<GameMode>("classic", "Classic", new Color(1f, 0.6f, 0.1f)) };
             SceneManager.Register("Boot", Boot);
             SceneManager.Register("Classic", Classic);
+            RegisterModes();
             SceneManager.Register("Views", Views);
         }
 
@@ -66,6 +68,7 @@ namespace TrickShotStart
             // The splash covers the loading; when it has faded, the last played mode opens.
             Transform splash = Make("SplashCanvas", null, typeof(Canvas)).transform;
             Make("Splash", splash, typeof(SplashScreen), typeof(SplashscreenTimer));
+            BootModes(splash);
         }
 
         /// <summary>A game mode's scene: the modes of MainProcess (the Game mode plays the run) and the run itself.</summary>
@@ -77,8 +80,9 @@ namespace TrickShotStart
                 modes[i] = i == 1 ? ScriptableObject.CreateInstance<TSGameMode>() : ScriptableObject.CreateInstance<Mode>();
                 modes[i].name = ModeNames[i];
             }
-            Add<MainProcess>("MainProcess", null).Set("_modes", modes).Set("_uiSceneName", "Views").Set("initialMode", 0);
+            // The current game mode is set before MainProcess's first mode shows the pages that read it (GameModeLabel).
             Add<GameModesManager>("GameModesManager", null).Set("_gameModes", GameModes);
+            Add<MainProcess>("MainProcess", null).Set("_modes", modes).Set("_uiSceneName", "Views").Set("initialMode", 0);
             GameplayRun();
         }
 
@@ -88,11 +92,15 @@ namespace TrickShotStart
         static partial void BootRewards();
         static partial void BootProgression();
         static partial void GameplayRun();
+        static partial void RegisterModes();
+        static partial void BootModes(Transform splash);
+        static partial void GameplayModes(Transform canvas, Gymnast gymnast, List<GameObject> levels);
         static partial void ViewsServices(Transform viewport, Transform popups, List<ViewManager.ViewConfig> views);
         static partial void ViewsShop(Transform viewport, Transform popups, List<ViewManager.ViewConfig> views);
         static partial void ViewsRewards(Transform viewport, Transform popups, List<ViewManager.ViewConfig> views);
         static partial void ViewsProgression(Transform viewport, Transform popups, List<ViewManager.ViewConfig> views);
         static partial void ViewsGame(Transform viewport, Transform popups, List<ViewManager.ViewConfig> views);
+        static partial void ViewsModes(Transform viewport, Transform popups, List<ViewManager.ViewConfig> views);
 
         public static void Views()
         {
@@ -136,6 +144,7 @@ namespace TrickShotStart
             ViewsRewards(viewport, popups.transform, views);
             ViewsProgression(viewport, popups.transform, views);
             ViewsGame(viewport, popups.transform, views);
+            ViewsModes(viewport, popups.transform, views);
             manager.Set("m_Configs", views.ToArray());
 
             // The UI scene is loaded once and lives for the whole session (MainProcess._uiSceneLoaded).

@@ -26,13 +26,14 @@ public class TargetAngle : MonoBehaviour
         this.speedFactor = speedFactor;
         this.force = force;
         this.difStopMotor = difStopMotor;
+        // Enabled first: its OnEnable saves the limits before they widen.
+        enabled = true;
         var limits = joint.limits;
         // The limits widen to include the target so the motor can reach it. OnDisable puts back
         // the saved limits.
         limits.max = Mathf.Max(limits.max, targetAngle);
         limits.min = Mathf.Min(limits.min, targetAngle);
         joint.limits = limits;
-        enabled = true;
     }
 
     public void StopTargetAngle()

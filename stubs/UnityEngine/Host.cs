@@ -80,6 +80,19 @@ namespace UnityEngine
             return go;
         }
 
+        /// <summary>
+        /// An asset as the player loads it: its serialized values first, then Awake and OnEnable
+        /// (CreateInstance sends them at once, before any value is set).
+        /// </summary>
+        public static T Asset<T>(Action<T> serialized) where T : ScriptableObject
+        {
+            var asset = (T)Activator.CreateInstance(typeof(T), true);
+            serialized(asset);
+            Call(asset, FindMethod(typeof(T), "Awake", 0), null);
+            Call(asset, FindMethod(typeof(T), "OnEnable", 0), null);
+            return asset;
+        }
+
         /// <summary>Runs the player loop for the given seconds of unscaled time.</summary>
         public static void Run(float seconds)
         {

@@ -210,6 +210,7 @@ namespace TrickShotStart
             foreach (string id in ids)
             {
                 if (id == FCStartPageManager.PAGE_SHOP) InventoryStartPage(pages);
+                else if (id == FCStartPageManager.PAGE_MISSIONS) MissionsStartPage(pages);
                 else Add<Page>(id, pages).Set("_modeId", id == FCStartPageManager.PAGE_HOME ? 0 : -1);
             }
             pager.Set("_pageContainer", pages).Set("_defaultPageId", FCStartPageManager.PAGE_HOME)

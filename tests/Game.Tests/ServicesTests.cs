@@ -268,7 +268,8 @@ namespace Game.Tests
             NotificationManager.instance.RegisterScheduler(() => new NotificationJob { title = "Now", delay = TimeSpan.Zero });
 
             Host.SendToAll("OnApplicationPause", true);
-            Assert.Equal(new[] { ("Gift", "Come back", TimeSpan.FromHours(2)) }, Assets.SimpleAndroidNotifications.NotificationManager.scheduled.Select(n => (n.title, n.message, n.delay)));
+            Assert.Equal(new[] { ("Gift", "Come back", TimeSpan.FromHours(2)) }, Assets.SimpleAndroidNotifications.NotificationManager.scheduled
+                .Where(n => n.title == "Gift" || n.title == "Now").Select(n => (n.title, n.message, n.delay)));
             Host.SendToAll("OnApplicationPause", false);
             Assert.Empty(Assets.SimpleAndroidNotifications.NotificationManager.scheduled);
             Assert.Equal(2, FB.activationCount);

@@ -348,10 +348,12 @@ namespace TORDATRA.BrariDex
                 _achievementDictionary[Data.Achievements[i].Name] = Data.Achievements[i];
             }
 
-            // Fills _inGameData.DailyMissions for today before CheckMissionDay compares days.
-            GetDailyMissions();
-
+            // Closes a saved day that has ended while its seeds are still the ones it was drawn
+            // with; today's draw moves them.
             CheckMissionDay();
+
+            // Fills _inGameData.DailyMissions for today.
+            GetDailyMissions();
 
             if (_notify)
             {
@@ -683,7 +685,7 @@ namespace TORDATRA.BrariDex
                 _inGameData.GlobalClaimCount++;
                 bHasClaimedMissionGlobalReward = true;
 
-                InvokeClaimedGlobalMissionEvent(Data.GlobalReward);
+                InvokeClaimedGlobalMissionEvent(new GlobalMissionReward { Rewards = new[] { reward } });
             }
 
             return bHasClaimedMissionGlobalReward;
@@ -841,7 +843,7 @@ namespace TORDATRA.BrariDex
         /// </summary>
         public TimeSpan GetTimeBeforeNextDailyMission()
         {
-            DateTime nowDateTime = DateTime.Now;
+            DateTime nowDateTime = DateTime.Now.AddDays(_inGameData.MissionDayOffset);
             int startDiff = GetDailyMissionID();
 
             // calculate the final date when the mission ends
@@ -1063,11 +1065,11 @@ namespace TORDATRA.BrariDex
 
             if (_inGameData.MissionDay != daynb)
             {
+                // Recomputes the old day's set from the saved seeds, before the reset moves them,
+                // rather than trusting the cached array.
+                var PreviousDailyMissions = GetDailyMissions(_inGameData.MissionDay);
                 ResetMissionsProgression();
 
-                // Recomputes the old day's set from the saved seeds rather than trusting the
-                // cached array.
-                var PreviousDailyMissions = GetDailyMissions(_inGameData.MissionDay);
                 for (int i = 0; i < MissionsPerDay; i++)
                 {
                     _previousMissionIndex[i] = Array.IndexOf<AchievementData>(Data.Missions, PreviousDailyMissions[i]);
@@ -1750,7 +1752,7 @@ namespace TORDATRA.BrariDex
                 {
                     if (!SkinManager.IsSkinUnlockedInSave(xpSkin.skin))
                     {
-                        SkinManager.instance.UnlockSkin(xpSkin.skin, false);
+                        SkinManager.instance.UnlockSkin(xpSkin.skin, true);
                         onXPSkinUnlocked?.Invoke(xpSkin.skin);
 
                         hasUnlockedSkin = true;
@@ -1799,6 +1801,7 @@ namespace TORDATRA.BrariDex
                 }
 
                 CheckJSON();
+                gameData = _inGameData;
             }
 
             // Copies the dictionary into its serializable form before JsonUtility writes it.

@@ -22,15 +22,6 @@ namespace TrickShotStart
         /// </summary>
         static partial void GameplayRun()
         {
-            // The run counts its deeds toward daily missions (FCCompletions); until the progression's
-            // boot part places its manager, one of ours with three missions, kept for the session.
-            if (Object.FindObjectOfType<ProgressionManager>(true) == null)
-            {
-                ProgressionData missions = ScriptableObject.CreateInstance<ProgressionData>();
-                missions.Missions = new[] { Mission("HitBox", 3), Mission("UnlockCharacter", 1), Mission("DoMissions", 3) };
-                missions.Achievements = new AchievementData[0];
-                Add<ProgressionManager>("ProgressionManager", null).Data = missions;
-            }
             Add<TimeManager>("TimeManager", null);
             // Before UIManager: its OnDestroy reaches UIManager.instance, so it must go first when the scene unloads.
             Add<SceneCompletionManager>("SceneCompletionManager", null);
@@ -59,8 +50,7 @@ namespace TrickShotStart
                 RewardScreen("DeadScreen", "", canvas, 3, "NICE TRY!", "NOT BAD!"),
                 RewardScreen("SuccessScreen", "Success", canvas, 4, "LEVEL COMPLETE!", "AWESOME!"),
                 Make("SkinSelectionScreen", canvas),
-                // The missions summary: its MissionsScreen is placed by the progression's part.
-                Make("MissionsProgressPlaceholder", canvas),
+                MissionsProgressScreen(canvas),
                 Make("ScreenshotScreen", canvas),
             };
             ui.instructionLbl = Label("GrabInstruction", ui.screens[1].transform);
@@ -69,9 +59,6 @@ namespace TrickShotStart
             game.gymnast = Gymnast();
             GameplayModes(canvas, game.gymnast, levels);
         }
-
-        private static MissionData Mission(string completion, int objective)
-            => new MissionData { Name = completion, FirstDayMission = true, Levels = new[] { new AchievementLevel { Objective = objective, Reward = 50 } } };
 
         /// <summary>The start screen, which fades in once, and its play button.</summary>
         private static GameObject StartScreen(Transform parent, UIManager ui)

@@ -221,7 +221,7 @@ namespace TrickShotStart
             {
                 if (id == FCStartPageManager.PAGE_SHOP) InventoryStartPage(pages);
                 else if (id == FCStartPageManager.PAGE_HOME) Add<TSHomePage>(id, pages).Set("_modeId", 0);
-                else Add<Page>(id, pages).Set("_modeId", -1);
+                else MissionsStartPage(pages);
             }
             pager.Set("_pageContainer", pages).Set("_defaultPageId", FCStartPageManager.PAGE_HOME)
                 .Set("_showModesId", new List<int> { 0 }).Set("_closeModeId", 1).Set("_pagesToExcludeOnSoftLaunch", new Page[0]);

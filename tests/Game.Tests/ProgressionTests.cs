@@ -329,8 +329,9 @@ namespace Game.Tests
             int day = Progression.GetDailyMissionID();
             Assert.Null(Tap("DebugMissionDayButton"));
             Assert.Equal(day + 1, Progression.GetDailyMissionID());
+            int[] before = Progression.GetAchievements().Select(Progression.GetAchievementProgression).ToArray();
             Assert.Null(Tap("DebugAchievementsButton"));
-            Assert.All(Progression.GetAchievements(), a => Assert.Equal(999999, Progression.GetAchievementProgression(a)));
+            Assert.Equal(before.Select(p => p + 999999), Progression.GetAchievements().Select(Progression.GetAchievementProgression));
             Assert.Null(Tap("DebugSubscriptionButton"));
             Assert.Equal(DateTime.Today.AddDays(-1), DateTime.Parse(PlayerPrefs.GetString("lastDailyReward")));
             Assert.Null(Tap("DebugNotificationDelayButton"));

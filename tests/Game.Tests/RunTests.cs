@@ -117,6 +117,8 @@ namespace Game.Tests
             Assert.Equal(("PERFECT", 1, 1), (bonus, GameManager.instance.nbBonus, reached));
             Assert.True(GameManager.instance.finished);
             Assert.Equal(1, PlayerPrefs.GetInt("ClassicCurrentLevel"));
+            // The run moved the day's missions: their summary's continue leads to the success screen.
+            Do("tap ProgressMissionsClaimButton");
             Assert.Equal((int)UIManager.Screen.Success, Mode);
             Wait(2f);
             Assert.Equal("3", TextOf("SuccessRewardTotal"));
@@ -185,7 +187,9 @@ namespace Game.Tests
             Do("contact Gymnast Coin1", "contact Gymnast Coin2");
             GrabThenFall();
             Do("wait 2.1", "tap NoThanksButton");
-            Assert.Equal(((int)UIManager.Screen.Dead, 1), (Mode, ended));
+            Assert.Equal(((int)UIManager.Screen.MissionsProgress, 1), (Mode, ended));
+            Do("tap ProgressMissionsClaimButton");
+            Assert.Equal((int)UIManager.Screen.Dead, Mode);
             Wait(2f);
             Assert.Equal(("2", "CLAIM"), (TextOf("RewardTotal"), TextOf("ClaimText")));
             Assert.Matches("^CLAIM x[248]$", TextOf("ClaimXText"));
@@ -207,7 +211,7 @@ namespace Game.Tests
             int coins = StatsManager.instance.currency;
             Do("contact Gymnast Coin1");
             GrabThenFall();
-            Do("wait 2.1", "tap NoThanksButton", "wait 2");
+            Do("wait 2.1", "tap NoThanksButton", "tap ProgressMissionsClaimButton", "wait 2");
             int multiplier = int.Parse(TextOf("ClaimXText").Substring("CLAIM x".Length));
             Do("tap ClaimXButton", "wait 4");
             Assert.Equal(coins + multiplier, StatsManager.instance.currency);
@@ -220,7 +224,7 @@ namespace Game.Tests
             StartRun();
             GameManager manager = GameManager.instance;
             GrabThenFall();
-            Do("wait 2.1", "tap NoThanksButton", "wait 0.1");
+            Do("wait 2.1", "tap NoThanksButton", "tap ProgressMissionsClaimButton", "wait 0.1");
             Assert.NotSame(manager, GameManager.instance);
         }
 

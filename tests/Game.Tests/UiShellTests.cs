@@ -135,7 +135,7 @@ namespace Game.Tests
         public void SelectingAModeOpensItsScreenAndClosesThePreviousOne()
         {
             Boot();
-            GameObject start = Find<StartScreen>().gameObject, game = Find<ModeViewGOSetActive>().gameObject;
+            GameObject start = Find<StartScreen>().gameObject, game = Find<ModeViewGOSetActive>("GameScreen").gameObject;
             var seen = new List<string>();
             ModeView.OnModeEnterTransitionComplete += m => seen.Add("enter " + m);
             ModeView.OnModeQuitTransitionComplete += m => seen.Add("quit " + m);

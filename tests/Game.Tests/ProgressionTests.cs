@@ -36,8 +36,6 @@ namespace Game.Tests
         /// </summary>
         private static void MissionsAfterARun()
         {
-            if (!UnityEngine.Object.FindObjectsOfType<ModeViewGOSetActive>(true).Any(v => v.name == "MissionsProgress"))
-                Host.Build(() => Scenes.MissionsProgressScreen(new GameObject("GameCanvas", typeof(Canvas)).transform));
             MainProcess.instance.SetMode((int)UIManager.Screen.Game);
             MainProcess.instance.SetMode((int)UIManager.Screen.MissionsProgress);
             Wait(1f);
@@ -45,15 +43,9 @@ namespace Game.Tests
 
         /// <summary>
         /// After a claim the missions screen moves on (MissionsScreenBase.NextScreen): with nothing
-        /// caught in the run, GameManager.Restart reloads the level while the coins fly. Without the
-        /// gameplay scene's GameManager, the level is reloaded here the same way.
+        /// caught in the run, GameManager.Restart reloads the level while the coins fly.
         /// </summary>
-        private static void ScreenMovesOn()
-        {
-            Wait(1.3f);
-            if (GameManager.instance == null) SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
-            Wait(2f);
-        }
+        private static void ScreenMovesOn() => Wait(3.3f);
 
         /// <summary>A day passes, as the debug menu's mission-day button moves it; the next play checks the day.</summary>
         private static void NextDay()

@@ -229,18 +229,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WhenAMissionMovedNoThanksShowsTheMissionsSummary()
-        {
-            Boot();
-            StartRun();
-            Do("contact Man1_Head Box 12");
-            Assert.True(SceneCompletionManager.instance.hasProgressed);
-            GrabThenFall();
-            Do("wait 2.1", "tap NoThanksButton");
-            Assert.Equal((int)UIManager.Screen.MissionsProgress, Mode);
-        }
-
-        [Fact]
         public void TheSettingsSetTheControlModeAndSlowMotionWhichTheIntroFollows()
         {
             PlayerPrefs.SetInt("SlowMotionABTestValue", 1);

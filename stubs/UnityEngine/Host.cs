@@ -185,9 +185,7 @@ namespace UnityEngine
                 case null: return !endOfFrame;
                 case WaitForEndOfFrame _: return endOfFrame;
                 case WaitForSeconds _: return !endOfFrame && Time.time >= co.resumeAt;
-                case WaitForSecondsRealtime _: return !endOfFrame && Time.unscaledTime >= co.resumeAt;
                 case Coroutine other: return !endOfFrame && (other.done || other.stopped || !other.owner);
-                case CustomYieldInstruction custom: return !endOfFrame && !custom.keepWaiting;
                 case AsyncOperation op: return !endOfFrame && op.isDone;
                 default: return !endOfFrame;
             }
@@ -213,11 +211,10 @@ namespace UnityEngine
                 catch (Exception e) { Report(e); co.stopped = true; return; }
                 if (!more) { co.stack.Pop(); continue; }
                 object y = top.Current;
+                // Nested routines and custom instructions (WaitForSecondsRealtime, WaitUntil, WaitWhile) run as enumerators.
                 if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
                 co.waitingOn = y;
                 if (y is WaitForSeconds ws) co.resumeAt = Time.time + ws.seconds;
-                if (y is WaitForSecondsRealtime wr) co.resumeAt = Time.unscaledTime + wr.waitTime;
-                if (y is CustomYieldInstruction c && !c.keepWaiting && !(y is WaitForSecondsRealtime)) continue;
                 return;
             }
             co.done = true;

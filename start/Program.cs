@@ -28,8 +28,8 @@ namespace TrickShotStart
                 if (error != null) Console.WriteLine("! " + error);
                 Console.WriteLine(ScreenText.Describe());
             }
-            // The player leaves the app: it goes to the background, then is closed.
-            Host.SendToAll("OnApplicationPause", true);
+            // The player leaves the app: it goes to the background, then is closed (unless the game quit by itself).
+            if (!Host.quitRequested) Host.SendToAll("OnApplicationPause", true);
             Application.Quit();
             return 0;
         }

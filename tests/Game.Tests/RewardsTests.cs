@@ -65,11 +65,13 @@ namespace Game.Tests
             Assert.IsType<UnlimitedFortuneWheelPopup>(PopupView.currentPopup);
             Assert.Equal(new[] { "100", "25", "50" }, new[] { TextOf("PieAmount0"), TextOf("PieAmount1"), TextOf("PieAmount2") });
             Assert.Null(Tap("WheelSpinButton"));
-            Assert.Equal(coins + 100, StatsManager.instance.currency);
+            // The won coins fly to the balance, which takes them as they land.
+            Assert.Equal(coins, StatsManager.instance.currency);
             Assert.True(PlayerPrefs.HasKey("nextFreeSpin"));
             Assert.NotNull(Tap("MainButton"));
 
             Wait(9f);
+            Assert.Equal(coins + 100, StatsManager.instance.currency);
             Assert.True(Find<ShrinkingFortuneWheelObject>().IsShrinked());
             Assert.Equal(3, Wheel().GetAvailableRewards().Count);
             Assert.Matches(@"^0[34]:5\d:\d\d$", TextOf("WheelTimerText"));

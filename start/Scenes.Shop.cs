@@ -125,7 +125,7 @@ namespace TrickShotStart
         {
             TSInventoryPage page = Add<TSInventoryPage>(FCStartPageManager.PAGE_SHOP, pages);
             var containers = new List<TSInventoryPage.SkinContainer>();
-            foreach (var (pool, rarity) in new[] { ("Default", SkinRarity.Common), ("Default", SkinRarity.Rare), ("Default", SkinRarity.Epic), ("VIP", SkinRarity.Legendary) })
+            foreach (var (pool, rarity) in new[] { ("Default", SkinRarity.Common), ("Default", SkinRarity.Rare), ("Default", SkinRarity.Epic), ("VIP", SkinRarity.Legendary), ("Gift", SkinRarity.Secret) })
             {
                 Transform section = Make(rarity + "Section", page.transform).transform;
                 Add<LocalizedTMP>(rarity + "Title", section).Set("_localizationId", (LocalizationKey)RarityTextIds[rarity]);

@@ -1,0 +1,19 @@
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The scene data that lets the game's own classes run: skins, the inventory preview, the store buttons.</summary>
+    public class SceneDataTests : World
+    {
+        [Fact]
+        public void TheWornSecretSkinIsShownWithItsName()
+        {
+            PlayerPrefs.SetInt("SKIN_secret_ninja", 1);
+            PlayerPrefs.SetString("SEL__Character", "secret_ninja");
+            Boot();
+            Assert.Equal("Ninja", Find<TextMeshProUGUI>("CurrentSkinName").text);
+        }
+    }
+}

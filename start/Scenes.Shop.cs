@@ -135,6 +135,8 @@ namespace TrickShotStart
             SocialItem("FacebookItem", social, "RiderFacebook", SocialNetwork.Facebook);
             SocialItem("InstagramItem", social, "BikeInstagram", SocialNetwork.Instagram);
             SocialItem("TwitterItem", social, "HelmetTwitter", SocialNetwork.Twitter);
+            // The preview of the worn skins: a tap makes the biker show off (GameModeIntro's cool move).
+            Button("InventoryPreview", page.transform, typeof(InventoryPreview));
             page.Set("_category", FCSkinData.CATEGORY_CHARACTER).Set("_containers", containers.ToArray())
                 .Set("_currentSkinName", Add<TextMeshProUGUI>("CurrentSkinName", page.transform)).Set("_currentSkinImage", Add<Image>("CurrentSkinImage", page.transform))
                 .Set("_skinItemPrefab", TSItemPrefab()).Set("_itemSelection", Make("TSSelection", page.transform).transform).Set("_socialItemsContainer", social);

@@ -15,5 +15,13 @@ namespace Game.Tests
             Boot();
             Assert.Equal("Ninja", Find<TextMeshProUGUI>("CurrentSkinName").text);
         }
+
+        [Fact]
+        public void ATapOnTheInventoryPreviewMakesTheBikerPopAWheelie()
+        {
+            Boot();
+            Assert.Null(Tap("InventoryPreview"));
+            Assert.True(Find<MotoIntro>().motorbikeAnimator.IsTriggerSet("Wheelie"));
+        }
     }
 }

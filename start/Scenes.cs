@@ -108,11 +108,13 @@ namespace TrickShotStart
             Transform canvas = Make("Canvas", null, typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster), typeof(DynamicFontInitializer)).transform;
             canvas.GetComponent<DynamicFontInitializer>().Set("_preAllocateOnAwake", true);
             canvas.GetComponent<CanvasScaler>().referenceResolution = new Vector2(1080, 1920);
+            // The screen-space canvas covers the screen; the viewport, the safe area and the Hud stretch over it.
+            Stretch(canvas);
             var views = new List<ViewManager.ViewConfig>();
             ViewManager manager = canvas.gameObject.AddComponent<ViewManager>();
             Transform viewport = Make("Viewport", canvas).transform;
             Stretch(viewport);
-            Make("SafeArea", viewport, typeof(SafeArea));
+            Stretch(Make("SafeArea", viewport, typeof(SafeArea)).transform);
 
             CurrencyView currency = Add<CurrencyView>("CurrencyView", viewport);
             currency.Set("_currencyText", Label("Coins", currency.transform));
@@ -127,6 +129,7 @@ namespace TrickShotStart
             views.Add(new ViewManager.ViewConfig { View = notices, ActiveOnStart = true });
 
             Transform hud = Make("Hud", viewport, typeof(SafeAreaAdapter), typeof(AheadOfSafeArea)).transform;
+            Stretch(hud);
             Add<ScoreDisplay>("Score", hud).Set("_text", Label("ScoreText", hud, "0"));
             Add<BestScoreDisplay>("BestScore", hud).Set("_text", Label("BestScoreText", hud)).Set("_disableIfZero", true);
             Button("GameButton", hud, typeof(SetModeButton)).GetComponent<SetModeButton>().Set("_modeId", 1);

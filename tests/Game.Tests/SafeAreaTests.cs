@@ -27,6 +27,9 @@ namespace Game.Tests
             Transform hud = Find<SafeAreaAdapter>().transform;
             Near(new Vector2(0f, -102f * Scale), hud, true);
             Near(new Vector2(0f, -117f * Scale), hud, false);
+            // Both stretch over the viewport (the screen, 2436 high), so their rects are the screen less or plus the offsets.
+            Assert.Equal(2436f - 234f * Scale, ((RectTransform)safe).rect.height, 2);
+            Assert.Equal(2436f + 15f * Scale, ((RectTransform)hud).rect.height, 2);
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using TORDATRA.BrariDex;
 using TORDATRA.BrariDex.Tracking;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using static TrickShotStart.Build;
 
@@ -12,6 +13,9 @@ namespace TrickShotStart
     {
         /// <summary>Ids of the services' localized texts (rows of Localization.csv).</summary>
         private const int NoVideoTextId = 4001;
+
+        /// <summary>The store's id of the no-ads product.</summary>
+        public const string NoAdsProductId = "NoAds";
 
         /// <summary>The services' managers: consent and cross-promo, ads, tracking, game services, notifications, sharing, A/B tests.</summary>
         static partial void BootServices()
@@ -55,7 +59,10 @@ namespace TrickShotStart
             Transform hud = viewport.Find("Hud");
             RewardedVideoButton video = Button("VideoCoinsButton", hud, typeof(FCRewardedVideoButton)).GetComponent<RewardedVideoButton>();
             video.Set("_amountText", Label("VideoCoinsText", video.transform));
-            Button("NoAdsButton", hud, typeof(NoAdsButton));
+            // A codeless store button of the no-ads product, whose purchase turns the ads off for good.
+            NoAdsButton noAds = Button("NoAdsButton", hud, typeof(IAPButton), typeof(NoAdsButton)).GetComponent<NoAdsButton>().Set("_noAdsShopItemId", NoAdsProductId);
+            noAds.GetComponent<IAPButton>().productId = NoAdsProductId;
+            noAds.GetComponent<IAPButton>().onPurchaseComplete.AddListener(product => AdsManager.instance.DisableAds(true));
             Button("LeaderboardButton", hud, typeof(LeaderBoardButton));
             Button("ShareButton", hud, typeof(ShareButton));
             Make("CrossPromoSquare", hud, typeof(CrossPromoSquare));

@@ -1,5 +1,8 @@
 using TMPro;
+using TrickShotStart;
+using TORDATRA.BrariDex;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 
 namespace Game.Tests
@@ -22,6 +25,24 @@ namespace Game.Tests
             Boot();
             Assert.Null(Tap("InventoryPreview"));
             Assert.True(Find<MotoIntro>().motorbikeAnimator.IsTriggerSet("Wheelie"));
+        }
+
+        [Fact]
+        public void TheBoughtNoAdsProductTurnsTheAdsOffForGoodAndHidesItsButton()
+        {
+            Boot();
+            CodelessIAPStoreListener.Instance.SetOwned(Scenes.NoAdsProductId);
+            try
+            {
+                Assert.Null(Tap("NoAdsButton"));
+                Wait(0.1f);
+                Assert.True(AdsManager.instance.hasBoughtNoAds);
+                Assert.False(Find<NoAdsButton>().gameObject.activeSelf);
+            }
+            finally
+            {
+                CodelessIAPStoreListener.Instance.SetOwned(Scenes.NoAdsProductId, false);
+            }
         }
     }
 }

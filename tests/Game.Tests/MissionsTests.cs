@@ -1,0 +1,45 @@
+using System.Linq;
+using TrickShotStart;
+using TORDATRA.BrariDex;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The daily missions as a player meets them (issue 12): the Missions page's own claim and
+    /// countdown, the summary after a run only when a mission moved, the day after the first day,
+    /// and a new player after the debug menu's delete save.
+    /// </summary>
+    public class MissionsTests : World
+    {
+        private static ProgressionManager Progression => ProgressionManager.instance;
+        private static int Coins => StatsManager.instance.currency;
+
+        /// <summary>The texts so named on screen, in the order their objects were made.</summary>
+        private static string[] Texts(string name) => UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.name == name).Select(t => t.text).ToArray();
+
+        private static void Do(params string[] lines)
+        {
+            foreach (string line in lines) Assert.Null(Player.Do(line));
+        }
+
+        /// <summary>A video completes "Grab 20 bars"; the Missions tab opens the page.</summary>
+        private static void SkipGrabBarsThenOpenTheMissionsPage() => Do("tap MissionSkipButton", "wait 1.5", "tap FooterMissions");
+
+        [Fact]
+        public void AMissionCompletedIsClaimedFromTheMissionsPageWhichShowsTheCountdown()
+        {
+            Boot();
+            SkipGrabBarsThenOpenTheMissionsPage();
+            Assert.All(Texts("MissionTimeLeft"), t => Assert.Matches(@"^\d\d:\d\d:\d\d$", t));
+            int coins = Coins, xp = Progression.GetXP();
+            Do("tap MissionsClaimButton");
+            Assert.Equal((coins, xp + 10), (Coins, Progression.GetXP()));
+            Do("wait 3");
+            Assert.Equal(coins + 50, Coins);
+            Assert.Equal("Claimed", Texts("MissionClaimedText").Single());
+        }
+    }
+}

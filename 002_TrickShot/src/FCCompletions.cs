@@ -34,14 +34,23 @@ public static class FCCompletions
     }
 
     /// <summary>
-    /// Adds one. Returns true when today's missions hold one of that name, which then moved unless
-    /// it was already complete or claimed.
+    /// Adds one. Returns true when one of today's missions of that name moved: not when it was
+    /// already complete or claimed.
     /// </summary>
     public static bool Increment(CompletionType type)
     {
         string name = type.ToString();
-        ProgressionManager.instance.IncrementAchievement(name);
-        // IncrementMission checks the day first, so today's set is known only after it.
-        return ProgressionManager.instance.IncrementMission(name, 1) && ProgressionManager.instance.IsDailyMission(name);
+        ProgressionManager progression = ProgressionManager.instance;
+        progression.IncrementAchievement(name);
+        // The day is checked first, so the count compared is today's.
+        progression.CheckMissionDay();
+        if (!progression.IsDailyMission(name))
+        {
+            return false;
+        }
+        AchievementData mission = progression.GetMission(name);
+        int before = progression.GetMissionProgression(mission);
+        progression.IncrementMission(mission, 1);
+        return progression.GetMissionProgression(mission) != before;
     }
 }

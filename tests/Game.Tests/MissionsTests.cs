@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using TrickShotStart;
 using TORDATRA.BrariDex;
@@ -40,6 +42,25 @@ namespace Game.Tests
             Do("wait 3");
             Assert.Equal(coins + 50, Coins);
             Assert.Equal("Claimed", Texts("MissionClaimedText").Single());
+        }
+
+        /// <summary>Each run counts "Play 3 runs" until it is complete; the fourth moves nothing.</summary>
+        [Fact]
+        public void OnlyARunThatMovesAMissionEndsOnTheMissionsSummary()
+        {
+            Boot();
+            var errors = new List<string>();
+            Action<string, string, LogType> listen = (text, stack, type) => { if (type == LogType.Error) errors.Add(text); };
+            Debug.onLog += listen;
+            for (int run = 1; run <= 4; run++)
+            {
+                Do("tap PlayButton", "wait 0.3", "anim Biker CallSendMessage JumpComplete", "contact Gymnast DeathZone", "wait 2.1", "tap NoThanksButton");
+                Assert.Equal(run < 4, MainProcess.instance.currentMode().id == (int)UIManager.Screen.MissionsProgress);
+                if (run < 4) Do("tap ProgressMissionsClaimButton", "wait 3");
+            }
+            Debug.onLog -= listen;
+            // The Missions page's hidden list is no longer focused by the summary.
+            Assert.Empty(errors);
         }
     }
 }

@@ -62,5 +62,24 @@ namespace Game.Tests
             // The Missions page's hidden list is no longer focused by the summary.
             Assert.Empty(errors);
         }
+
+        [Fact]
+        public void TheDayAfterTheFirstKeepsItsUnclaimedMissionsAndItsSetAfterARestart()
+        {
+            UsePrefsFile();
+            Boot();
+            SkipGrabBarsThenOpenTheMissionsPage();
+            Do("tap MissionsClaimButton", "wait 3", "tap DebugMenuButton", "tap DebugMissionDayButton", "tap DebugCloseButton", "wait 1.1");
+            string[] day2 = Texts("MissionObjective");
+            Assert.Equal(("Play 3 runs", "Catch 5 coins"), (day2[0], day2[2]));
+            Assert.DoesNotContain("Grab 20 bars", day2);
+            Assert.Equal(3, day2.Distinct().Count());
+
+            Host.SendToAll("OnApplicationPause", true);
+            PlayerPrefs.Save();
+            Relaunch();
+            Boot();
+            Assert.Equal(day2, Texts("MissionObjective"));
+        }
     }
 }

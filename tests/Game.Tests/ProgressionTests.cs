@@ -137,7 +137,7 @@ namespace Game.Tests
 
         /// <summary>Also the check of gap #21: after a new set, the reminder still comes at the next 15:00.</summary>
         [Fact]
-        public void AVideoSkipsAMissionAnotherGivesANewSetAndTheCountdownAndReminderPointAtTheNextSet()
+        public void AVideoSkipsAMissionAnotherMovesToTheNextSetAndTheCountdownAndReminderPointAtTheNextSet()
         {
             Boot();
             Assert.Equal(2, Texts("MissionSkipText").Length);
@@ -153,7 +153,8 @@ namespace Game.Tests
             Wait(1.1f);
             Assert.Equal(day + 1, Progression.GetDailyMissionID());
             Assert.Equal(Today.Select(m => LocalizationManager.instance.GetLocalizedString(m.Description, Progression.GetMissionObjective(m))), Texts("MissionObjective"));
-            Assert.NotEqual(new[] { "PlayRun", "GrabBar", "GetCoin" }, Today.Select(m => m.Name));
+            // None was claimed, so they all come back.
+            Assert.Equal(new[] { "PlayRun", "GrabBar", "GetCoin" }, Today.Select(m => m.Name));
 
             MissionsAfterARun();
             string[] countdown = Texts("FinishMissionTimeLeft");

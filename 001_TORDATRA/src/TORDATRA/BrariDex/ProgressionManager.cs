@@ -52,8 +52,8 @@ namespace TORDATRA.BrariDex
         /// </summary>
         public const string isFirstDayKey = "isFirstDayKey";
         /// <summary>
-        /// PlayerPrefs flag set by CheckDayKeys on the first day change. On the second day it makes
-        /// the first-day missions count as "previous", so they are not drawn again.
+        /// PlayerPrefs flag set by CheckDayKeys on the first day change. The first-day missions count
+        /// as "previous" at that change itself, as any day's do (CheckMissionDay).
         /// </summary>
         public const string isSecondDayKey = "isSecondDayKey";
         #endregion
@@ -959,17 +959,17 @@ namespace TORDATRA.BrariDex
             {
                 var firstDayMissions = GetFirstDayMissions();
                 _inGameData.DailyMissions = firstDayMissions;
-
-                return firstDayMissions;
-            }
-            else if (PlayerPrefs.HasKey(isSecondDayKey) &&
-               PlayerPrefs.GetInt(isSecondDayKey) == 1)
-            {
-                var firstDayMissions = GetFirstDayMissions();
+                // Each slot's seed is moved until it draws the slot's mission, as a drawn day's
+                // seed does, so that an unclaimed one returns the next day from it.
                 for (int i = 0; i < MissionsPerDay; i++)
                 {
-                    _previousMissionIndex[i] = Array.IndexOf<AchievementData>(Data.Missions, firstDayMissions[i]);
+                    while (FakeRandom(Mathf.Abs(day + 5000 * i - _inGameData.MissionGenerationOffset[i])) % Data.Missions.Length != Array.IndexOf(Data.Missions, firstDayMissions[i]))
+                    {
+                        _inGameData.MissionGenerationOffset[i]--;
+                    }
                 }
+
+                return firstDayMissions;
             }
 
             for (int i = 0; i < MissionsPerDay; i++)

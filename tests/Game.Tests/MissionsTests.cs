@@ -81,5 +81,22 @@ namespace Game.Tests
             Boot();
             Assert.Equal(day2, Texts("MissionObjective"));
         }
+
+        [Fact]
+        public void DeleteSaveQuitsAndTheNextLaunchIsANewPlayer()
+        {
+            UsePrefsFile();
+            Boot();
+            SkipGrabBarsThenOpenTheMissionsPage();
+            Do("tap MissionsClaimButton", "wait 3", "tap DebugMenuButton", "tap DebugDeleteSaveButton");
+            Assert.True(Host.quitRequested);
+            Assert.Empty(Host.exceptions);
+
+            Relaunch();
+            Boot();
+            Assert.Equal((380, 0), (Coins, Progression.GetXP()));
+            Assert.Equal(new[] { "Play 3 runs", "Grab 20 bars", "Catch 5 coins" }, Texts("MissionObjective"));
+            Assert.All(Texts("MissionProgress"), t => Assert.StartsWith("0/", t));
+        }
     }
 }

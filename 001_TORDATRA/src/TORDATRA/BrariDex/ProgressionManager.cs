@@ -1812,13 +1812,15 @@ namespace TORDATRA.BrariDex
         }
 
         /// <summary>
-        /// Resets only the in-memory state. PlayerPrefs keep the old JSON until the next save, and
-        /// XP is not touched.
+        /// Resets only the in-memory state, which has no missions drawn, so it counts as not
+        /// initialized: the next save loads or creates a save as at startup. PlayerPrefs keep the
+        /// old JSON until then, and XP is not touched.
         /// </summary>
         public void ClearJSON()
         {
             _inGameData = new GameData(Data.Missions, MissionsPerDay, Data.Achievements);
             _inGameData.MissionDay = GetDailyMissionID();
+            IsInitialized = false;
         }
 
         /// <summary>

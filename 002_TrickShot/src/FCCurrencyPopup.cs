@@ -47,6 +47,10 @@ public class FCCurrencyPopup : AnimatedCurrencyPopup
 
     public override void OnMainButtonPressed()
     {
+        // One claim per popup: a press while the claim runs (the auto-claim's, the back button's)
+        // is ignored.
+        if (!_mainButton.interactable)
+            return;
         StartCoroutine(ClaimCoins_CR());
         // Disabled until the claim finishes so that a second press cannot start a second
         // explosion.

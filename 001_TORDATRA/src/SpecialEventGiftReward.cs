@@ -21,7 +21,7 @@ public class SpecialEventGiftReward : DailyGiftReward
 		}
     }
 
-    void UnlockSkinAndGoToStore()
+    protected void UnlockSkinAndGoToStore()
     {
         SkinManager.instance.UnlockSkin(skinToUnlock, true);
         // Parameters go to the popup before it is shown.

@@ -14,5 +14,16 @@ namespace TrickShot
         {
             return skinToUnlock.isUnlocked;
         }
+
+        /// <summary>
+        /// Gives the skin once, while it is not owned; the special event's gift keeps its flag to itself.
+        /// </summary>
+        public override void GiveReward(int step, int multiplier = 1)
+        {
+            if (!IsSecretRewardUnlocked())
+            {
+                UnlockSkinAndGoToStore();
+            }
+        }
     }
 }

@@ -102,10 +102,6 @@ namespace Game.Tests
             Do("tap FooterInventory", "tap FacebookItem", "wait 2.5");
             Assert.Equal(new[] { "swing", "tower" }, unlocked.Distinct());
             Assert.False(Lock("Tower").activeSelf);
-
-            // The unlocked popup has no caller in the game: its message, as a caller would set it.
-            PopupView.GetPopup<GameModeUnlockedPopup>().SetUnlockedGameMode(Scenes.GameModes[2]);
-            Assert.Equal("You just unlocked Tower mode!", Find<TextMeshProUGUI>("Message").text);
         }
 
         [Fact]

@@ -50,6 +50,7 @@ public class GameManager : MonoSingleton<GameManager>
     {
         gymnast.OnAttach += OnGymnastAttach;
         BonusManager.instance.OnBonusTriggered += OnBonusTriggered;
+        TSGameMode.onGameOver += OnGameOver;
 
         // UIManager shows no screen from its Awake; each level load begins on the start screen.
         UIManager.instance.ShowScreen(UIManager.Screen.Start);
@@ -180,8 +181,25 @@ public class GameManager : MonoSingleton<GameManager>
 
     private void EndRun()
     {
+        TSGameMode.onGameOver -= OnGameOver;
         SingletonMB<ProgressionManager>.instance.GameEnded();
         MainProcess.instance.GetMode<TSGameMode>().EndGame();
+    }
+
+    /// <summary>
+    /// The game ended without EndRun, by the in-game close: the run ends and the level restarts,
+    /// as after every run.
+    /// </summary>
+    private void OnGameOver(bool isNewBestScore)
+    {
+        SingletonMB<ProgressionManager>.instance.GameEnded();
+        Restart();
+    }
+
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        TSGameMode.onGameOver -= OnGameOver;
     }
 
     private void OnGymnastAttach(Bar bar)

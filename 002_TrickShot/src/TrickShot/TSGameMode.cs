@@ -7,9 +7,17 @@ namespace TrickShot
     /// </summary>
     public class TSGameMode : GameMode<TSGameMode>
     {
+        /// <summary>
+        /// Ends the game; when the game over's ad is an interstitial, AdsManager shows it if its
+        /// pacing and the no-ads state allow.
+        /// </summary>
         public void EndGame()
         {
             End();
+            if (GameOverManager.instance.lastAd == GameOverAd.Interstitial)
+            {
+                AdsManager.instance.ShowInterstitialIfPossible();
+            }
         }
     }
 }

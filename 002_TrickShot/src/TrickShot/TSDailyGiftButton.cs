@@ -60,7 +60,15 @@ namespace TrickShot
             _isFocused = true;
             // Each focus starts another coroutine; a second call while one is still running
             // refreshes the text twice per second.
-            StartCoroutine(UpdateCoroutine());
+            // While its page is still closed, the button starts it in OnEnable, when the page opens.
+            if (isActiveAndEnabled)
+                StartCoroutine(UpdateCoroutine());
+        }
+
+        private void OnEnable()
+        {
+            if (_isFocused)
+                StartCoroutine(UpdateCoroutine());
         }
 
         public void OnHide()

@@ -16,10 +16,15 @@ namespace TrickShotStart
         public static IEnumerable<Selectable> Tappables()
             => Object.FindObjectsOfType<Selectable>().Where(s => s is IPointerClickHandler);
 
-        /// <summary>A button or toggle a finger can reach: shown, interactable, under a live canvas and event system.</summary>
+        /// <summary>
+        /// A button or toggle a finger can reach: shown, interactable, under a live canvas and event system, and on
+        /// top: nothing while an ad plays or the consent blocker's canvas is on, only the popup view while a popup is current.
+        /// </summary>
         public static bool Reachable(Selectable b)
         {
-            if (!b.IsActive() || !b.IsInteractable() || EventSystem.current == null) return false;
+            if (!b.IsActive() || !b.IsInteractable() || EventSystem.current == null || IronSource.Agent.isAdShowing) return false;
+            if (Object.FindObjectsOfType<GdprPopupInputBlocker>().Any(g => g.GetComponent<Canvas>().enabled)) return false;
+            if (PopupView.currentPopup != null && b.GetComponentInParent<PopupView>() == null) return false;
             for (Transform t = b.transform; t != null; t = t.parent)
             {
                 CanvasGroup g = t.GetComponent<CanvasGroup>();

@@ -239,6 +239,10 @@ namespace Game.Tests
             Assert.Equal("2/3", Texts("MissionProgress")[0]);
             Assert.Equal(2, Progression.GetAchievementProgression(Progression.GetAchievement("PlayRun")));
 
+            // The daily gift's popup, then its coins' popup until they are collected, are on top of the debug button.
+            Assert.Null(Tap("MainButton"));
+            Assert.Null(Tap("MainButton"));
+            Wait(2f);
             Assert.Null(Tap("DebugMenuButton"));
             Assert.Null(Tap("DebugDeleteSaveButton"));
             Assert.True(Host.quitRequested);

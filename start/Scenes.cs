@@ -126,7 +126,9 @@ namespace TrickShotStart
                 .Set("_animator", notices.gameObject.AddComponent<Animator>());
             views.Add(new ViewManager.ViewConfig { View = notices, ActiveOnStart = true });
 
-            Transform hud = Make("Hud", viewport, typeof(SafeAreaAdapter), typeof(AheadOfSafeArea)).transform;
+            // The start screen's Hud and footer are views of the Start mode (mode 0), so not on screen during a run; the
+            // mode view comes first, so that the other components wake with the object shown.
+            Transform hud = Make("Hud", viewport, typeof(ModeViewGOSetActive), typeof(SafeAreaAdapter), typeof(AheadOfSafeArea)).transform;
             Add<ScoreDisplay>("Score", hud).Set("_text", Label("ScoreText", hud, "0"));
             Add<BestScoreDisplay>("BestScore", hud).Set("_text", Label("BestScoreText", hud)).Set("_disableIfZero", true);
             Button("GameButton", hud, typeof(SetModeButton)).GetComponent<SetModeButton>().Set("_modeId", 1);
@@ -151,10 +153,10 @@ namespace TrickShotStart
             foreach (GameObject root in SceneManager.GetSceneByName("Views").GetRootGameObjects()) Object.DontDestroyOnLoad(root);
         }
 
-        /// <summary>The framework's pager: Home and Shop pages, tabs to each, and Back.</summary>
+        /// <summary>The framework's pager: Home and Shop pages, tabs to each, and Back; closed from the Game mode (a run) until the Start mode.</summary>
         private static PageView MenuView(Transform parent)
         {
-            PageView view = Add<PageView>("MenuView", parent);
+            PageView view = Add<PageView>("MenuView", parent).Set("_showModeId", 0).Set("_closeModeId", 1);
             Transform content = Make("Content", view.transform).transform;
             Transform pages = Make("Pages", content, typeof(HorizontalLayoutGroup)).transform;
             view.GetComponent<ScrollRect>().content = (RectTransform)content;
@@ -226,7 +228,7 @@ namespace TrickShotStart
             pager.Set("_pageContainer", pages).Set("_defaultPageId", FCStartPageManager.PAGE_HOME)
                 .Set("_showModesId", new List<int> { 0 }).Set("_closeModeId", 1).Set("_pagesToExcludeOnSoftLaunch", new Page[0]);
 
-            FooterButtonManager footer = Make("Footer", parent, typeof(CanvasGroup), typeof(FooterButtonManager)).GetComponent<FooterButtonManager>();
+            FooterButtonManager footer = Make("Footer", parent, typeof(ModeViewGOSetActive), typeof(CanvasGroup), typeof(FooterButtonManager)).GetComponent<FooterButtonManager>();
             footer.Set("_pageManager", pager).Set("_canvasGroup", footer.GetComponent<CanvasGroup>());
             for (int i = 0; i < ids.Length; i++)
                 Button("Footer" + ids[i].Replace("Page", ""), footer.transform, typeof(FooterButtonScript), typeof(Animator)).GetComponent<FooterButtonScript>().index = i;

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>What the player's input reaches: only what is on top.</summary>
+    /// <summary>What the player's input reaches: only what is on top, not the start screen during a run.</summary>
     public class InputTests : World
     {
         private static void Do(params string[] lines)
@@ -48,6 +48,17 @@ namespace Game.Tests
             Do("wait 2", "tap SettingsButton", "tap GdprButton");
             Assert.NotNull(Tap("SoundToggle"));
             Assert.False(SoundManager.instance.isMuted);
+        }
+
+        [Fact]
+        public void DuringARunTheFooterAndHomeAreNotOnScreenUntilTheGameCloses()
+        {
+            Boot();
+            Do("tap PlayButton", "wait 0.3", "anim Biker CallSendMessage JumpComplete");
+            Assert.NotNull(Tap("FooterHome"));
+            Assert.NotNull(Tap("HomeButton"));
+            Assert.Equal("Game", MainProcess.instance.currentMode().name.Replace("(Clone)", ""));
+            Do("tap CloseGameButton", "wait 0.1", "tap FooterHome");
         }
     }
 }

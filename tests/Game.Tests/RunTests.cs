@@ -244,7 +244,7 @@ namespace Game.Tests
             Do("tap MainButton");
             StartRun();
             Assert.Equal(1f, Time.timeScale);
-            Do("tap SettingsButton", "tap SlowMotionButton", "tap MainButton", "tap DebugSkipButton", "wait 0.1");
+            Do("tap DebugSkipButton", "wait 0.1", "tap SettingsButton", "tap SlowMotionButton", "tap MainButton");
             StartRun();
             Assert.Equal(0.4f, Time.timeScale, 1);
             Wait(4f);

@@ -107,7 +107,8 @@ namespace Game.Tests
             Assert.Null(Tap("VideoLockedButton"));
             Assert.Equal(1, clicks);
 
-            Assert.Null(Tap("HomeButton"));
+            // The Hud's Home button is not on the game screen.
+            MainProcess.instance.SetMode(0);
             Assert.Null(Tap("GameButton"));
             Assert.True(Find<Transform>("VideoLock").gameObject.activeSelf);
             Assert.Null(Tap("VideoLockedButton"));

@@ -121,14 +121,17 @@ namespace Game.Tests
             FCStartPageManager pager = FCStartPageManager.instance;
             pager.onPageFocused += p => focused.Add(p.id);
 
+            // The footer shows in mode 0 only: the shop page's mode 5 hides it.
             Assert.Null(Tap("ShopTab"));
             Assert.Equal(5, MainProcess.instance.currentMode().id);
+            Assert.NotNull(Tap("FooterMissions"));
+            Assert.Null(Tap("HomeTab"));
             Assert.Null(Tap("FooterMissions"));
             Assert.Equal(FCStartPageManager.PAGE_MISSIONS, pager.focusedPage.id);
-            Assert.Equal(5, MainProcess.instance.currentMode().id);
+            Assert.Equal(0, MainProcess.instance.currentMode().id);
             Assert.Null(Tap("FooterHome"));
             Assert.Equal(0, MainProcess.instance.currentMode().id);
-            Assert.Equal(new[] { "ShopPage", "MissionsPage", "HomePage" }, focused);
+            Assert.Equal(new[] { "ShopPage", "HomePage", "MissionsPage", "HomePage" }, focused);
         }
 
         [Fact]
@@ -143,13 +146,14 @@ namespace Game.Tests
             Assert.Equal(1f, Find<StartScreen>().canvasGroup.alpha);
             Assert.Equal((true, false), (start.activeSelf, game.activeSelf));
 
+            // The start screen's Hud and footer are views of mode 0 too; the Hud's Home button goes with them.
             Assert.Null(Tap("GameButton"));
             Assert.Equal((false, true), (start.activeSelf, game.activeSelf));
-            Assert.Equal(new[] { "enter 1", "quit 0" }, seen.OrderBy(s => s));
+            Assert.Equal(new[] { "enter 1", "quit 0", "quit 0", "quit 0" }, seen.OrderBy(s => s));
             seen.Clear();
-            Assert.Null(Tap("HomeButton"));
+            MainProcess.instance.SetMode(0);
             Assert.Equal((true, false), (start.activeSelf, game.activeSelf));
-            Assert.Equal(new[] { "enter 0", "quit 1" }, seen.OrderBy(s => s));
+            Assert.Equal(new[] { "enter 0", "enter 0", "enter 0", "quit 1" }, seen.OrderBy(s => s));
         }
 
         [Fact]

@@ -8,7 +8,7 @@ namespace TrickShotStart
 {
     /// <summary>
     /// Starts the game and turns each line of standard input into what a player does, then prints
-    /// what the screen shows. Lines: tap NAME [N], hold, release, wait SECONDS, contact A B [IMPULSE], anim NAME EVENT [STRING].
+    /// what the screen shows. Lines: tap NAME [N], hold, release, wait SECONDS, contact A B [IMPULSE], anim NAME EVENT [STRING], gui TEXT.
     /// </summary>
     public static class Program
     {
@@ -63,6 +63,12 @@ namespace TrickShotStart
                     GameObject target = GameObject.Find(w[1]);
                     if (target == null) return "no active object " + w[1];
                     target.SendMessage(w[2], w.Length > 3 ? w[3] : null);
+                    Host.Step();
+                    return null;
+                case "gui":
+                    // The OnGUI button so labelled: the rest of the line, spaces included.
+                    string text = line.Trim().Substring(w[0].Length).Trim();
+                    if (!GUI.Press(text)) return "no GUI button " + text;
                     Host.Step();
                     return null;
                 default: return "unknown input " + w[0];

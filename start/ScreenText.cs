@@ -52,6 +52,8 @@ namespace TrickShotStart
                 if (!string.IsNullOrEmpty(text)) texts.Add(g.name + "=\"" + text.Replace("\n", " ") + "\"");
             }
             if (texts.Count > 0) sb.Append("texts: ").AppendLine(string.Join(", ", texts));
+            if (GUI.labels.Count + GUI.buttons.Count > 0)
+                sb.Append("gui: ").AppendLine(string.Join(", ", GUI.labels.Select(l => "\"" + l + "\"").Concat(GUI.buttons.Select(b => "[" + b + "]"))));
             var buttons = Tappables().Where(Reachable).GroupBy(b => b.name)
                 .Select(g => g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key);
             sb.Append("buttons: ").AppendLine(string.Join(", ", buttons));

@@ -1,5 +1,8 @@
 // Stand-in for the immediate-mode GUI, render settings and screen capture: plain. Nothing is drawn;
-// OnGUI is not called by the player loop, a GUI.Button is never pressed; a screenshot is an empty file.
+// the player loop calls OnGUI once a frame, which keeps the labels and buttons drawn, and a GUI.Button is
+// pressed when the host asks for it; a screenshot is an empty file.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public class GUIStyleState { public Color textColor { get; set; } }
@@ -12,8 +15,28 @@ namespace UnityEngine
     public static class GUI
     {
         public static GUISkin skin { get; } = ScriptableObject.CreateInstance<GUISkin>();
-        public static void Label(Rect position, string text, GUIStyle style = null) { }
-        public static bool Button(Rect position, string text) => false;
+        /// <summary>The texts of the labels and buttons drawn by the last OnGUI pass, in drawing order.</summary>
+        public static readonly List<string> labels = new List<string>(), buttons = new List<string>();
+        /// <summary>The button that the next OnGUI pass presses.</summary>
+        internal static string pressed;
+
+        /// <summary>Host: the next frame's OnGUI presses the button so labelled; false when the last pass drew none.</summary>
+        public static bool Press(string text)
+        {
+            if (!buttons.Contains(text)) return false;
+            pressed = text;
+            return true;
+        }
+
+        public static void Label(Rect position, string text, GUIStyle style = null) { labels.Add(text); }
+
+        public static bool Button(Rect position, string text)
+        {
+            buttons.Add(text);
+            if (text != pressed) return false;
+            pressed = null;
+            return true;
+        }
     }
     public static class RenderSettings
     {

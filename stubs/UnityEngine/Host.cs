@@ -52,7 +52,7 @@ namespace UnityEngine
             sceneObjects.Clear(); assets.Clear(); destroyQueue.Clear(); coroutines.Clear(); invokes.Clear();
             pendingStart.Clear(); _scheduled.Clear(); _suspended.Clear(); _suspend = 0; exceptions.Clear();
             loadingScene = null; quitRequested = false; _fixedAccumulator = 0f;
-            Time.Reset(); Input.Reset();
+            Time.Reset(); Input.Reset(); GUI.labels.Clear(); GUI.buttons.Clear();
             SceneManagement.SceneManager.Reset();
             Application.Reset();
         }
@@ -119,6 +119,10 @@ namespace UnityEngine
             RunInvokes();
             ResumeCoroutines(false);
             Broadcast("LateUpdate");
+            // OnGUI: a pass for the press, if any, then the repaint's, as Unity's events do.
+            if (GUI.pressed != null) { Broadcast("OnGUI"); GUI.pressed = null; }
+            GUI.labels.Clear(); GUI.buttons.Clear();
+            Broadcast("OnGUI");
             ResumeCoroutines(true);
             FlushDestroys();
             Input.EndFrame();

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>What the player's input reaches: only what is on top, not the start screen during a run.</summary>
+    /// <summary>What the player's input reaches: only what is on top, not the start screen during a run, the debug overlays.</summary>
     public class InputTests : World
     {
         private static void Do(params string[] lines)
@@ -59,6 +59,17 @@ namespace Game.Tests
             Assert.NotNull(Tap("HomeButton"));
             Assert.Equal("Game", MainProcess.instance.currentMode().name.Replace("(Clone)", ""));
             Do("tap CloseGameButton", "wait 0.1", "tap FooterHome");
+        }
+
+        [Fact]
+        public void TheDebugOverlaysShowTheFrameTimeAndTheirButtonHidesTheFooter()
+        {
+            Boot();
+            Wait(4f);
+            Assert.Contains("gui: \"33.3 ms (30 fps)\", [Disable Hud], [Disable Footer]", ScreenText.Describe());
+            Do("gui Disable Footer");
+            Assert.NotNull(Tap("FooterHome"));
+            Assert.False(Find<Transform>("Footer").gameObject.activeSelf);
         }
     }
 }

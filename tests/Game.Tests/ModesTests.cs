@@ -90,13 +90,13 @@ namespace Game.Tests
             GameModesManager.OnModeUnlocked += mode => unlocked.Add(mode.id);
             GameObject badge = (GameObject)Field(Find<GameModeMenuBadge>(), "_icon");
             Assert.False(badge.activeSelf);
-            Do("tap DebugSkipButton", "wait 0.1");
+            Do("tap DebugSkipButton", "wait 1.1");
             Assert.Empty(unlocked);
             Do("tap DebugSkipButton", "wait 0.1");
             Assert.Equal(new[] { "swing" }, unlocked.Distinct());
             Assert.Equal((1, true), (PlayerPrefs.GetInt("SwingUnlocked"), badge.activeSelf));
 
-            Do("tap GameModesButton", "wait 0.1");
+            Do("tap MainButton", "tap GameModesButton", "wait 0.1");
             Assert.False(Lock("Swing").activeSelf);
             TapMode("Classic");
             Do("tap FooterInventory", "tap FacebookItem", "wait 2.5");
@@ -109,7 +109,7 @@ namespace Game.Tests
         {
             PlayerPrefs.SetString("lastPlayedMode", "tower");
             Boot();
-            Do("tap DebugSkipButton", "wait 0.1", "tap DebugSkipButton", "wait 0.1");
+            Do("tap DebugSkipButton", "wait 1.1", "tap DebugSkipButton", "wait 0.1");
             Assert.Equal((2, false), (PlayerPrefs.GetInt("TowerCurrentLevel"), Scenes.GameModes[1].isUnlocked));
         }
 
@@ -119,7 +119,7 @@ namespace Game.Tests
             Boot();
             var settings = (SleekRenderSettings)Field(Find<GlassesEffect>(), "sleekRenderSettings");
             Assert.False(settings.colorizeEnabled);
-            Do("tap FooterInventory", "tap FacebookItem", "wait 2.5", "tap TwitterItem", "wait 2.5");
+            Do("tap FooterInventory", "tap FacebookItem", "wait 2.5", "tap MainButton", "tap TwitterItem", "wait 2.5");
             Assert.Equal((true, (Color)new Color32(80, 170, 255, 255)), (settings.colorizeEnabled, settings.colorize));
 
             Do("tap FooterHome");
@@ -273,7 +273,7 @@ namespace Game.Tests
             UntilViewsAreUp();
             ProgressionManager progression = ProgressionManager.instance;
 
-            Do("tap FooterInventory", "tap FacebookItem", "wait 2.5", "tap FooterHome");
+            Do("tap FooterInventory", "tap FacebookItem", "wait 2.5", "tap MainButton", "tap FooterHome");
             StartRun();
             Assert.False(SceneCompletionManager.instance.hasProgressed);
             Do("contact Gymnast Coin1");

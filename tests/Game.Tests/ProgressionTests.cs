@@ -240,6 +240,10 @@ namespace Game.Tests
             Assert.Equal("2/3", Texts("MissionProgress")[0]);
             Assert.Equal(2, Progression.GetAchievementProgression(Progression.GetAchievement("PlayRun")));
 
+            // The daily gift's popup, then its coins' popup until they are collected, are on top of the debug button.
+            Assert.Null(Tap("MainButton"));
+            Assert.Null(Tap("MainButton"));
+            Wait(2f);
             Assert.Null(Tap("DebugMenuButton"));
             Assert.Null(Tap("DebugDeleteSaveButton"));
             Assert.True(Host.quitRequested);
@@ -316,6 +320,7 @@ namespace Game.Tests
 
             Assert.Null(Tap("DebugUnlockSkinsButton"));
             Assert.All((SkinData[])Field(SkinManager.instance, "_usedSkins"), s => Assert.True(SkinManager.IsSkinUnlockedInSave(s)));
+            Assert.Null(Tap("MainButton"));
             int coins = Coins;
             Assert.Null(Tap("DebugCoinsButton"));
             Assert.Equal(coins + 999999, Coins);

@@ -89,7 +89,7 @@ namespace Game.Tests
         public void UnlockingSwingAtClassicsLevelAndTowerWithASocialSkinShowsTheUnlockedPopupOnce()
         {
             Boot();
-            Do("tap DebugSkipButton", "wait 0.1", "tap DebugSkipButton", "wait 0.1");
+            Do("tap DebugSkipButton", "wait 1.1", "tap DebugSkipButton", "wait 0.1");
             Assert.IsType<GameModeUnlockedPopup>(PopupView.currentPopup);
             Assert.Equal("You just unlocked Swing mode!", TextOf("Message"));
             Do("tap MainButton", "tap FooterInventory", "tap FacebookItem", "wait 2.5");

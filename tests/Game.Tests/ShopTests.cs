@@ -68,6 +68,7 @@ namespace Game.Tests
             Assert.True(Unlocked("RiderFacebook"));
             Assert.Equal(380, StatsManager.instance.currency);
             Assert.Equal("RiderFacebook", Selected("Character"));
+            Assert.Null(Tap("MainButton"));
             Assert.Equal(("RiderFacebook", "Character"), selections.Single());
             Assert.Equal("Facebook Rider", TextOf("CurrentSkinName"));
             Assert.False(((GameObject)Field(view, "_lock")).activeSelf);
@@ -103,6 +104,7 @@ namespace Game.Tests
             Host.Step();
             Assert.True(Unlocked("RiderFacebook"));
             Assert.Equal(380, StatsManager.instance.currency);
+            Assert.Null(Tap("MainButton"));
             TapItem<FCItemView>("RiderFacebook");
             Assert.Equal("RiderFacebook", Selected("Character"));
 

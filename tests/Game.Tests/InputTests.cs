@@ -8,11 +8,6 @@ namespace Game.Tests
     /// <summary>What the player's input reaches: only what is on top, not the start screen during a run, the debug overlays.</summary>
     public class InputTests : World
     {
-        private static void Do(params string[] lines)
-        {
-            foreach (string line in lines) Assert.Null(Player.Do(line));
-        }
-
         [Fact]
         public void WhileAPopupIsCurrentOnlyItsButtonsAreReached()
         {

@@ -22,11 +22,6 @@ namespace Game.Tests
         /// <summary>The texts so named on screen, in the order their objects were made.</summary>
         private static string[] Texts(string name) => UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.name == name).Select(t => t.text).ToArray();
 
-        private static void Do(params string[] lines)
-        {
-            foreach (string line in lines) Assert.Null(Player.Do(line));
-        }
-
         /// <summary>A video completes "Grab 20 bars"; the Missions tab opens the page.</summary>
         private static void SkipGrabBarsThenOpenTheMissionsPage() => Do("tap MissionSkipButton", "wait 1.5", "tap FooterMissions");
 

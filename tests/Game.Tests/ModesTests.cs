@@ -27,11 +27,6 @@ namespace Game.Tests
     {
         private static string TextOf(string name) => Find<Text>(name).text;
 
-        private static void Do(params string[] lines)
-        {
-            foreach (string line in lines) Assert.Null(Player.Do(line));
-        }
-
         private static void StartRun() => Do("tap PlayButton", "wait 0.3", "anim Biker CallSendMessage JumpComplete");
 
         /// <summary>A tap on the button of the mode so named, as the start's "tap GameModeButton(Clone) N".</summary>

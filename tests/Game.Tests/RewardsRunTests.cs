@@ -15,11 +15,6 @@ namespace Game.Tests
     {
         public RewardsRunTests() => UsePrefsFile();
 
-        private static void Do(params string[] lines)
-        {
-            foreach (string line in lines) Assert.Null(Player.Do(line));
-        }
-
         private static string TextOf(string name) => Find<TMP_Text>(name).text;
 
         private static int DayId() => Mathf.Abs((int)((new DateTime(2000, 1, 1, 9, 0, 0, DateTimeKind.Utc) - DateTime.Now).TotalDays));
@@ -127,7 +122,8 @@ namespace Game.Tests
         public void BackFromARunTheGiftCountdownTicksWithNoError()
         {
             var errors = new List<string>();
-            Debug.onLog += (text, stack, type) => { if (type == LogType.Error) errors.Add(text); };
+            Action<string, string, LogType> listen = (text, stack, type) => { if (type == LogType.Error) errors.Add(text); };
+            Debug.onLog += listen;
             Boot();
             Do("wait 2");
             Assert.Equal("Ready", TextOf("DailyGiftButtonText"));
@@ -135,6 +131,7 @@ namespace Game.Tests
             Do("contact Gymnast Bar1", "hold", "release", "tap CloseGameButton", "wait 1");
             PlayerPrefs.SetInt("dailyGift_lastSessionDate", DayId());
             Do("wait 1.1");
+            Debug.onLog -= listen;
             Assert.Matches(@"^\d\d:\d\d:\d\d$", TextOf("DailyGiftButtonText"));
             Assert.DoesNotContain(errors, e => e.Contains("DailyGiftButton"));
         }

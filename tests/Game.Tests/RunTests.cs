@@ -18,11 +18,6 @@ namespace Game.Tests
 
         private static string TextOf(string name) => Find<Text>(name).text;
 
-        private static void Do(params string[] lines)
-        {
-            foreach (string line in lines) Assert.Null(Player.Do(line));
-        }
-
         /// <summary>The play button, then the jump's clip ends: the gymnast is in the level.</summary>
         private static void StartRun()
         {

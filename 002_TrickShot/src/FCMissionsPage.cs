@@ -9,7 +9,6 @@ public class FCMissionsPage : Page
 {
     [SerializeField]
     private MissionsScreen _missionsScreen;
-    private bool _isFocused;
 
     protected override void OnInitialize()
     {
@@ -25,13 +24,11 @@ public class FCMissionsPage : Page
 
     protected override void OnFocused()
     {
-        _isFocused = true;
         _missionsScreen.Focus(true);
     }
 
     protected override void OnHide()
     {
-        _isFocused = false;
         _missionsScreen.Focus(false);
     }
 
@@ -41,7 +38,7 @@ public class FCMissionsPage : Page
     /// </summary>
     private void OnModeChanged(Mode newMode, Mode previousMode)
     {
-        if (_isFocused && isActiveAndEnabled)
+        if (pageManager.focusedPage == this && isActiveAndEnabled)
         {
             _missionsScreen.Focus(true);
         }

@@ -45,7 +45,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ShakerJittersForItsDurationThenComesBack()
+        public void ShakerJittersForItsDurationThenComesBackEvenWhenDeactivatedMidShake()
         {
             Shaker shaker = Built<Shaker>(typeof(Shaker));
             shaker.transform.localPosition = new Vector3(1f, 2f, 3f);
@@ -57,6 +57,16 @@ namespace Game.Tests
 
             Wait(0.6f);
             Assert.Equal(new Vector3(1f, 2f, 3f), shaker.transform.localPosition);
+
+            // Deactivated mid-shake, it comes back and shakes again.
+            shaker.Shake(0.5f, 1f);
+            Host.Step();
+            shaker.gameObject.SetActive(false);
+            shaker.gameObject.SetActive(true);
+            Assert.Equal(new Vector3(1f, 2f, 3f), shaker.transform.localPosition);
+            shaker.Shake(0.5f, 1f);
+            Host.Step();
+            Assert.NotEqual(new Vector3(1f, 2f, 3f), shaker.transform.localPosition);
         }
 
         [Fact]

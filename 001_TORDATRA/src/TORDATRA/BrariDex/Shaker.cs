@@ -12,6 +12,7 @@ namespace TORDATRA.BrariDex
         [SerializeField] private float _shakeAmount = 0.7f;
 
         private bool _isShaking;
+        private Vector3 _initialPos;
 
         public void Shake()
         {
@@ -35,6 +36,7 @@ namespace TORDATRA.BrariDex
             var t = 0f;
             var transform = this.transform;
             var initialPos = transform.localPosition;
+            _initialPos = initialPos;
             // A duration of 0 gives infinity, so t goes past 1 after the first frame.
             var durationInverse = 1 / duration;
 
@@ -51,6 +53,20 @@ namespace TORDATRA.BrariDex
             transform.localPosition = initialPos;
 
             _isShaking = false;
+        }
+
+        /// <summary>
+        /// Deactivation stops the shake's coroutine (disabling the component stops it too), so the
+        /// object goes back to its start position and can shake again.
+        /// </summary>
+        private void OnDisable()
+        {
+            if (_isShaking)
+            {
+                StopAllCoroutines();
+                transform.localPosition = _initialPos;
+                _isShaking = false;
+            }
         }
     }
 }

@@ -8,6 +8,11 @@ public class MissionNotice : Notice
         ProgressionManager.onMissionIncremented += OnMissionIncremented;
     }
 
+    private void OnDestroy()
+    {
+        ProgressionManager.onMissionIncremented -= OnMissionIncremented;
+    }
+
     private void OnMissionIncremented(AchievementData achievementData)
     {
         int mission = ProgressionManager.instance.GetMissionProgression(achievementData);

@@ -276,6 +276,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ADestroyedMissionNoticeNoLongerHearsTheMissions()
+        {
+            Boot();
+            Text text = Find<Text>("MissionNoticeText");
+            UnityEngine.Object.Destroy(Find<MissionNotice>().gameObject);
+            Host.Step();
+            for (int i = 0; i < 5; i++) FCCompletions.Increment(Completion.GetCoin);
+            Assert.NotEqual("Mission passed!\nCatch 5 coins", text.text);
+        }
+
+        [Fact]
         public void TheMissionsAfterARunFillUpToTheirClampedProgressThenShowTheirChecks()
         {
             Boot();

@@ -59,7 +59,8 @@ public class SplashScreen : MonoBehaviour
 
         if (_destroyContainerCanvas)
         {
-            Destroy(GetComponentInParent<Canvas>().gameObject);
+            // The splash is inactive by now, so the search must include inactive objects.
+            Destroy(GetComponentsInParent<Canvas>(true)[0].gameObject);
         }
     }
 }

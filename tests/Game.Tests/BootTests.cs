@@ -3,6 +3,7 @@ using TORDATRA.BrariDex;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static TrickShotStart.Build;
 
 namespace Game.Tests
 {
@@ -35,6 +36,16 @@ namespace Game.Tests
             Assert.Equal(new[] { "Classic" }, Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name));
             Assert.True(Find<CurrencyView>().isOpen);
             Assert.Single(Object.FindObjectsOfType<ViewManager>());
+        }
+
+        [Fact]
+        public void ASplashOnItsOwnCanvasDestroysItAfterTheFadeWhenAskedTo()
+        {
+            SplashScreen splash = null;
+            Host.Build(() => splash = Make("SplashCanvas", null, typeof(Canvas), typeof(SplashScreen)).GetComponent<SplashScreen>().Set("_destroyContainerCanvas", true));
+            Host.rethrow = true;
+            Wait(2f);
+            Assert.True(splash == null);
         }
 
         [Fact]

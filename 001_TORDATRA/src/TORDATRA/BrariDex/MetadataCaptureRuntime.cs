@@ -55,12 +55,9 @@ namespace TORDATRA.BrariDex
             for (int i = 0; i < jobs.Count; i++)
             {
                 var job = jobs[i];
-                // callEnd also controls the resolution switch for each job, not just the restore
-                // at the end.
-                if (callEnd)
-                {
-                    changeResolutionMethod(job.index);
-                }
+                // Each job switches to its own resolution; callEnd controls only the restore at
+                // the end.
+                changeResolutionMethod(job.index);
 
                 // Waiting for the end of the frame lets the new resolution render before the
                 // capture.

@@ -7,8 +7,7 @@ namespace TORDATRA.BrariDex.Tween
     public class SimpleTweenerManager : SingletonMB<SimpleTweenerManager>
     {
         /// <summary>
-        /// Tweeners are never removed from this list; finished ones stay and are skipped by their
-        /// inactive flag.
+        /// Tweeners leave this list once they are no longer active (finished or stopped).
         /// </summary>
         public List<SimpleTweener> m_Tweeners;
 
@@ -79,6 +78,7 @@ namespace TORDATRA.BrariDex.Tween
                     m_Tweeners[i].Tick(dt);
                 }
             }
+            m_Tweeners.RemoveAll(tweener => !tweener.m_IsActive);
         }
     }
 }

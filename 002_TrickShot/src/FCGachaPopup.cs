@@ -71,7 +71,7 @@ public class FCGachaPopup : GachaPopup
 
         if(_instantiatedParticle!=null)
         {
-            Destroy(_instantiatedParticle);
+            Destroy(_instantiatedParticle.gameObject);
         }
 
         this._buttonCanvasGroup.alpha = 0;

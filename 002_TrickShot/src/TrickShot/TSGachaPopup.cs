@@ -49,7 +49,7 @@ namespace TrickShot
             
             // Just a little safeguard if we tap better than expected and previous particles haven't destroy themselves yet.
             if(_instantiatedParticle != null)
-                Destroy(_instantiatedParticle); 
+                Destroy(_instantiatedParticle.gameObject); 
 
             // We don't want the gacha popup to care about its appearence :
             _buttonCanvasGroup.alpha = 0;

@@ -30,7 +30,7 @@ namespace TORDATRA.BrariDex
         {
             if (_instantiatedParticle != null)
             {
-                Destroy(_instantiatedParticle);
+                Destroy(_instantiatedParticle.gameObject);
             }
             _unlockedSkin = reward.skinToUnlock;
             _image.transform.parent.gameObject.SetActive(true);

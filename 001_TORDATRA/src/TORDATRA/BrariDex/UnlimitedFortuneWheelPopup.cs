@@ -179,8 +179,8 @@ namespace TORDATRA.BrariDex
                 
                 if (popupView.isActiveAndEnabled)
                 {
-                    // Any timer already running is not stopped here, so repeated Refresh calls can
-                    // run more than one countdown.
+                    // Any timer already running is stopped first, so only one countdown runs.
+                    StopTimer();
                     _currentTimerCoroutine = StartCoroutine(UpdateTimer());
                 }
             }
@@ -195,7 +195,7 @@ namespace TORDATRA.BrariDex
             // container, so it can drift from the container's time.
             while (remainingTime.TotalSeconds > 0)
             {
-                _timerText.text = string.Format("{0:00}:{1:00}:{2:00}", remainingTime.Hours, remainingTime.Minutes, remainingTime.Seconds);
+                _timerText.text = string.Format("{0:00}:{1:00}:{2:00}", (int)remainingTime.TotalHours, remainingTime.Minutes, remainingTime.Seconds);
                 yield return new WaitForSecondsRealtime(1f);
                 remainingTime = remainingTime.Subtract(oneSecond);
             }

@@ -30,6 +30,18 @@ public class FCItemView : TORDATRA.BrariDex.SkinItemView
 
     #endregion
 
+    private Color _lockColor;
+    private Color _unlockColor;
+
+    /// <summary>
+    /// Keeps the tile's own background colours, which Init puts back before a special tint.
+    /// </summary>
+    protected override void Awake() {
+        _lockColor = _lockBG.color;
+        _unlockColor = _unlockBG.color;
+        base.Awake();
+    }
+
     #region Public Methods
 
     public override void Init(TORDATRA.BrariDex.SkinData skinData) {
@@ -38,7 +50,10 @@ public class FCItemView : TORDATRA.BrariDex.SkinItemView
         _maskIcon.sprite = skinData.sprite;
         _icon.sprite = skinData.sprite;
 
-        // All special markers are hidden first because views may be reused for another skin.
+        // All special markers and tints are cleared first because views may be reused for another
+        // skin.
+        _lockBG.color = _lockColor;
+        _unlockBG.color = _unlockColor;
         _vipLbl.gameObject.SetActive(false);
         _facebookIcon.SetActive(false);
         _twitterIcon.SetActive(false);

@@ -72,7 +72,7 @@ public class FCInventoryPage : TORDATRA.BrariDex.InventoryPage
 
         if (SingletonMB<SkinManager>.instance.IsDefault(skinX))
         {
-            return 1;
+            return SingletonMB<SkinManager>.instance.IsDefault(skinY) ? 0 : 1;
         }
         if (SingletonMB<SkinManager>.instance.IsDefault(skinY))
         {

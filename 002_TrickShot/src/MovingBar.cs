@@ -42,7 +42,7 @@ public class MovingBar : MonoBehaviour
         this.hingeIn.size = new Vector2(1.28f, 7.5f * length);
 
         this.hingeOut.transform.localPosition = new Vector3(middle.x, middle.y, this.hingeOut.transform.localPosition.z);
-        // Vector2.Angle is unsigned, 0 to 180, so mirrored directions get the same rotation.
-        this.hingeOut.transform.localEulerAngles = new Vector3(0f, 0f, Vector2.Angle(Vector2.down, this.from - this.to));
+        // The signed angle turns the hinge left or right, as the bar leans.
+        this.hingeOut.transform.localEulerAngles = new Vector3(0f, 0f, Vector2.SignedAngle(Vector2.down, this.from - this.to));
     }
 }

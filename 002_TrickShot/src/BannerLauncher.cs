@@ -11,6 +11,11 @@ public class BannerLauncher : MonoBehaviour
         TelbetorSdkManager.onCrossPromoClosed += ShowBanner;
     }
 
+    private void OnDisable()
+    {
+        TelbetorSdkManager.onCrossPromoClosed -= ShowBanner;
+    }
+
     private void ShowBanner()
     {
         AdsManager.instance.ShowBanner();

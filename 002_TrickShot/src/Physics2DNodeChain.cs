@@ -117,11 +117,14 @@ public class Physics2DNodeChain : MonoBehaviour
     }
 
     /// <summary>
-    /// Uses the lists filled by Setup, so call Setup first in this session, and every node needs a
-    /// Rigidbody2D.
+    /// Uses the lists filled by Setup, and every node needs a Rigidbody2D; before Setup (as when the
+    /// editor sends Reset to a component just added) there is nothing to put back.
     /// </summary>
     public void Reset()
     {
+        if (nodes == null) {
+            return;
+        }
         for (int i = 0; i < nodes.Count; i++) {
             nodes[i].position = nodesInitPos[i];
             nodes[i].GetComponent<Rigidbody2D>().velocity = Vector2.zero;

@@ -14,10 +14,12 @@ public class TurnAround : MonoBehaviour
 
 
     /// <summary>
-    /// Also runs in edit mode, so the object spins in the editor scene.
+    /// Also runs in edit mode, where the object spins in the editor scene only while testInEditor is
+    /// on.
     /// </summary>
     private void Update()
     {
+        if (!Application.isPlaying && !testInEditor) return;
         // Degrees per second equal the axis times the speed. Axis (0,90,0) at speed 1 turns 90° a
         // second around Y.
         gameObject.transform.localEulerAngles += rotationAxis * Time.deltaTime * speedRotation;

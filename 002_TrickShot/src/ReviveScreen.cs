@@ -80,6 +80,9 @@ public class ReviveScreen : UIScreen
         titleLbl.text = titles[UnityEngine.Random.Range(0, titles.Count)];
         noThanksButton.SetActive(false);
         continueButtons.SetActive(true);
+        // The last display's endless pulse is killed, so each display runs one from the same scale.
+        continueButtons.transform.DOKill();
+        continueButtons.transform.localScale = Vector3.one;
         continueButtons.transform.DOScale(1.1f, 1f).SetEase(Ease.InBounce).SetLoops(-1, LoopType.Yoyo);
 
         float timerStart = Time.realtimeSinceStartup;

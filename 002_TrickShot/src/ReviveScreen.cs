@@ -128,14 +128,15 @@ public class ReviveScreen : UIScreen
     }
     
     /// <summary>
-    /// Keeps the current delay when the remote value is missing or not a number.
+    /// Keeps the current delay when the remote value is missing or not a number; the value is read
+    /// with a dot for decimals, whatever the device's language.
     /// </summary>
     private void UpdateNoThanksAppearTime()
     {
         string noThanksAppearTimeStr = GameAnalytics.GetCommandCenterValueAsString(NO_THANKS_APPEAR_TIME_CONFIG_KEY);
         Debug.LogFormat("NoThanksAppearTime value: {0}", noThanksAppearTimeStr);
         float t;
-        if (float.TryParse(noThanksAppearTimeStr, out t))
+        if (float.TryParse(noThanksAppearTimeStr, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out t))
             noThanksAppearTime = t;
         Debug.LogFormat("NoThanksAppearTime is now: {0}", noThanksAppearTime);
     }

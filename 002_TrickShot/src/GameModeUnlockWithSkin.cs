@@ -71,8 +71,8 @@ public class GameModeUnlockWithSkin : GameModeUnlockable
 
     void OnSkinUnlocked(SkinData unlockedSkin, bool isGatcha)
     {
-        // Skins outside the list are ignored; Unlock re-fires even if already unlocked.
-        if (skins.Contains(unlockedSkin))
+        // Skins outside the list are ignored, and so is any skin once the mode is unlocked.
+        if (skins.Contains(unlockedSkin) && !isUnlocked)
         {
             Unlock();
         }

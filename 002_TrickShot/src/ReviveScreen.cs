@@ -80,6 +80,9 @@ public class ReviveScreen : UIScreen
         titleLbl.text = titles[UnityEngine.Random.Range(0, titles.Count)];
         noThanksButton.SetActive(false);
         continueButtons.SetActive(true);
+        // The last display's endless pulse is killed, so each display runs one from the same scale.
+        continueButtons.transform.DOKill();
+        continueButtons.transform.localScale = Vector3.one;
         continueButtons.transform.DOScale(1.1f, 1f).SetEase(Ease.InBounce).SetLoops(-1, LoopType.Yoyo);
 
         float timerStart = Time.realtimeSinceStartup;
@@ -125,14 +128,15 @@ public class ReviveScreen : UIScreen
     }
     
     /// <summary>
-    /// Keeps the current delay when the remote value is missing or not a number.
+    /// Keeps the current delay when the remote value is missing or not a number; the value is read
+    /// with a dot for decimals, whatever the device's language.
     /// </summary>
     private void UpdateNoThanksAppearTime()
     {
         string noThanksAppearTimeStr = GameAnalytics.GetCommandCenterValueAsString(NO_THANKS_APPEAR_TIME_CONFIG_KEY);
         Debug.LogFormat("NoThanksAppearTime value: {0}", noThanksAppearTimeStr);
         float t;
-        if (float.TryParse(noThanksAppearTimeStr, out t))
+        if (float.TryParse(noThanksAppearTimeStr, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out t))
             noThanksAppearTime = t;
         Debug.LogFormat("NoThanksAppearTime is now: {0}", noThanksAppearTime);
     }

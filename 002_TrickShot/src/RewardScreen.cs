@@ -184,6 +184,8 @@ public class RewardScreen : UIScreen
 
     private IEnumerator HideButtons()
     {
+        // Every button stops taking taps at once, so no second claim starts while they hide.
+        buttons.ForEach(delegate (GameObject go) { go.GetComponent<Button>().interactable = false; });
         foreach (var buttonGO in buttons)
         {
             if (buttonGO.activeSelf)

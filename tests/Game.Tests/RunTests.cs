@@ -190,6 +190,7 @@ namespace Game.Tests
             Assert.Matches("^CLAIM x[248]$", TextOf("ClaimXText"));
 
             Assert.Null(Tap("ClaimButton"));
+            Assert.NotNull(Tap("ClaimXButton"));
             Wait(3f);
             Assert.Equal(coins + 2, StatsManager.instance.currency);
             Assert.NotSame(manager, GameManager.instance);

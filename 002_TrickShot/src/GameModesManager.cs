@@ -69,8 +69,8 @@ public class GameModesManager : MonoSingleton<GameModesManager>
         string lastModeID = lastPlayedMode.value;
         if (!string.IsNullOrEmpty(lastModeID))
         {
-            // An id matching no mode yields null, which SelectGameMode does not guard against.
-            lastGameMode = GetMode(lastModeID);
+            // An id matching no mode, e.g. of a mode since removed, keeps the first mode.
+            lastGameMode = GetMode(lastModeID) ?? gameModes[0];
         }
 
         SelectGameMode(lastGameMode, true);

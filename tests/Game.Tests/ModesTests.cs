@@ -100,6 +100,14 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AStoredModeThatNoLongerExistsOpensTheFirstMode()
+        {
+            PlayerPrefs.SetString("lastPlayedMode", "halfpipe");
+            Boot();
+            Assert.Equal("Classic", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
         public void LevelsReachedInAnotherModeDoNotUnlockALevelMode()
         {
             PlayerPrefs.SetString("lastPlayedMode", "tower");

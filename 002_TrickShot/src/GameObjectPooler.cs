@@ -87,6 +87,8 @@ public class GameObjectPooler : Singleton<GameObjectPooler>
     {
         if (poolDictionary.ContainsKey(prefab))
         {
+            // Instances destroyed elsewhere, e.g. with their scene, leave the pool.
+            poolDictionary[prefab].RemoveAll(instance => instance == null);
             try
             {
                 for (var i = 0; i < poolDictionary[prefab].Count; i++)
@@ -95,8 +97,7 @@ public class GameObjectPooler : Singleton<GameObjectPooler>
             }
             catch (System.Exception e)
             {
-                // A destroyed instance in the list makes activeSelf throw. The warning is logged
-                // and a new instance is created below.
+                // The warning is logged and a new instance is created below.
                 Debug.LogWarning("Error pooling gameobject " + (prefab != null ? prefab.name : "") + ", exception: " + e.Message);
             }
         }
@@ -155,7 +156,7 @@ public class GameObjectPooler : Singleton<GameObjectPooler>
     {
         foreach (var prefab in poolDictionary.Keys)
             foreach (var gameObject in poolDictionary[prefab])
-                if (gameObject.activeSelf || gameObject.transform.parent != parentByPrefab[prefab])
+                if (gameObject != null && (gameObject.activeSelf || gameObject.transform.parent != parentByPrefab[prefab]))
                     ReturnObjectToPool(gameObject, prefab);
     }
 

@@ -78,6 +78,10 @@ namespace Game.Tests
             GameObjectPooler.Recycle(stranger);
             Wait(0.1f);
             Assert.True(stranger == null);
+
+            Object.Destroy(got[0]);
+            Wait(0.1f);
+            Assert.Contains(GameObjectPooler.Get(prefab), got.Skip(1));
         }
     }
 }

@@ -41,6 +41,7 @@ public class PersistentBool : PersistentType<bool>
     public override void Reset()
     {
         PlayerPrefs.DeleteKey(key);
+        _cacheReady = false;
     }
 
     /// <summary>

@@ -29,5 +29,6 @@ public abstract class PersistentEnum<EnumType> : PersistentType<EnumType> where 
     public override void Reset()
     {
         PlayerPrefs.DeleteKey(key);
+        _cacheReady = false;
     }
 }

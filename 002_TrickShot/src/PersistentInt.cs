@@ -28,5 +28,6 @@ public class PersistentInt : PersistentType<int>
     public override void Reset()
     {
         PlayerPrefs.DeleteKey(key);
+        _cacheReady = false;
     }
 }

@@ -23,7 +23,7 @@ public class PersistentListString : PersistentType<List<string>>
             return PlayerPrefs.GetString(key).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).ToList();
         }
         else
-            return initialValue;
+            return new List<string>(initialValue);
     }
 
     protected override void Serialize(List<string> value)
@@ -34,6 +34,7 @@ public class PersistentListString : PersistentType<List<string>>
     public override void Reset()
     {
         PlayerPrefs.DeleteKey(key);
+        _cacheReady = false;
     }
 
     public void Add(string s)

@@ -34,7 +34,8 @@ public class PersistentString : PersistentType<string>
 
     public override void Reset()
     {
-        // Deletes only the stored key; nothing else is changed here.
+        // Deletes the stored key; the next read gives the initial value.
         PlayerPrefs.DeleteKey(key);
+        _cacheReady = false;
     }
 }

@@ -8,10 +8,10 @@ public abstract class PersistentType<Type>
     public string key;
     /// <summary>
     /// The first read loads from player preferences. Later reads return the cache until the value
-    /// is set.
+    /// is set or reset.
     /// </summary>
     private Type _cache;
-    private bool _cacheReady;
+    protected bool _cacheReady;
 
     public abstract void Reset();
     protected abstract void Serialize(Type value);

@@ -43,5 +43,17 @@ namespace Game.Tests
             Assert.Equal(date, spin);
             Assert.Equal(date, (DateTime)JsonUtility.FromJson<UDateTime>(PlayerPrefs.GetString("eventStart")));
         }
+
+        [Fact]
+        public void AResetValueReadsItsInitialValueAgain()
+        {
+            var runs = new PersistentInt("runs", 0);
+            runs.value = 12;
+            runs.Reset();
+            var skins = new PersistentListString("skins", new List<string>());
+            skins.Add("Red");
+            skins.Reset();
+            Assert.Equal((0, 0), (runs.value, skins.value.Count));
+        }
     }
 }

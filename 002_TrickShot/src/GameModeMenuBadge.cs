@@ -9,6 +9,11 @@ public class GameModeMenuBadge : Badge
         GameModesManager.OnModeUnlocked += OnModeUnlocked;
     }
 
+    void OnDestroy()
+    {
+        GameModesManager.OnModeUnlocked -= OnModeUnlocked;
+    }
+
     void OnModeUnlocked(GameMode mode)
     {
         Refresh();

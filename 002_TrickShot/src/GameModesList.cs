@@ -33,6 +33,11 @@ public class GameModesList : MonoBehaviour
         OnModeSelected(MonoSingleton<GameModesManager>.instance.currentGameMode);
     }
 
+    private void OnDestroy()
+    {
+        GameModesManager.OnModeSelected -= OnModeSelected;
+    }
+
     private void OnModeSelected(GameMode mode)
     {
         // Every listed mode has a button; a mode outside the list would throw here.

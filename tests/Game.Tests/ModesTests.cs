@@ -108,6 +108,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheModesButtonAndListLeaveTheModesEventsWhenDestroyed()
+        {
+            Boot();
+            Do("tap GameModesButton", "wait 0.1");
+            Object.Destroy(Find<GameModeLabel>().gameObject);
+            Object.Destroy(Find<GameModesList>().gameObject);
+            Host.Step();
+            Assert.False(HoldsDestroyed(typeof(SceneManager), "activeSceneChanged"));
+            Assert.False(HoldsDestroyed(typeof(GameModesManager), "OnModeSelected"));
+            Assert.False(HoldsDestroyed(typeof(GameModesManager), "OnModeUnlocked"));
+        }
+
+        [Fact]
         public void LevelsReachedInAnotherModeDoNotUnlockALevelMode()
         {
             PlayerPrefs.SetString("lastPlayedMode", "tower");

@@ -19,8 +19,7 @@ public class FCCurrencyView : View
     private MissionsScreen _missionScreen;
 
     /// <summary>
-    /// Subscribes in Start and never unsubscribes, so each handler stays attached to the static
-    /// events for as long as they live.
+    /// Subscribes in Start; OnDestroy unsubscribes, so a destroyed view no longer flies coins.
     /// </summary>
     private void Start()
     {
@@ -30,6 +29,16 @@ public class FCCurrencyView : View
         TSAchievementsPage.onClaim += OnAchievementPageClaimed;
         TSCurrencyFortuneWheelReward.onClaim += OnCurrencyShrinkingFortuneWheelClaimed;
         TSInGameView.onGoldEarned += OnInGameGoldEarned;
+    }
+
+    private void OnDestroy()
+    {
+        TSDailyGiftPopup.onReward -= OnCurrencyRewardBegins;
+        ProgressionManager.onMissionClaimed -= OnMissionClaimed;
+        ProgressionManager.onGlobalMissionClaimed -= OnGlobalMissionClaimed;
+        TSAchievementsPage.onClaim -= OnAchievementPageClaimed;
+        TSCurrencyFortuneWheelReward.onClaim -= OnCurrencyShrinkingFortuneWheelClaimed;
+        TSInGameView.onGoldEarned -= OnInGameGoldEarned;
     }
 
     void OnCurrencyRewardBegins(TSDailyGiftItem item, int multiplier)

@@ -267,6 +267,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ACoinViewMadeAgainPaysTheCoinsOnceAfterTheOldOneIsDestroyed()
+        {
+            Boot();
+            FCCurrencyView flights = Find<FCCurrencyView>("CoinFlights");
+            Object.Instantiate(flights, flights.transform.parent);
+            Object.Destroy(flights.gameObject);
+            int coins = StatsManager.instance.currency;
+            StartRun();
+            Do("tap AddCashButton", "wait 3");
+            Assert.Equal(coins + 10, StatsManager.instance.currency);
+        }
+
+        [Fact]
         public void TheRoundPlaysPausesContinuesAndEndsSavingReportingAndCountingItsScore()
         {
             Boot();

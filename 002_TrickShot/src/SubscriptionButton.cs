@@ -16,6 +16,11 @@ public class SubscriptionButton : ButtonController
         VIPManager.onVIPStatusChanged += UpdateState;
     }
 
+    void OnDestroy()
+    {
+        VIPManager.onVIPStatusChanged -= UpdateState;
+    }
+
     void UpdateState (bool vip)
     {
         if(vip)

@@ -209,6 +209,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheGiftAndVipButtonsLeaveTheirEventsWhenDestroyed()
+        {
+            Boot();
+            UnityEngine.Object.Destroy(Find<TSDailyGiftButton>().gameObject);
+            UnityEngine.Object.Destroy(Find<SubscriptionButton>().gameObject);
+            Host.Step();
+            Assert.False(HoldsDestroyed(typeof(ModeView), "OnModeEnterTransitionComplete"));
+            Assert.False(HoldsDestroyed(typeof(VIPManager), "onVIPStatusChanged"));
+        }
+
+        [Fact]
         public void TheFirstSessionOpensNoGiftAndAMissedDayRestartsTheWeek()
         {
             Boot();

@@ -47,12 +47,19 @@ namespace TrickShot
         {
             base.Awake();
 
-            // The lambda is never unsubscribed, so the static event keeps this button alive; only
-            // mode 0 starts the refresh.
-            ModeView.OnModeEnterTransitionComplete += (mode) =>  {
-                if(mode == 0)
-                    OnFocus();
-            };
+            // Only mode 0 starts the refresh; OnDestroy unsubscribes.
+            ModeView.OnModeEnterTransitionComplete += OnModeEnterTransitionComplete;
+        }
+
+        void OnModeEnterTransitionComplete(int mode)
+        {
+            if(mode == 0)
+                OnFocus();
+        }
+
+        void OnDestroy()
+        {
+            ModeView.OnModeEnterTransitionComplete -= OnModeEnterTransitionComplete;
         }
 
         public void OnFocus()

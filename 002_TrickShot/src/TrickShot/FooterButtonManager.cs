@@ -32,8 +32,7 @@ namespace TrickShot
 		#region cycle de vue
 		private void Awake()
         {
-			// Zero duration skips the loop: the footer becomes invisible and non-interactive at
-			// once.
+			// Zero duration skips the loop: the footer becomes visible and interactive at once.
 			StartCoroutine(LerpCanvas(1, 0));
 
 			childrensListAnimator.Clear();

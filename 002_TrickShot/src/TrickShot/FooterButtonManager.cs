@@ -171,8 +171,8 @@ namespace TrickShot
                 }
             }
 
-            // A null padding slot at the index would throw here; the check covers only the range.
-            if (0 <= index && index < childrensListAnimator.Count && childrensListAnimator[index].isActiveAndEnabled)
+            // A null padding slot at the index is passed by.
+            if (0 <= index && index < childrensListAnimator.Count && childrensListAnimator[index] != null && childrensListAnimator[index].isActiveAndEnabled)
             {
 				// Both triggers are reset first so a stale one cannot fire after the requested
 				// one.
@@ -209,7 +209,7 @@ namespace TrickShot
             if (currentSelection != positionInList)
             {
                 //On check si l'élément est valide.
-                if (currentSelection >= 0 && currentSelection < childrensListAnimator.Count)
+                if (currentSelection >= 0 && currentSelection < childrensListAnimator.Count && childrensListAnimator[currentSelection] != null)
                 {
 					childrensListAnimator[currentSelection].ResetTrigger(_triggerEnter);
 					childrensListAnimator[currentSelection].ResetTrigger(_triggerQuit);
@@ -217,7 +217,7 @@ namespace TrickShot
                 }
 
                 //Check si élément contenu dans grid layout ( peut etre negatif )
-                if (positionInList >= 0 && positionInList < childrensListAnimator.Count)
+                if (positionInList >= 0 && positionInList < childrensListAnimator.Count && childrensListAnimator[positionInList] != null)
                 {
 					childrensListAnimator[positionInList].ResetTrigger(_triggerEnter);
 					childrensListAnimator[positionInList].ResetTrigger(_triggerQuit);

@@ -190,6 +190,7 @@ namespace Game.Tests
             Assert.Matches("^CLAIM x[248]$", TextOf("ClaimXText"));
 
             Assert.Null(Tap("ClaimButton"));
+            Assert.NotNull(Tap("ClaimXButton"));
             Wait(3f);
             Assert.Equal(coins + 2, StatsManager.instance.currency);
             Assert.NotSame(manager, GameManager.instance);
@@ -263,6 +264,19 @@ namespace Game.Tests
             Assert.False(Find<TSInGameView>().isOpen);
             Assert.Equal((int)UIManager.Screen.Start, Mode);
             Assert.IsType<TSHomePage>(FCStartPageManager.instance.focusedPage);
+        }
+
+        [Fact]
+        public void ACoinViewMadeAgainPaysTheCoinsOnceAfterTheOldOneIsDestroyed()
+        {
+            Boot();
+            FCCurrencyView flights = Find<FCCurrencyView>("CoinFlights");
+            Object.Instantiate(flights, flights.transform.parent);
+            Object.Destroy(flights.gameObject);
+            int coins = StatsManager.instance.currency;
+            StartRun();
+            Do("tap AddCashButton", "wait 3");
+            Assert.Equal(coins + 10, StatsManager.instance.currency);
         }
 
         [Fact]

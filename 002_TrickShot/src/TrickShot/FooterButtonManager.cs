@@ -32,8 +32,7 @@ namespace TrickShot
 		#region cycle de vue
 		private void Awake()
         {
-			// Zero duration skips the loop: the footer becomes invisible and non-interactive at
-			// once.
+			// Zero duration skips the loop: the footer becomes visible and interactive at once.
 			StartCoroutine(LerpCanvas(1, 0));
 
 			childrensListAnimator.Clear();
@@ -172,8 +171,8 @@ namespace TrickShot
                 }
             }
 
-            // A null padding slot at the index would throw here; the check covers only the range.
-            if (0 <= index && index < childrensListAnimator.Count && childrensListAnimator[index].isActiveAndEnabled)
+            // A null padding slot at the index is passed by.
+            if (0 <= index && index < childrensListAnimator.Count && childrensListAnimator[index] != null && childrensListAnimator[index].isActiveAndEnabled)
             {
 				// Both triggers are reset first so a stale one cannot fire after the requested
 				// one.
@@ -210,7 +209,7 @@ namespace TrickShot
             if (currentSelection != positionInList)
             {
                 //On check si l'élément est valide.
-                if (currentSelection >= 0 && currentSelection < childrensListAnimator.Count)
+                if (currentSelection >= 0 && currentSelection < childrensListAnimator.Count && childrensListAnimator[currentSelection] != null)
                 {
 					childrensListAnimator[currentSelection].ResetTrigger(_triggerEnter);
 					childrensListAnimator[currentSelection].ResetTrigger(_triggerQuit);
@@ -218,7 +217,7 @@ namespace TrickShot
                 }
 
                 //Check si élément contenu dans grid layout ( peut etre negatif )
-                if (positionInList >= 0 && positionInList < childrensListAnimator.Count)
+                if (positionInList >= 0 && positionInList < childrensListAnimator.Count && childrensListAnimator[positionInList] != null)
                 {
 					childrensListAnimator[positionInList].ResetTrigger(_triggerEnter);
 					childrensListAnimator[positionInList].ResetTrigger(_triggerQuit);

@@ -102,6 +102,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASevenSliceWheelLandsOnTheChosenRewardAfterItShrank()
+        {
+            ShrinkingFortuneWheelObject wheel = Add<ShrinkingFortuneWheelObject>("Wheel", null);
+            Transform disc = Make("WheelDisc", wheel.transform).transform;
+            Type pieType = typeof(ShrinkingFortuneWheelObject).GetNestedType("PieProperty", System.Reflection.BindingFlags.NonPublic);
+            Array pies = Array.CreateInstance(pieType, 7);
+            for (int i = 0; i < 7; i++)
+            {
+                FortuneWheelRewardItem item = Add<FortuneWheelRewardItem>("Item", null).Set("_icon", Add<Image>("Icon", null)).Set("_text", Label("Text", null)).Set("_skinIcon", Add<Image>("Skin", null));
+                pies.SetValue(Activator.CreateInstance(pieType, Make("Pie" + i, disc).transform, Add<Image>("Back", null), item, Add<Image>("Ring", null)), i);
+            }
+            wheel.Set("_pieProperties", pies).Set("_wheel", disc).Set("_tip", Make("Tip").transform).Set("_rotationCurve", AnimationCurve.Linear(0f, 0f, 1f, 1f)).Set("_ajustSpeed", 1000f);
+            var rewards = Enumerable.Range(0, 7).Select(i => (FortuneWheelReward)ScriptableObject.CreateInstance<XpFortuneWheelReward>()).ToList();
+            wheel.FillRewards(rewards);
+            foreach (int won in new[] { 2, 4 })
+            {
+                wheel.LaunchSpinAnimation(rewards[won], null);
+                Wait(9f);
+            }
+            Assert.Equal(0f, Mathf.DeltaAngle(0f, disc.localEulerAngles.z + disc.Find("Pie4").localEulerAngles.z), 1);
+        }
+
+        [Fact]
         public void TheWheelButtonBadgesAFreeSpinAndTheReminderIsScheduledOnPause()
         {
             Boot();

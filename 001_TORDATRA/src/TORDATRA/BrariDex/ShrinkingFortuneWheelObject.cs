@@ -130,13 +130,13 @@ namespace TORDATRA.BrariDex
 
         private int AccordIndexToWheelRotation(int index, bool isClockwise, int pieCounts)
         {
-            // Treats each slice as 90 degrees, which only lines up with the spun wheel when there
-            // are four slices.
-            var itv = 90f;
+            // The wheel stands where the last spin left it, in slices of that spin: one more slice
+            // than now once the wheel has shrunk.
+            var itv = 360f / (_isShrinked ? pieCounts + 1 : pieCounts);
             var zrot = _wheel.localRotation.eulerAngles.z;
             // Adding pieCounts before the modulo keeps the result non-negative when the
             // subtraction goes below zero.
-            return ((isClockwise ? index - (int)(zrot / itv) : index + (int)(zrot / itv)) + pieCounts) % pieCounts;
+            return ((isClockwise ? index - Mathf.RoundToInt(zrot / itv) : index + Mathf.RoundToInt(zrot / itv)) + pieCounts) % pieCounts;
         }
 
         public override void LaunchSpinAnimation(FortuneWheelReward reward, System.Action onComplete)

@@ -99,9 +99,10 @@ namespace TORDATRA.BrariDex
                 angle -= interval;
             }
 
-            _rewards = new List<FortuneWheelReward>(rewards);
+            _rewards = new List<FortuneWheelReward>();
             int j = 0;
-            // Rewards of any other type, or null ones, take no slice and do not advance j.
+            // Rewards of any other type, or null ones, take no slice, do not advance j and are left
+            // out of _rewards, so its indices stay those of the slices.
             // Supplying more matching rewards than _pieProperties has entries throws.
             for (int i = 0; i < rewards.Count; i++)
             {
@@ -110,17 +111,20 @@ namespace TORDATRA.BrariDex
                 {
                     CurrencyFortuneWheelReward cr = r as CurrencyFortuneWheelReward;
                     _pieProperties[j++].elements.SetParameters(FortuneWheelRewardItem.RewardType.Currency, null, cr.amount.ToString());
+                    _rewards.Add(r);
                 }
                 else if (r is XpFortuneWheelReward && r != null)
                 {
                     XpFortuneWheelReward xpr = r as XpFortuneWheelReward;
                     _pieProperties[j++].elements.SetParameters(FortuneWheelRewardItem.RewardType.Xp, null, xpr.amount.ToString());
+                    _rewards.Add(r);
                 }
                 else if (r is SkinFortuneWheelReward && r != null)
                 {
                     SkinFortuneWheelReward pr = r as SkinFortuneWheelReward;
                     SkinData skin = pr.skin;
                     _pieProperties[j++].elements.SetParameters(FortuneWheelRewardItem.RewardType.Skin, skin.sprite, null);
+                    _rewards.Add(r);
                 }
             }
 
@@ -349,9 +353,9 @@ namespace TORDATRA.BrariDex
                     if ((angle >= nextAngle && angle - nextAngle < tipInterval) || (tmpAngle < nextAngle && angle < nextAngle && angle < tmpAngle))
                     {
                         nextAngle += tipInterval;
-                        if (tipInterval > 360)
+                        if (nextAngle >= 360)
                         {
-                            tipInterval = 0;
+                            nextAngle -= 360;
                         }
                         tipAnimProgression = 0;
 

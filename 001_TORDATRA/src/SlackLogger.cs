@@ -22,8 +22,8 @@ public class SlackLogger {
 
         public void Post()
         {
-            // Unless marked as JSON, content is placed into the text field exactly as given.
-            string json = isAlreadyJson ? content : string.Format("{{\"text\":\"{0}\"}}", content);
+            // Unless marked as JSON, content is escaped into the text field as a JSON string.
+            string json = isAlreadyJson ? content : string.Format("{{\"text\":\"{0}\"}}", content.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\n", "\\n").Replace("\r", "\\r").Replace("\t", "\\t"));
             byte[] postBytes = Encoding.UTF8.GetBytes(json);
 
             WebRequest request = WebRequest.Create(url);

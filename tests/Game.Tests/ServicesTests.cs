@@ -322,7 +322,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SlackLoggerPostsItsJsonToTheGivenAddress()
+        public void SlackLoggerPostsTheMessageAsAJsonStringToTheGivenAddress()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -333,13 +333,13 @@ namespace Game.Tests
             listener.Start();
             Task<HttpListenerContext> request = listener.GetContextAsync();
 
-            SlackLogger.Print("http://127.0.0.1:" + port + "/hook", "Boot done");
+            SlackLogger.Print("http://127.0.0.1:" + port + "/hook", "Boot \"done\"\\\n");
             Assert.True(request.Wait(TimeSpan.FromSeconds(10)));
             HttpListenerContext context = request.Result;
             string body = new StreamReader(context.Request.InputStream).ReadToEnd();
             context.Response.Close();
             Assert.Equal(("POST", "/hook", "application/json"), (context.Request.HttpMethod, context.Request.Url.AbsolutePath, context.Request.ContentType));
-            Assert.Equal("{\"text\":\"Boot done\"}", body);
+            Assert.Equal("{\"text\":\"Boot \\\"done\\\"\\\\\\n\"}", body);
         }
 
         [Fact]

@@ -36,13 +36,22 @@ public class SlackLogger {
             request.ContentType = "application/json";
             request.ContentLength = postBytes.Length;
 
-            Stream stream = request.GetRequestStream();
-            stream.Write(postBytes, 0, postBytes.Length);
-            stream.Close();
+            try
+            {
+                using (Stream stream = request.GetRequestStream())
+                {
+                    stream.Write(postBytes, 0, postBytes.Length);
+                }
 
-            var response = (HttpWebResponse)request.GetResponse();
+                var response = (HttpWebResponse)request.GetResponse();
 
-            response.Close();
+                response.Close();
+            }
+            catch (Exception e) when (e is WebException || e is IOException)
+            {
+                // An error status or a network failure loses this message only: uncaught on this
+                // thread, it would end the process.
+            }
         }
     }
 

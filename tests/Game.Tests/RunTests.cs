@@ -315,6 +315,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASaveMeWhoseVideoCannotStartEndsTheRoundWhenTheOfferRunsOut()
+        {
+            Boot();
+            Wait(2f);
+            GameOverManager manager = GameOverManager.instance;
+            bool over = false;
+            manager.StartSaveMeTimer(null, () => over = true);
+            IronSource.Agent.rewardedVideoAvailable = false;
+            manager.UseSaveMe();
+            Wait(3f);
+            Assert.True(over && !manager.isDisplayingSaveMe);
+        }
+
+        [Fact]
         public void DebugSkipPassesTheLevelGreenScreenPaintsTheBackgroundAndResetDeletesTheSave()
         {
             Boot();

@@ -193,8 +193,8 @@ namespace TORDATRA.BrariDex
                 {
                     _hasRequestedVideo = false;
                     // If the video cannot start, ShowRewardedVideo returns false and neither
-                    // callback fires, which leaves _isDisplayingSaveMe true.
-                    SingletonMB<AdsManager>.instance.ShowRewardedVideo(delegate (bool result) 
+                    // callback fires, so the countdown goes on.
+                    bool started = SingletonMB<AdsManager>.instance.ShowRewardedVideo(delegate (bool result) 
                         {
                             if (result && onSavedCallback != null)
                             {
@@ -213,9 +213,12 @@ namespace TORDATRA.BrariDex
                         }
                     );
 
-                    // Ends the coroutine so the timeout path below does not also call
-                    // gameOverCallback.
-                    yield break;
+                    // A started video ends the coroutine so the timeout path below does not also
+                    // call gameOverCallback.
+                    if (started)
+                    {
+                        yield break;
+                    }
                 }
                 
                 yield return null;

@@ -14,6 +14,8 @@ namespace Telbetor
         public static bool promotionAvailable = true;
         /// <summary>Host/test switch: the player's answer to the consent popup.</summary>
         public static bool gdprAccepted = true;
+        /// <summary>Host/test switch: whether this machine is in the GDPR area.</summary>
+        public static bool inGdprCountry;
 
         private const float LoadSeconds = 0.5f, ShowSeconds = 1f, GdprAnswerSeconds = 1f;
         private static bool _isShowingPromotion;
@@ -47,10 +49,10 @@ namespace Telbetor
             });
         }
 
-        /// <summary>This machine is outside the GDPR area.</summary>
+        /// <summary>Outside the GDPR area unless the host says otherwise.</summary>
         public static bool IsInGDPRCountry()
         {
-            return false;
+            return inGdprCountry;
         }
 
         /// <summary>Shows the consent popup; the player's answer comes back a moment later.</summary>

@@ -66,6 +66,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFirstLaunchInAGdprCountryWaitsForTheConsentAnswerBeforeStartingAds()
+        {
+            TelbetorPromo.inGdprCountry = true;
+            TelbetorPromo.promotionAvailable = false;
+            Boot();
+            Assert.Equal((1, false), (PlayerPrefs.GetInt("gdpr_country"), PlayerPrefs.HasKey("gdpr_consent")));
+            Assert.True(InputBlocked && !IronSource.Agent.isInitialized);
+            // The SDK's own consent popup, answered yes.
+            TelbetorPromo.ShowGDPR();
+            Wait(1.1f);
+            Assert.True(IronSource.Agent.consent && !InputBlocked);
+        }
+
+        [Fact]
         public void RewardedVideoButtonMutesShowsTheVideoThenOffersItsCoins()
         {
             Boot();

@@ -65,9 +65,9 @@ namespace TORDATRA.BrariDex
                 yield return new WaitForSeconds(delay);
             }
 
-            // Fills in defaults of non-GDPR with consent on first launch. Because of this, the
-            // check below is false whenever it is reached, so the else branch always runs.
-            if (!PlayerPrefs.HasKey(GDPR_COUNTRY_KEY) || !PlayerPrefs.HasKey(GDPR_CONSENT_KEY))
+            // Fills in defaults of non-GDPR with consent on first launch where the consent SDK is
+            // not (off iOS); on iOS the check below asks the SDK on first launch.
+            if (Application.platform != RuntimePlatform.IPhonePlayer && (!PlayerPrefs.HasKey(GDPR_COUNTRY_KEY) || !PlayerPrefs.HasKey(GDPR_CONSENT_KEY)))
             {
                 PlayerPrefs.SetInt(GDPR_COUNTRY_KEY, 0);
                 PlayerPrefs.SetInt(GDPR_CONSENT_KEY, 1);

@@ -135,6 +135,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AViewOpenedAgainWhileItClosesStaysShown()
+        {
+            Boot();
+            PageView view = Find<PageView>();
+            view.Close();
+            view.Open();
+            Wait(0.1f);
+            Assert.True(view.isOpen && view.gameObject.activeSelf);
+        }
+
+        [Fact]
         public void SelectingAModeOpensItsScreenAndClosesThePreviousOne()
         {
             Boot();

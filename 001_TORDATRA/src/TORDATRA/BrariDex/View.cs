@@ -60,11 +60,16 @@ namespace TORDATRA.BrariDex
         }
 
         /// <summary>
-        /// OnClose runs after the close animation and before the object is deactivated.
+        /// OnClose runs after the close animation and before the object is deactivated, unless
+        /// the view was opened again meanwhile.
         /// </summary>
         private IEnumerator CloseInternal()
         {
             yield return CloseUI();
+            if (isOpen)
+            {
+                yield break;
+            }
             OnClose();
 
             gameObject.SetActive(false);

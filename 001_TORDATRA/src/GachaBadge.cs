@@ -17,6 +17,11 @@ public class GachaBadge : Badge
         StatsManager.onDisplayedCurrencyChanged += OnDisplayedCurrencyChanged;
     }
 
+    private void OnDestroy()
+    {
+        StatsManager.onDisplayedCurrencyChanged -= OnDisplayedCurrencyChanged;
+    }
+
     void OnDisplayedCurrencyChanged(int currency) => Refresh();
 
     protected override bool ShouldDisplay()

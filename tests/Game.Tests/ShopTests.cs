@@ -212,6 +212,12 @@ namespace Game.Tests
             Assert.Null(Tap("GachaButton"));
             Assert.Equal(0, StatsManager.instance.currency);
             Assert.False(badge.activeSelf);
+
+            // A destroyed badge no longer hears the balance.
+            UnityEngine.Object.Destroy(Find<GachaBadge>());
+            Host.Step();
+            StatsManager.instance.AddCurrency(1000);
+            Assert.False(badge.activeSelf);
         }
 
         [Fact]

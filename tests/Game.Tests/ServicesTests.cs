@@ -212,7 +212,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CrossPromoSquareShowsAfterAPromoGameOverPopupClosesAndHidesWhenAPopupShows()
+        public void CrossPromoSquareShowsAfterAPromoGameOverPopupClosesAndHidesWhenAPopupShowsOrItIsDisabled()
         {
             Boot();
             Wait(2f);
@@ -225,6 +225,10 @@ namespace Game.Tests
             Assert.Null(Tap("MainButton"));
             Assert.True((bool)Field(square, "_isShowingSquare"));
             Assert.Null(Tap("SettingsButton"));
+            Assert.False((bool)Field(square, "_isShowingSquare"));
+            // Hidden while the popup is up, it stays hidden when the popup closes.
+            square.gameObject.SetActive(false);
+            Assert.Null(Tap("MainButton"));
             Assert.False((bool)Field(square, "_isShowingSquare"));
         }
 

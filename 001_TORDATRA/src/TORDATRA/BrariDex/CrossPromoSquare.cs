@@ -55,6 +55,7 @@ namespace TORDATRA.BrariDex
 		{           
 			// Both hides and unsubscribes, so a disabled square never reacts to popups.
 			PopupView.onPopupShow  -= OnPopupShow;
+			PopupView.onPopupClose -= OnPopupClose;
 			
 			Hide();
 		}

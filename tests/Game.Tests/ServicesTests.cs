@@ -42,6 +42,12 @@ namespace Game.Tests
             UntilViewsAreUp();
             Assert.Null(Tap("SettingsButton"));
             Assert.NotNull(Tap("GdprButton"));
+
+            // A destroyed blocker no longer mutes for the next cross-promo.
+            UnityEngine.Object.Destroy(Find<GdprPopupInputBlocker>().gameObject);
+            TelbetorPromo.RequestTelbetorPromo(false);
+            Wait(0.6f);
+            Assert.True(MusicVolume > 0f);
         }
 
         [Fact]

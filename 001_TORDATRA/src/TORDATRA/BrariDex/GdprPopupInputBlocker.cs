@@ -36,6 +36,14 @@ namespace TORDATRA.BrariDex
             }
         }
 
+        private void OnDestroy()
+        {
+            TelbetorSdkManager.onShowGdprPopup -= BlockInputs;
+            TelbetorSdkManager.onGdprConsent   -= OnGdprConsent;
+            TelbetorSdkManager.onCrossPromoLoaded -= OnCrossPromoLoaded;
+            TelbetorSdkManager.onCrossPromoClosed -= AllowInputs;
+        }
+
         private void AllowInputs()
         {
             _canvas.enabled = false;

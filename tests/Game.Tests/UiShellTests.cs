@@ -42,6 +42,14 @@ namespace Game.Tests
             Assert.False(Find<PopupView>().gameObject.activeSelf);
             Assert.False(Host.quitRequested);
             Assert.Equal((2, 2), (shown, closed));
+
+            // A destroyed controller no longer sets the flag.
+            Object.Destroy(Find<PopupAnimationController>());
+            Host.Step();
+            animator.SetBool("Close", false);
+            PopupView.ShowSimplePopup("Hello", "A message", "OK");
+            Assert.Null(Tap("MainButton"));
+            Assert.False(animator.GetBool("Close"));
         }
 
         [Fact]

@@ -13,9 +13,15 @@ namespace TORDATRA.BrariDex
 
 		private void Awake()
 		{
-			// Subscribes to static events with no matching unsubscribe here.
+			// Unsubscribed in OnDestroy.
 			PopupView.onPopupShow += OnPopupShow;
 			PopupView.onPopupCloseInitiated += OnPopupClose;
+		}
+
+		private void OnDestroy()
+		{
+			PopupView.onPopupShow -= OnPopupShow;
+			PopupView.onPopupCloseInitiated -= OnPopupClose;
 		}
 
 		private void OnPopupShow()

@@ -26,8 +26,8 @@ namespace TORDATRA.BrariDex
 
 		private void OnPopupShow()
 		{
-			// Skipped when the animator is inactive or disabled.
-			if(_animator != null && _animator.isActiveAndEnabled)
+			// Skipped when the animator's object is inactive; a disabled animator is enabled again.
+			if(_animator != null && _animator.gameObject.activeInHierarchy)
 			{
 				_animator.SetBool("Close", false);
 				_animator.enabled = true;

@@ -22,8 +22,8 @@ public class SlackLogger {
 
         public void Post()
         {
-            // Unless marked as JSON, content is placed into the text field exactly as given.
-            string json = isAlreadyJson ? content : string.Format("{{\"text\":\"{0}\"}}", content);
+            // Unless marked as JSON, content is escaped into the text field as a JSON string.
+            string json = isAlreadyJson ? content : string.Format("{{\"text\":\"{0}\"}}", content.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\n", "\\n").Replace("\r", "\\r").Replace("\t", "\\t"));
             byte[] postBytes = Encoding.UTF8.GetBytes(json);
 
             WebRequest request = WebRequest.Create(url);
@@ -36,13 +36,22 @@ public class SlackLogger {
             request.ContentType = "application/json";
             request.ContentLength = postBytes.Length;
 
-            Stream stream = request.GetRequestStream();
-            stream.Write(postBytes, 0, postBytes.Length);
-            stream.Close();
+            try
+            {
+                using (Stream stream = request.GetRequestStream())
+                {
+                    stream.Write(postBytes, 0, postBytes.Length);
+                }
 
-            var response = (HttpWebResponse)request.GetResponse();
+                var response = (HttpWebResponse)request.GetResponse();
 
-            response.Close();
+                response.Close();
+            }
+            catch (Exception e) when (e is WebException || e is IOException)
+            {
+                // An error status or a network failure loses this message only: uncaught on this
+                // thread, it would end the process.
+            }
         }
     }
 

@@ -42,6 +42,12 @@ namespace Game.Tests
             UntilViewsAreUp();
             Assert.Null(Tap("SettingsButton"));
             Assert.NotNull(Tap("GdprButton"));
+
+            // A destroyed blocker no longer mutes for the next cross-promo.
+            UnityEngine.Object.Destroy(Find<GdprPopupInputBlocker>().gameObject);
+            TelbetorPromo.RequestTelbetorPromo(false);
+            Wait(0.6f);
+            Assert.True(MusicVolume > 0f);
         }
 
         [Fact]
@@ -63,6 +69,20 @@ namespace Game.Tests
             Assert.True(IronSource.Agent.consent);
             Assert.False(InputBlocked);
             Assert.Equal(2, Tenjin.calls.Count);
+        }
+
+        [Fact]
+        public void AFirstLaunchInAGdprCountryWaitsForTheConsentAnswerBeforeStartingAds()
+        {
+            TelbetorPromo.inGdprCountry = true;
+            TelbetorPromo.promotionAvailable = false;
+            Boot();
+            Assert.Equal((1, false), (PlayerPrefs.GetInt("gdpr_country"), PlayerPrefs.HasKey("gdpr_consent")));
+            Assert.True(InputBlocked && !IronSource.Agent.isInitialized);
+            // The SDK's own consent popup, answered yes.
+            TelbetorPromo.ShowGDPR();
+            Wait(1.1f);
+            Assert.True(IronSource.Agent.consent && !InputBlocked);
         }
 
         [Fact]
@@ -198,7 +218,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CrossPromoSquareShowsAfterAPromoGameOverPopupClosesAndHidesWhenAPopupShows()
+        public void CrossPromoSquareShowsAfterAPromoGameOverPopupClosesAndHidesWhenAPopupShowsOrItIsDisabled()
         {
             Boot();
             Wait(2f);
@@ -211,6 +231,10 @@ namespace Game.Tests
             Assert.Null(Tap("MainButton"));
             Assert.True((bool)Field(square, "_isShowingSquare"));
             Assert.Null(Tap("SettingsButton"));
+            Assert.False((bool)Field(square, "_isShowingSquare"));
+            // Hidden while the popup is up, it stays hidden when the popup closes.
+            square.gameObject.SetActive(false);
+            Assert.Null(Tap("MainButton"));
             Assert.False((bool)Field(square, "_isShowingSquare"));
         }
 
@@ -322,7 +346,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SlackLoggerPostsItsJsonToTheGivenAddress()
+        public void SlackLoggerPostsTheMessageAsAJsonStringToTheGivenAddress()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -333,13 +357,13 @@ namespace Game.Tests
             listener.Start();
             Task<HttpListenerContext> request = listener.GetContextAsync();
 
-            SlackLogger.Print("http://127.0.0.1:" + port + "/hook", "Boot done");
+            SlackLogger.Print("http://127.0.0.1:" + port + "/hook", "Boot \"done\"\\\n");
             Assert.True(request.Wait(TimeSpan.FromSeconds(10)));
             HttpListenerContext context = request.Result;
             string body = new StreamReader(context.Request.InputStream).ReadToEnd();
             context.Response.Close();
             Assert.Equal(("POST", "/hook", "application/json"), (context.Request.HttpMethod, context.Request.Url.AbsolutePath, context.Request.ContentType));
-            Assert.Equal("{\"text\":\"Boot done\"}", body);
+            Assert.Equal("{\"text\":\"Boot \\\"done\\\"\\\\\\n\"}", body);
         }
 
         [Fact]

@@ -13,15 +13,21 @@ namespace TORDATRA.BrariDex
 
 		private void Awake()
 		{
-			// Subscribes to static events with no matching unsubscribe here.
+			// Unsubscribed in OnDestroy.
 			PopupView.onPopupShow += OnPopupShow;
 			PopupView.onPopupCloseInitiated += OnPopupClose;
 		}
 
+		private void OnDestroy()
+		{
+			PopupView.onPopupShow -= OnPopupShow;
+			PopupView.onPopupCloseInitiated -= OnPopupClose;
+		}
+
 		private void OnPopupShow()
 		{
-			// Skipped when the animator is inactive or disabled.
-			if(_animator != null && _animator.isActiveAndEnabled)
+			// Skipped when the animator's object is inactive; a disabled animator is enabled again.
+			if(_animator != null && _animator.gameObject.activeInHierarchy)
 			{
 				_animator.SetBool("Close", false);
 				_animator.enabled = true;

@@ -215,6 +215,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GachaTicksGoThroughTheSkinsInAnEvenOrder()
+        {
+            Boot();
+            SkinData drawn = SkinManager.instance.UnlockRandomSkin(isFree: true);
+            List<SkinData> locked = SkinManager.instance.GetLockedSkins(null);
+            int firstIsFirstLocked = 0;
+            for (int roll = 0; roll < 600; roll++)
+            {
+                IEnumerator<SkinData> ticks = SkinManager.instance.RollGacha(drawn, locked.Count + 1, new List<SkinData>());
+                ticks.MoveNext();
+                if (ticks.Current == locked[0]) firstIsFirstLocked++;
+            }
+            // One in six of the locked skins comes first.
+            Assert.InRange(firstIsFirstLocked, 60, 140);
+        }
+
+        [Fact]
         public void TSGachaPopupTicksThroughTheSkinsAndSelectsTheDrawnOne()
         {
             // A scene whose first gacha popup is TrickShot's.

@@ -400,9 +400,14 @@ namespace TORDATRA.BrariDex
             // once after the Add below.
             GetLockedSkins(cachedGachaSkins, unlockedSkin.pool);
             cachedGachaSkins.Add(unlockedSkin);
-            // A random comparer is not a consistent ordering; it only shuffles roughly and can
-            // bias the result.
-            cachedGachaSkins.Sort((s1, s2) => Random.Range(-1, 2));
+            // Fisher-Yates shuffle: every order of the skins is equally likely.
+            for (int i = cachedGachaSkins.Count - 1; i > 0; i--)
+            {
+                int j = Random.Range(0, i + 1);
+                SkinData swapped = cachedGachaSkins[i];
+                cachedGachaSkins[i] = cachedGachaSkins[j];
+                cachedGachaSkins[j] = swapped;
+            }
             int unlockedSkinIndex = 0;
             int lockedSkinCount = cachedGachaSkins.Count;
             for (int i = 0; i < lockedSkinCount; i++)

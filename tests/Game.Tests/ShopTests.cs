@@ -232,6 +232,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SkinsLockedOrUnlockedByHandKeepTheirPoolsAndSelections()
+        {
+            Boot();
+            SkinData horns = Skin("HelmetHorns"), poolless = ScriptableObject.CreateInstance<SkinData>();
+            poolless.id = "Poolless";
+            poolless.pool = "";
+            SkinManager.instance.Tool_AddNewSkins(new List<SkinData> { poolless });
+            SkinManager.instance.UnlockSkin(horns, true);
+            SkinManager.instance.SetSelectedSkin(horns);
+            SkinManager.instance.LockSkin(horns);
+            Assert.Equal(("RiderDefault", "HelmetDefault"), (Selected("Character"), Selected("Accessory")));
+
+            SkinManager.instance.UnlockSkin(poolless, true);
+            SkinManager.instance.LockSkin(poolless);
+            SkinManager.instance.UnlockAll();
+            Assert.True(Unlocked("Poolless"));
+            Assert.Equal(SkinManager.instance.GetSkinsCount(), SkinManager.instance.GetUnockedSkinsCount());
+        }
+
+        [Fact]
         public void TSGachaPopupTicksThroughTheSkinsAndSelectsTheDrawnOne()
         {
             // A scene whose first gacha popup is TrickShot's.

@@ -452,7 +452,11 @@ namespace TORDATRA.BrariDex
                 price = GetSkinPoolPrice(skin.pool);
             }
 
-            _skinPoolMap[skin.pool].UnlockSkin(skin);
+            // A skin in no pool is only saved as unlocked.
+            if (!string.IsNullOrEmpty(skin.pool))
+            {
+                _skinPoolMap[skin.pool].UnlockSkin(skin);
+            }
             SetSkinUnlocked(skin);
 
             if (!isFree && _gachaPriceMap.ContainsKey(skin.pool))
@@ -473,7 +477,10 @@ namespace TORDATRA.BrariDex
             {
                 return;
             }
-            _skinPoolMap[skin.pool].LockSkin(skin);
+            if (!string.IsNullOrEmpty(skin.pool))
+            {
+                _skinPoolMap[skin.pool].LockSkin(skin);
+            }
 
             SetSkinLocked(skin);
 
@@ -484,9 +491,9 @@ namespace TORDATRA.BrariDex
                     Debug.LogError("No default skin to set");
                 }
 
-                // Falls back to the first default, whatever its category; with no defaults this
-                // throws after the log.
-                SetSelectedSkin(_defaultUnlockedSkins[0]);
+                // Falls back to the default of the skin's category, else the first default; with no
+                // defaults this throws after the log.
+                SetSelectedSkin(_defaultUnlockedSkins.FirstOrDefault(s => s.category == skin.category) ?? _defaultUnlockedSkins[0]);
             }
             if (onSkinLocked != null)
             {
@@ -582,11 +589,18 @@ namespace TORDATRA.BrariDex
         /// </summary>
         public void UnlockAll()
         {
-            // Also touches default and pool-less skins; a skin whose pool is not in the map throws
-            // here.
+            // Skins already unlocked, defaults included, are skipped; a skin in no pool is only
+            // saved as unlocked.
             foreach (var skin in _usedSkins)
             {
-                _skinPoolMap[skin.pool].UnlockSkin(skin);
+                if (IsSkinUnlockedInSave(skin))
+                {
+                    continue;
+                }
+                if (!string.IsNullOrEmpty(skin.pool))
+                {
+                    _skinPoolMap[skin.pool].UnlockSkin(skin);
+                }
                 SetSkinUnlocked(skin);
                 InvokeSkinUnlockedEvent(skin, false);
             }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 [Serializable]
 public class UDateTime : ISerializationCallbackReceiver {
@@ -22,12 +23,12 @@ public class UDateTime : ISerializationCallbackReceiver {
     }
 
     public void OnAfterDeserialize() {
-        // A failed parse leaves DateTime.MinValue.
-        DateTime.TryParse (_dateTime, out dateTime);
+        // Read in the invariant culture, as written; a failed parse leaves DateTime.MinValue.
+        DateTime.TryParse (_dateTime, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out dateTime);
     }
 
     public void OnBeforeSerialize () {
-        // The default format uses the current culture and drops fractions of a second.
-        _dateTime = dateTime.ToString ();
+        // The round-trip format keeps every tick and the kind, whatever the current culture.
+        _dateTime = dateTime.ToString ("o", CultureInfo.InvariantCulture);
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -42,6 +43,21 @@ namespace Game.Tests
             Assert.True(new TimestampPref("nextFreeSpin").GetTime(out DateTime spin));
             Assert.Equal(date, spin);
             Assert.Equal(date, (DateTime)JsonUtility.FromJson<UDateTime>(PlayerPrefs.GetString("eventStart")));
+        }
+
+        [Fact]
+        public void ADateIsReadBackToTheTickUnderAnotherCulture()
+        {
+            var date = new DateTime(2024, 5, 6, 7, 8, 9, 10);
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("en-US");
+                string json = JsonUtility.ToJson((UDateTime)date);
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                Assert.Equal(date, (DateTime)JsonUtility.FromJson<UDateTime>(json));
+            }
+            finally { CultureInfo.CurrentCulture = culture; }
         }
     }
 }

@@ -177,6 +177,9 @@ namespace Game.Tests
 
             ads.EnableAds();
             Assert.False(ads.IsAdsDisabled());
+            ads.ShowBanner();
+            ads.ShowBanner();
+            Assert.True(IronSource.Agent.isBannerDisplayed);
             AdsManager.disableAdsDebug = true;
             Assert.True(ads.IsAdsDisabled());
             AdsManager.disableAdsDebug = false;

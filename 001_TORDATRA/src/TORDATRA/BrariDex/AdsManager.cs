@@ -528,6 +528,8 @@ namespace TORDATRA.BrariDex
         public void DestroyBanner()
         {
             IronSource.Agent.destroyBanner();
+            // A destroyed banner is loaded again by the next ShowBanner.
+            _isBannerLoaded = false;
         }
 
         private void BannerAdLoadedEvent()

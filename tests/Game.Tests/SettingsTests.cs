@@ -70,6 +70,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ANewTrackIsNotReplacedByThePreviousTracksLoop()
+        {
+            Boot();
+            AudioSource music = Find<AudioSource>("Music");
+            SoundManager.instance.PlayMusic(new AudioClip { name = "IntroA", length = 0.5f }, new AudioClip { name = "LoopA" });
+            SoundManager.instance.PlayMusic(new AudioClip { name = "IntroB", length = 2f }, new AudioClip { name = "LoopB" });
+            Wait(1f);
+            Assert.Equal("IntroB", music.clip.name);
+            Wait(1.5f);
+            Assert.Equal("LoopB", music.clip.name);
+        }
+
+        [Fact]
         public void VibrationToggleTurnsItOffAndOnSaved()
         {
             Boot();

@@ -96,7 +96,7 @@ namespace TORDATRA.BrariDex {
 			_sfxSource[secondary ? 1 : 0].volume = volume;
 		}
 
-		public void PlayMusic(AudioClip intro, AudioClip loop) { StartCoroutine(PlayMusicCoroutine(intro, loop)); }
+		public void PlayMusic(AudioClip intro, AudioClip loop) { StopAllCoroutines(); StartCoroutine(PlayMusicCoroutine(intro, loop)); }
 		public void StopMusic(AudioClip stopSound = null) {
 			// Also stops any pending intro-to-loop switch, since that runs as a coroutine.
 			StopAllCoroutines();

@@ -133,9 +133,8 @@ namespace TORDATRA.BrariDex {
 		public void PlaySfx(string name, bool overridePreviousSound = true, float pitch = 1, bool shouldLoop = false) {
 			if (_clips.ContainsKey(name)) {
 				var clip = _clips[name];
-				// The shouldLoop argument is ignored and the clip always plays on the primary
-				// channel.
-				PlaySfx(clip, overridePreviousSound, pitch, false, true);
+				// The clip always plays on the primary channel.
+				PlaySfx(clip, overridePreviousSound, pitch, shouldLoop, true);
 			}
 		}
 

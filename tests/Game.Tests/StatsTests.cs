@@ -24,6 +24,11 @@ namespace Game.Tests
             Boot();
             Assert.Equal("400", Find<Text>("Coins").text);
             Assert.Equal(name, StatsManager.instance.PlayerName);
+            // Coins added for a later display are shown when the display catches up.
+            StatsManager.instance.AddCurrency(5, false);
+            Assert.Equal(("400", 405), (Find<Text>("Coins").text, StatsManager.instance.currency));
+            StatsManager.instance.AddDisplayedCurrency(5);
+            Assert.Equal("405", Find<Text>("Coins").text);
         }
 
         [Fact]

@@ -96,7 +96,6 @@ namespace TORDATRA.BrariDex
 
         public void AddCurrency(int amount = 1, bool affectsDisplayedCurrency = true)
         {
-            affectsDisplayedCurrency = true;
             currency += amount;
             if (affectsDisplayedCurrency)
             {

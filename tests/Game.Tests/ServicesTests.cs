@@ -31,6 +31,9 @@ namespace Game.Tests
             Assert.True(IronSource.Agent.isInitialized && IronSource.Agent.consent);
             Assert.Equal(new[] { "OptIn", "Connect" }, Tenjin.calls);
             Assert.Equal(1, FB.activationCount);
+            // The engine's pause(false) after Awake is no resume; a pause, then a resume, is.
+            foreach (bool paused in new[] { false, true, false }) Host.SendToAll("OnApplicationPause", paused);
+            Assert.Equal(2, FB.activationCount);
 
             Wait(0.6f);
             Assert.True(InputBlocked);

@@ -28,6 +28,7 @@ namespace TORDATRA.BrariDex.Tracking
 		TrackingHandler[] _trackingHandlers;
 
 		bool _isTenjinInitialized;
+		bool _isPaused;
 
 		protected override void OnAwake()
 		{
@@ -73,14 +74,16 @@ namespace TORDATRA.BrariDex.Tracking
 
 		void OnApplicationPause(bool pauseStatus)
 		{
-			// False means the app is resuming. That counts as a new session, and Facebook is
-			// activated again.
-			if(!pauseStatus)
+			// False after a pause means the app is resuming. That counts as a new session, and
+			// Facebook is activated again. The false the engine sends at launch is no resume:
+			// OnAwake has started that session.
+			if(!pauseStatus && _isPaused)
 			{
 				FacebookActivate();
 
 				OnStartSession();
 			}
+			_isPaused = pauseStatus;
 		}
 
 		public void LogEvent(string name, object parameters = null)

@@ -8,6 +8,11 @@ public class AchievementNotice : Notice
         ProgressionManager.onAchievementLevelPassed += OnAchievementLevelPassed;
     }
 
+    private void OnDestroy()
+    {
+        ProgressionManager.onAchievementLevelPassed -= OnAchievementLevelPassed;
+    }
+
     private void OnAchievementLevelPassed(AchievementData achievementData, int objective)
     {
         // The objective fills the localized description. The header goes on the first line and the

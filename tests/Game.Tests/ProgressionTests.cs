@@ -204,6 +204,14 @@ namespace Game.Tests
             Assert.Null(Tap("AchievementsClaimButton"));
             Wait(3f);
             Assert.Equal(coins + 200, Coins);
+
+            // A destroyed notice no longer hears the achievements.
+            Text notice = Find<Text>("AchievementNoticeText");
+            string shown = notice.text;
+            UnityEngine.Object.Destroy(Find<AchievementNotice>().gameObject);
+            Host.Step();
+            FCCompletions.Set(Completion.ReachLevel, 10);
+            Assert.Equal(shown, notice.text);
         }
 
         [Fact]

@@ -67,6 +67,12 @@ namespace Game.Tests
             StatsManager.instance.AddScore(12);
             Assert.Equal("Score: 12", text.text);
             Assert.True(animator.IsTriggerSet("Bump"));
+
+            // A destroyed display no longer hears the score.
+            Object.Destroy(animator.gameObject);
+            Host.Step();
+            StatsManager.instance.AddScore(1);
+            Assert.Equal("Score: 12", text.text);
         }
     }
 }

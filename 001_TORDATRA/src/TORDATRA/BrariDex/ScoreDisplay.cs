@@ -48,6 +48,15 @@ namespace TORDATRA.BrariDex
             }
         }
 
+        /// <summary>
+        /// Removes whichever handler Awake added, so a destroyed display no longer hears the score.
+        /// </summary>
+        private void OnDestroy()
+        {
+            StatsManager.onScoreChanged -= OnScoreChanged;
+            StatsManager.onScoreChanged -= OnScoreChangedFormat;
+        }
+
         private void OnScoreChanged(int newScore)
         {
             _text.text = newScore.ToString();

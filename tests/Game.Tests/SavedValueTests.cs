@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -54,6 +55,21 @@ namespace Game.Tests
             skins.Add("Red");
             skins.Reset();
             Assert.Equal((0, 0), (runs.value, skins.value.Count));
+        }
+
+        [Fact]
+        public void ADateIsReadBackToTheTickUnderAnotherCulture()
+        {
+            var date = new DateTime(2024, 5, 6, 7, 8, 9, 10);
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("en-US");
+                string json = JsonUtility.ToJson((UDateTime)date);
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                Assert.Equal(date, (DateTime)JsonUtility.FromJson<UDateTime>(json));
+            }
+            finally { CultureInfo.CurrentCulture = culture; }
         }
     }
 }

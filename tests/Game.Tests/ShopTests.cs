@@ -221,6 +221,43 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GachaTicksGoThroughTheSkinsInAnEvenOrder()
+        {
+            Boot();
+            SkinData drawn = SkinManager.instance.UnlockRandomSkin(isFree: true);
+            List<SkinData> locked = SkinManager.instance.GetLockedSkins(null);
+            int firstIsFirstLocked = 0;
+            for (int roll = 0; roll < 600; roll++)
+            {
+                IEnumerator<SkinData> ticks = SkinManager.instance.RollGacha(drawn, locked.Count + 1, new List<SkinData>());
+                ticks.MoveNext();
+                if (ticks.Current == locked[0]) firstIsFirstLocked++;
+            }
+            // One in six of the locked skins comes first.
+            Assert.InRange(firstIsFirstLocked, 60, 140);
+        }
+
+        [Fact]
+        public void SkinsLockedOrUnlockedByHandKeepTheirPoolsAndSelections()
+        {
+            Boot();
+            SkinData horns = Skin("HelmetHorns"), poolless = ScriptableObject.CreateInstance<SkinData>();
+            poolless.id = "Poolless";
+            poolless.pool = "";
+            SkinManager.instance.Tool_AddNewSkins(new List<SkinData> { poolless });
+            SkinManager.instance.UnlockSkin(horns, true);
+            SkinManager.instance.SetSelectedSkin(horns);
+            SkinManager.instance.LockSkin(horns);
+            Assert.Equal(("RiderDefault", "HelmetDefault"), (Selected("Character"), Selected("Accessory")));
+
+            SkinManager.instance.UnlockSkin(poolless, true);
+            SkinManager.instance.LockSkin(poolless);
+            SkinManager.instance.UnlockAll();
+            Assert.True(Unlocked("Poolless"));
+            Assert.Equal(SkinManager.instance.GetSkinsCount(), SkinManager.instance.GetUnockedSkinsCount());
+        }
+
+        [Fact]
         public void TSGachaPopupTicksThroughTheSkinsAndSelectsTheDrawnOne()
         {
             // A scene whose first gacha popup is TrickShot's.

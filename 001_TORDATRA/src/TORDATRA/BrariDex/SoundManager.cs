@@ -96,7 +96,7 @@ namespace TORDATRA.BrariDex {
 			_sfxSource[secondary ? 1 : 0].volume = volume;
 		}
 
-		public void PlayMusic(AudioClip intro, AudioClip loop) { StartCoroutine(PlayMusicCoroutine(intro, loop)); }
+		public void PlayMusic(AudioClip intro, AudioClip loop) { StopAllCoroutines(); StartCoroutine(PlayMusicCoroutine(intro, loop)); }
 		public void StopMusic(AudioClip stopSound = null) {
 			// Also stops any pending intro-to-loop switch, since that runs as a coroutine.
 			StopAllCoroutines();
@@ -133,9 +133,8 @@ namespace TORDATRA.BrariDex {
 		public void PlaySfx(string name, bool overridePreviousSound = true, float pitch = 1, bool shouldLoop = false) {
 			if (_clips.ContainsKey(name)) {
 				var clip = _clips[name];
-				// The shouldLoop argument is ignored and the clip always plays on the primary
-				// channel.
-				PlaySfx(clip, overridePreviousSound, pitch, false, true);
+				// The clip always plays on the primary channel.
+				PlaySfx(clip, overridePreviousSound, pitch, shouldLoop, true);
 			}
 		}
 

@@ -81,8 +81,7 @@ namespace TORDATRA.BrariDex
         {
             _videoCount = 0;
 
-            var adsManager = SingletonMB<AdsManager>.instance;
-            adsManager.ResetTimerInterstitial();
+            SingletonMB<AdsManager>.instance.ResetTimerInterstitial();
         }
 
         /// <summary>
@@ -248,8 +247,7 @@ namespace TORDATRA.BrariDex
         /// </summary>
         public static void AddGameOver(int numberOfGameOvers)
         {
-            int ngo = numberOfGameOvers + 1;
-            PlayerPrefs.SetInt(_keyPlayerPrefGameOverNumber, ngo);
+            PlayerPrefs.SetInt(_keyPlayerPrefGameOverNumber, numberOfGameOvers + 1);
         }
     }
 }

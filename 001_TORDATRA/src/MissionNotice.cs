@@ -15,7 +15,7 @@ public class MissionNotice : Notice
 
     private void OnMissionIncremented(AchievementData achievementData)
     {
-        int mission = ProgressionManager.instance.GetMissionProgression(achievementData);
+        int progression = ProgressionManager.instance.GetMissionProgression(achievementData);
         int objective = ProgressionManager.instance.GetMissionObjective(achievementData);
         
         // Only daily missions qualify.
@@ -26,7 +26,7 @@ public class MissionNotice : Notice
 
         // Fires only when progress equals the objective exactly, so just the completing increment
         // shows a notice.
-        if (mission != objective)
+        if (progression != objective)
         {
             return;
         }

@@ -42,16 +42,15 @@ namespace TORDATRA.BrariDex
 			{
 				int keyVal;
 				// Numeric text is read as a localization key; any other text is stored literally,
-				// with the key set to -1.
+				// with the key set to __Invalid.
 				if (int.TryParse(value, out keyVal))
 				{
 					_Description = (LocalizationKey)keyVal;
 				}
 				else
 				{
-					// -1 stands for "no key" here, so the getter only falls back to DescriptionStr
-					// when __Invalid equals -1.
-					_Description = (LocalizationKey)(-1);
+					// __Invalid stands for "no key", so the getter falls back to DescriptionStr.
+					_Description = LocalizationKey.__Invalid;
 					DescriptionStr = value;
 				}
 			}

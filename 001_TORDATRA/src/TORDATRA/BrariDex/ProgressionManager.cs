@@ -748,10 +748,10 @@ namespace TORDATRA.BrariDex
                 return false;
             }
 
-            int objectiveCheck = _inGameData.MissionsDictionary[mission.Name].Level;
+            int missionLevel = _inGameData.MissionsDictionary[mission.Name].Level;
             // Sets progress exactly to the objective, which is the value ClaimMission requires.
             // The skip does not claim or reward the mission.
-            _inGameData.MissionsDictionary[mission.Name].Progression = mission.Levels[objectiveCheck].Objective;
+            _inGameData.MissionsDictionary[mission.Name].Progression = mission.Levels[missionLevel].Objective;
 
             InvokeSkippedMissionEvent(mission);
 

@@ -1462,9 +1462,9 @@ namespace TORDATRA.BrariDex
                 if (!_inGameData.AchievementsDictionary[achievement.Name].Claimed.Levels[l])
                 {
                     int currentValue = _inGameData.AchievementsDictionary[achievement.Name].Progression;
-                    int missionTarget = achievement.Levels[l].Objective;
+                    int levelObjective = achievement.Levels[l].Objective;
 
-                    if (currentValue >= missionTarget || _inGameData.AchievementsDictionary[achievement.Name].Skipped.Levels[l])
+                    if (currentValue >= levelObjective || _inGameData.AchievementsDictionary[achievement.Name].Skipped.Levels[l])
                     {
                         reward.CurrencyReward += achievement.Levels[l].Reward;
                         reward.XpReward += achievement.Levels[l].XPReward;

@@ -979,8 +979,7 @@ namespace TORDATRA.BrariDex
                 // formula, so the draw loop skips that slot.
                 if (_isOldMissionSet[i])
                 {
-                    int index = FakeRandom(Mathf.Abs(day + 5000 * i - _inGameData.MissionGenerationOffset[i])) % Data.Missions.Length;
-                    dailyMissionIndexes[i] = index;
+                    dailyMissionIndexes[i] = FakeRandom(Mathf.Abs(day + 5000 * i - _inGameData.MissionGenerationOffset[i])) % Data.Missions.Length;
                 }
             }
 
@@ -1043,8 +1042,7 @@ namespace TORDATRA.BrariDex
             AchievementData[] missions = new AchievementData[MissionsPerDay];
             for (int i = 0; i < MissionsPerDay; i++)
             {
-                AchievementData mission = Data.Missions[dailyMissionIndexes[i]];
-                missions[i] = mission;
+                missions[i] = Data.Missions[dailyMissionIndexes[i]];
             }
 
             // A lookup of a past day (from CheckMissionDay) must not overwrite today's cached set.

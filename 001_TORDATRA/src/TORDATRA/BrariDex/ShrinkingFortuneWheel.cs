@@ -72,13 +72,13 @@ namespace TORDATRA.BrariDex
             {
                 _pickedIndices.Clear();
                 // Uniform pick among the locked skins.
-                var index1 = UnityEngine.Random.Range(0, notUnlockSkinIndices.Count);
-                while (_pickedIndices.Contains(index1))
+                var pickedIndex = UnityEngine.Random.Range(0, notUnlockSkinIndices.Count);
+                while (_pickedIndices.Contains(pickedIndex))
                 {
-                    index1 = UnityEngine.Random.Range(0, notUnlockSkinIndices.Count);
+                    pickedIndex = UnityEngine.Random.Range(0, notUnlockSkinIndices.Count);
                 }
-                _pickedIndices.Add(index1);
-                _currentRewards.Add(_skinRewards[notUnlockSkinIndices[index1]]);
+                _pickedIndices.Add(pickedIndex);
+                _currentRewards.Add(_skinRewards[notUnlockSkinIndices[pickedIndex]]);
             }
             else if (notUnlockSkinIndices.Count == 1) //Only one skin left, add it
             {

@@ -58,7 +58,7 @@ namespace TORDATRA.BrariDex
 			if (unlockedSkin != null)
 			{
 				// Show gacha popup with the newly unlocked skin
-                ((GachaPopup)PopupView.GetPopup<T>(false)).SetParameters(unlockedSkin);
+                PopupView.GetPopup<T>(false).SetParameters(unlockedSkin);
                 PopupView.ShowPopup<T>(false, false);
 			}
 		}

@@ -69,13 +69,12 @@ namespace TORDATRA.BrariDex
         {
             TimeSpan time = _fortuneWheelContainer.GetRemainingTimeUntilNextFreeSpin();
 
-            var job = new NotificationJob()
+            return new NotificationJob()
             {
                 delay = time,
                 title = LocalizationManager.instance.GetLocalizedString(LocalizationKey.NOTIF_WHEEL_READY_TITLE),
                 message = LocalizationManager.instance.GetLocalizedString(LocalizationKey.NOTIF_WHEEL_READY_MESSAGE),
             };
-            return job;
         }
     }
 }

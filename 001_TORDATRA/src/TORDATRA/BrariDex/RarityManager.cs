@@ -36,14 +36,14 @@ namespace TORDATRA.BrariDex
         }
 
         /// <summary>
-        /// Returns -1 cast to the enum as a "not found" value; callers must check for it before
-        /// localizing.
+        /// Returns LocalizationKey.__Invalid (-1) as a "not found" value; callers must check for it
+        /// before localizing.
         /// </summary>
         public LocalizationKey GetRarityLocalizationKey(SkinRarity rarity)
         {
             if (_rarityProperties == null || _rarityProperties.Length == 0)
             {
-                return (LocalizationKey)(-1);
+                return LocalizationKey.__Invalid;
             }
             foreach (var item in _rarityProperties)
             {
@@ -52,7 +52,7 @@ namespace TORDATRA.BrariDex
                     return item.localizationKey;
                 }
             }
-            return (LocalizationKey)(-1);
+            return LocalizationKey.__Invalid;
         }
 
     }

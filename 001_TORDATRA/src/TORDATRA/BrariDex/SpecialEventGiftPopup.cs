@@ -45,7 +45,6 @@ namespace TORDATRA.BrariDex
                 // Parented to the popup and centred on it; the prefab is expected to destroy
                 // itself when its animation ends.
                 _instantiatedParticle = Instantiate(_particleToInstantiate, this.transform);
-                ParticleSystem.MainModule mainModule = _instantiatedParticle.main;
                 _instantiatedParticle.transform.localPosition = Vector3.zero;
             }
 

@@ -60,8 +60,8 @@ namespace TORDATRA.BrariDex {
 			}
 		}
 
-		public void HalfMusicVolume(bool _Half) {
-			if (_Half)
+		public void HalfMusicVolume(bool half) {
+			if (half)
 				_musicSource.volume = _baseMusicVolume * 0.5f;
 			else
 				_musicSource.volume = _baseMusicVolume;
@@ -85,10 +85,10 @@ namespace TORDATRA.BrariDex {
 			SaveSoundSettings();
 		}
 
-		public void SetGlobalVolume(float _Volume) {
-			_musicSource.volume = _baseMusicVolume * _Volume;
+		public void SetGlobalVolume(float volume) {
+			_musicSource.volume = _baseMusicVolume * volume;
 			foreach (AudioSource source in _sfxSource)
-				source.volume = _baseEfxVolume * _Volume;
+				source.volume = _baseEfxVolume * volume;
 		}
 
 		public void SetSfxSourceVolume(float volume, bool secondary = false) {

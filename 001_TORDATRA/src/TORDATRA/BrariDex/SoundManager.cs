@@ -50,7 +50,7 @@ namespace TORDATRA.BrariDex {
 			_baseMusicVolume = _musicSource.volume;
 
 			// Defaults to 3 (Both) when nothing is saved yet.
-			_enabledSounds = (Sounds)PlayerPrefs.GetInt(ENABLED_SOUNDS_KEY, 3);
+			_enabledSounds = (Sounds)PlayerPrefs.GetInt(ENABLED_SOUNDS_KEY, (int)Sounds.Both);
 			UpdatedMuteSettings();
 
 			_clips = new Dictionary<string, AudioClip>();

@@ -65,18 +65,18 @@ namespace TORDATRA.BrariDex
 
 		protected virtual void OnRefresh()	
 		{	
-			var b = GetValue();
+			var isOn = GetValue();
 
-			_image.sprite = b ? _onSprite : _offSprite;
+			_image.sprite = isOn ? _onSprite : _offSprite;
 
 			// The legacy Text label wins when both label fields are set.
 			if (_text != null)
 			{
-				_text.text = LocalizationManager.instance.GetLocalizedString(b ? onTextId : offTextId);
+				_text.text = LocalizationManager.instance.GetLocalizedString(isOn ? onTextId : offTextId);
 			}
 			else if (_textPro != null)
 			{
-				_textPro.text = LocalizationManager.instance.GetLocalizedString(b ? onTextId : offTextId);
+				_textPro.text = LocalizationManager.instance.GetLocalizedString(isOn ? onTextId : offTextId);
 			}
 		}
 	}

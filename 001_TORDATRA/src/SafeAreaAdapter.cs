@@ -78,20 +78,20 @@ public class SafeAreaAdapter : MonoBehaviour
     {
         // Example: screen 1125x2436 with area (0, 102, 1125, 2289) gives offsetMin (0, 45) and
         // offsetMax (0, -102) in pixels.
-        Vector2 anchorMin;
-        anchorMin.x = area.x;
-        anchorMin.y = Screen.height - (area.y + area.height);
+        Vector2 offsetMin;
+        offsetMin.x = area.x;
+        offsetMin.y = Screen.height - (area.y + area.height);
 
-        Vector2 anchorMax;
-        anchorMax.x = -Screen.width + (area.x + area.width);
-        anchorMax.y = -area.y;
+        Vector2 offsetMax;
+        offsetMax.x = -Screen.width + (area.x + area.width);
+        offsetMax.y = -area.y;
 
         // With a reference height of 1920, the ratio 1920/2436 ≈ 0.788 turns those offsets into
         // (0, 35.5) and (0, -80.4).
         float scaleRatio = _scaler.referenceResolution.y / Screen.height;
 
-        _viewport.offsetMin = anchorMin * scaleRatio;
-        _viewport.offsetMax = anchorMax * scaleRatio;
+        _viewport.offsetMin = offsetMin * scaleRatio;
+        _viewport.offsetMax = offsetMax * scaleRatio;
 
         _lastSafeArea = area;
 

@@ -191,7 +191,7 @@ namespace TORDATRA.BrariDex
 		private Vector2 ResizePages()
 		{
 			// Every page gets the same width, so the last page's size stands for all of them.
-			Vector2 resizeRatio = Vector2.zero;
+			Vector2 pageSize = Vector2.zero;
 			float baseWidth = (this.transform as RectTransform).rect.width;
 			float baseHeight = this.GetComponentInParent<CanvasScaler>().referenceResolution.y;
 			foreach (Page page in _pages)
@@ -204,10 +204,10 @@ namespace TORDATRA.BrariDex
 				sizeDelta.x = Screen.width * baseHeight / Screen.height;
 				rt.sizeDelta = sizeDelta;
 
-				resizeRatio = sizeDelta;
+				pageSize = sizeDelta;
 			}
-			resizeRatio.y = baseHeight;
-			return resizeRatio;
+			pageSize.y = baseHeight;
+			return pageSize;
 		}
 
 		/// <summary>

@@ -56,8 +56,7 @@ namespace TORDATRA.BrariDex
                 return;
             }
             _prevLanguage = language;
-			var text = LocalizationManager.instance.GetLocalizedString(localizationId);
-            this.text = text;
+            this.text = LocalizationManager.instance.GetLocalizedString(localizationId);
         }
 
         /// <summary>

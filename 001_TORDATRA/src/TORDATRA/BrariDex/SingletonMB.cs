@@ -17,8 +17,8 @@ namespace TORDATRA.BrariDex {
 					_instance = FindObjectOfType<T>();
 
 					if (_instance == null) {
-						var m = typeof(T);
-						_instance = new GameObject(m.Name, new System.Type[] { m }).GetComponent<T>();
+						var type = typeof(T);
+						_instance = new GameObject(type.Name, new System.Type[] { type }).GetComponent<T>();
 					}
 					// Init is idempotent, so the later Awake of the same component does not run
 					// OnAwake twice.

@@ -748,10 +748,10 @@ namespace TORDATRA.BrariDex
                 return false;
             }
 
-            int objectiveCheck = _inGameData.MissionsDictionary[mission.Name].Level;
+            int missionLevel = _inGameData.MissionsDictionary[mission.Name].Level;
             // Sets progress exactly to the objective, which is the value ClaimMission requires.
             // The skip does not claim or reward the mission.
-            _inGameData.MissionsDictionary[mission.Name].Progression = mission.Levels[objectiveCheck].Objective;
+            _inGameData.MissionsDictionary[mission.Name].Progression = mission.Levels[missionLevel].Objective;
 
             InvokeSkippedMissionEvent(mission);
 
@@ -979,8 +979,7 @@ namespace TORDATRA.BrariDex
                 // formula, so the draw loop skips that slot.
                 if (_isOldMissionSet[i])
                 {
-                    int index = FakeRandom(Mathf.Abs(day + 5000 * i - _inGameData.MissionGenerationOffset[i])) % Data.Missions.Length;
-                    dailyMissionIndexes[i] = index;
+                    dailyMissionIndexes[i] = FakeRandom(Mathf.Abs(day + 5000 * i - _inGameData.MissionGenerationOffset[i])) % Data.Missions.Length;
                 }
             }
 
@@ -1043,8 +1042,7 @@ namespace TORDATRA.BrariDex
             AchievementData[] missions = new AchievementData[MissionsPerDay];
             for (int i = 0; i < MissionsPerDay; i++)
             {
-                AchievementData mission = Data.Missions[dailyMissionIndexes[i]];
-                missions[i] = mission;
+                missions[i] = Data.Missions[dailyMissionIndexes[i]];
             }
 
             // A lookup of a past day (from CheckMissionDay) must not overwrite today's cached set.
@@ -1462,9 +1460,9 @@ namespace TORDATRA.BrariDex
                 if (!_inGameData.AchievementsDictionary[achievement.Name].Claimed.Levels[l])
                 {
                     int currentValue = _inGameData.AchievementsDictionary[achievement.Name].Progression;
-                    int missionTarget = achievement.Levels[l].Objective;
+                    int levelObjective = achievement.Levels[l].Objective;
 
-                    if (currentValue >= missionTarget || _inGameData.AchievementsDictionary[achievement.Name].Skipped.Levels[l])
+                    if (currentValue >= levelObjective || _inGameData.AchievementsDictionary[achievement.Name].Skipped.Levels[l])
                     {
                         reward.CurrencyReward += achievement.Levels[l].Reward;
                         reward.XpReward += achievement.Levels[l].XPReward;

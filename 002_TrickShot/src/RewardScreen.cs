@@ -136,13 +136,12 @@ public class RewardScreen : UIScreen
         float rand = UnityEngine.Random.Range(0f, 1f);
         // The chances rise linearly from a total of 50 to 250. At 150: 0.3 for x8 and 0.4 for x4,
         // leaving 0.3 for x2.
-        float x4Chance = .2f + Mathf.Lerp(0f, .2f, Mathf.InverseLerp(50, 250, total));
-        float x8Chance = .3f + Mathf.Lerp(0f, .2f, Mathf.InverseLerp(50, 250, total));
-        // The lower threshold yields 8, the next band 4, so x4Chance is the odds of x8 and
-        // x8Chance the odds of x4.
-        if (rand < x4Chance)
+        float x8Chance = .2f + Mathf.Lerp(0f, .2f, Mathf.InverseLerp(50, 250, total));
+        float x4Chance = .3f + Mathf.Lerp(0f, .2f, Mathf.InverseLerp(50, 250, total));
+        // The lower threshold yields 8, the next band 4.
+        if (rand < x8Chance)
             multiplier = 8;
-        else if (rand < x4Chance + x8Chance)
+        else if (rand < x8Chance + x4Chance)
             multiplier = 4;
         else
             multiplier = 2;

@@ -71,7 +71,7 @@ namespace TrickShot
             {
                 SkinContainer container = this._containers[index];
                 bool curhasSkin = false;
-                SkinItemView lastSelectedSkin = null;
+                SkinItemView defaultItem = null;
 
                 // need to sort items?
                 List<SkinData> skins = new List<SkinData>(SkinManager.instance.GetSkins(container.poolName));
@@ -106,17 +106,17 @@ namespace TrickShot
 
                         if (SkinManager.instance.IsDefault(item))
                         {
-                            lastSelectedSkin = itemInstance;
+                            defaultItem = itemInstance;
                         }
 
                         itemInstance.Init(item);
                     }
                 }
 
-                if (lastSelectedSkin != null)
+                if (defaultItem != null)
                 {
                     // The default skin is moved to the front of its container.
-                    lastSelectedSkin.transform.SetAsFirstSibling();
+                    defaultItem.transform.SetAsFirstSibling();
                 }
 
                 //on désactive l'entête si le container n'a pas de skins

@@ -45,7 +45,7 @@ public class CoinExplodeAndGoToTotal : MonoBehaviour
         for (int i = 0; i < nbCoins; i++)
         {
             // Coins are spread evenly round a circle, each jittered by up to 0.4 of its slot.
-            float angle = 2 * Mathf.PI * (i + UnityEngine.Random.Range(-0.4f, 0.4f)) / (float)nbCoins;
+            float angle = 2 * Mathf.PI * (i + UnityEngine.Random.Range(-0.4f, 0.4f)) / nbCoins;
             Vector2 explosionDirection = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle));
 
             Transform createdCoin = GameObjectPooler.Get(gameObject).transform;

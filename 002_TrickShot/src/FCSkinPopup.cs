@@ -61,8 +61,7 @@ public class FCSkinPopup : TORDATRA.BrariDex.Popup
             DestroyImmediate(particule);
         }
         _listParticulesInstanciated.Clear();
-        SkinData skinData = skin;
-        _image.sprite = skinData.sprite;
+        _image.sprite = skin.sprite;
         SoundManager.instance.PlaySfx("unlock");
         // Skins without a rarity get an empty message and no particles.
         IRarityClassifiable rarityClassifiable = skin as IRarityClassifiable;

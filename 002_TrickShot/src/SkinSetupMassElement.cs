@@ -69,7 +69,6 @@ public class SkinSetupMassElement : SkinSetupElement
     {
         var charSkin = skin as FCCharacterSkinData;
 
-        string name = this.name;
         // The object name must be a key in PATHS_BODY_PARTS, or the lookup throws.
         var bodyPart = FCCharacterSkinData.PATHS_BODY_PARTS[name];
         var bodyPartPhysic = charSkin.overrideBodyPartsPhysic.Find(bpp => bpp.bodyPart == bodyPart);

@@ -52,17 +52,17 @@ public class SpriteShapeNodesFitter : MonoBehaviour
     void AdjustPointCount()
     {
         int nbNodes = nodes.Length;
-        int nbSplines = spline.GetPointCount();
+        int nbPoints = spline.GetPointCount();
 
-        if (nbSplines < nbNodes) {
+        if (nbPoints < nbNodes) {
             ResetNodesPositions();
-            for (int i = 0; i < nbNodes - nbSplines; i++) {
+            for (int i = 0; i < nbNodes - nbPoints; i++) {
                 // New points also get distinct dummy positions, offset from the ones above, for
                 // the same reason.
                 spline.InsertPointAt(0, Vector3.one * (200 + i * 10 + UnityEngine.Random.Range(0, 5)));
             }
-        } else if (nbSplines > nbNodes) {
-            for (int i = 0; i < nbSplines - nbNodes; i++) {
+        } else if (nbPoints > nbNodes) {
+            for (int i = 0; i < nbPoints - nbNodes; i++) {
                 spline.RemovePointAt(0);
             }
         }

@@ -99,11 +99,11 @@ public class SpriteShapeNodesFitter : MonoBehaviour
             } else {
                 spline.SetTangentMode(i, tangentMode);
                 if (tangentMode == ShapeTangentMode.Continuous && i != spline.GetPointCount() - 1) {
-                    Vector2 leftTangent = 0.5f * ((spline.GetPosition(i - 1) + spline.GetPosition(i)));
-                    Vector2 rightTangent = 0.5f * ((spline.GetPosition(i + 1) + spline.GetPosition(i)));
-                    Vector2 center = 0.5f * (leftTangent - rightTangent);
-                    spline.SetLeftTangent(i, center);
-                    spline.SetRightTangent(i, -center);
+                    Vector2 leftMidpoint = 0.5f * ((spline.GetPosition(i - 1) + spline.GetPosition(i)));
+                    Vector2 rightMidpoint = 0.5f * ((spline.GetPosition(i + 1) + spline.GetPosition(i)));
+                    Vector2 tangent = 0.5f * (leftMidpoint - rightMidpoint);
+                    spline.SetLeftTangent(i, tangent);
+                    spline.SetRightTangent(i, -tangent);
                 }
             }
         }

@@ -22,7 +22,7 @@ public class GroundBox : MonoBehaviour
             OnBoxHit?.Invoke(collision.impulse.magnitude);
 
             // Haptic feedback plays only when the current mode id equals 1.
-            if (MainProcess.instance.currentMode().id == 1)
+            if (MainProcess.instance.currentMode().id == (int)UIManager.Screen.Game)
                 Vibration.Haptic(Haptic.FeedbackMode.Impact_Heavy);
         }
     }

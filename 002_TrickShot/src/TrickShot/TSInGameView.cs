@@ -64,7 +64,7 @@ namespace TrickShot
         {
             // Ends the game before switching to mode 0 and focusing home, then closes this view.
             m_gameMode.EndGame();
-            MainProcess.instance.SetMode(0);
+            MainProcess.instance.SetMode((int)UIManager.Screen.Start);
             m_homePage.Focus();
             Close();
         }

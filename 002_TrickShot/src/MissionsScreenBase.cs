@@ -220,11 +220,11 @@ public class MissionsScreenBase : MonoBehaviour
 		}
 
 		//Global Mission
-		int global_mission_number = SingletonMB<ProgressionManager>.instance.GetGlobalMissionReward().CurrencyReward;
+		int global_mission_reward = SingletonMB<ProgressionManager>.instance.GetGlobalMissionReward().CurrencyReward;
 		bool is_Global_Claimed = SingletonMB<ProgressionManager>.instance.GetMissionGlobalClaim();
 
 		// The bonus shows how many of the day's missions are claimed against the total.
-		_bonusMission.Set(claimedMissionCount, _missionItems.Length, is_Global_Claimed, global_mission_number);
+		_bonusMission.Set(claimedMissionCount, _missionItems.Length, is_Global_Claimed, global_mission_reward);
 	}
 
 	void OnClaimButton()

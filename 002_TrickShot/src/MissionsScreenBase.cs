@@ -60,7 +60,7 @@ public class MissionsScreenBase : MonoBehaviour
     void OnModeEnterTransitionComplete(int mode)
     {
         // Only mode 6 gives this screen focus; other modes' transitions are ignored.
-        if(mode == 6)
+        if(mode == (int)UIManager.Screen.MissionsProgress)
         {
             OnFocused();
         }
@@ -69,7 +69,7 @@ public class MissionsScreenBase : MonoBehaviour
     void OnModeQuitTransitionComplete(int mode)
     {
         // Leaving mode 6 ends the focus, which stops the countdown.
-        if(mode == 6)
+        if(mode == (int)UIManager.Screen.MissionsProgress)
         {
             OnHide();
         }

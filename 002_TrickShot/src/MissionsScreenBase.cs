@@ -60,7 +60,7 @@ public class MissionsScreenBase : MonoBehaviour
     void OnModeEnterTransitionComplete(int mode)
     {
         // Only mode 6 gives this screen focus; other modes' transitions are ignored.
-        if(mode == 6)
+        if(mode == (int)UIManager.Screen.MissionsProgress)
         {
             OnFocused();
         }
@@ -69,7 +69,7 @@ public class MissionsScreenBase : MonoBehaviour
     void OnModeQuitTransitionComplete(int mode)
     {
         // Leaving mode 6 ends the focus, which stops the countdown.
-        if(mode == 6)
+        if(mode == (int)UIManager.Screen.MissionsProgress)
         {
             OnHide();
         }
@@ -220,11 +220,11 @@ public class MissionsScreenBase : MonoBehaviour
 		}
 
 		//Global Mission
-		int global_mission_number = SingletonMB<ProgressionManager>.instance.GetGlobalMissionReward().CurrencyReward;
+		int global_mission_reward = SingletonMB<ProgressionManager>.instance.GetGlobalMissionReward().CurrencyReward;
 		bool is_Global_Claimed = SingletonMB<ProgressionManager>.instance.GetMissionGlobalClaim();
 
 		// The bonus shows how many of the day's missions are claimed against the total.
-		_bonusMission.Set(claimedMissionCount, _missionItems.Length, is_Global_Claimed, global_mission_number);
+		_bonusMission.Set(claimedMissionCount, _missionItems.Length, is_Global_Claimed, global_mission_reward);
 	}
 
 	void OnClaimButton()

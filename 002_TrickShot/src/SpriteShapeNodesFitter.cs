@@ -52,17 +52,17 @@ public class SpriteShapeNodesFitter : MonoBehaviour
     void AdjustPointCount()
     {
         int nbNodes = nodes.Length;
-        int nbSplines = spline.GetPointCount();
+        int nbPoints = spline.GetPointCount();
 
-        if (nbSplines < nbNodes) {
+        if (nbPoints < nbNodes) {
             ResetNodesPositions();
-            for (int i = 0; i < nbNodes - nbSplines; i++) {
+            for (int i = 0; i < nbNodes - nbPoints; i++) {
                 // New points also get distinct dummy positions, offset from the ones above, for
                 // the same reason.
                 spline.InsertPointAt(0, Vector3.one * (200 + i * 10 + UnityEngine.Random.Range(0, 5)));
             }
-        } else if (nbSplines > nbNodes) {
-            for (int i = 0; i < nbSplines - nbNodes; i++) {
+        } else if (nbPoints > nbNodes) {
+            for (int i = 0; i < nbPoints - nbNodes; i++) {
                 spline.RemovePointAt(0);
             }
         }
@@ -99,11 +99,11 @@ public class SpriteShapeNodesFitter : MonoBehaviour
             } else {
                 spline.SetTangentMode(i, tangentMode);
                 if (tangentMode == ShapeTangentMode.Continuous && i != spline.GetPointCount() - 1) {
-                    Vector2 leftTangent = 0.5f * ((spline.GetPosition(i - 1) + spline.GetPosition(i)));
-                    Vector2 rightTangent = 0.5f * ((spline.GetPosition(i + 1) + spline.GetPosition(i)));
-                    Vector2 center = 0.5f * (leftTangent - rightTangent);
-                    spline.SetLeftTangent(i, center);
-                    spline.SetRightTangent(i, -center);
+                    Vector2 leftMidpoint = 0.5f * ((spline.GetPosition(i - 1) + spline.GetPosition(i)));
+                    Vector2 rightMidpoint = 0.5f * ((spline.GetPosition(i + 1) + spline.GetPosition(i)));
+                    Vector2 tangent = 0.5f * (leftMidpoint - rightMidpoint);
+                    spline.SetLeftTangent(i, tangent);
+                    spline.SetRightTangent(i, -tangent);
                 }
             }
         }

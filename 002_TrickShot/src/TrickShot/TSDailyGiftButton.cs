@@ -47,13 +47,13 @@ namespace TrickShot
         {
             base.Awake();
 
-            // Only mode 0 starts the refresh; OnDestroy unsubscribes.
+            // Only the Start mode starts the refresh; OnDestroy unsubscribes.
             ModeView.OnModeEnterTransitionComplete += OnModeEnterTransitionComplete;
         }
 
         void OnModeEnterTransitionComplete(int mode)
         {
-            if(mode == 0)
+            if(mode == (int)UIManager.Screen.Start)
                 OnFocus();
         }
 

@@ -21,7 +21,7 @@ public class GroundBox : MonoBehaviour
             // Reports hit strength as the collision impulse magnitude, only for gymnast contacts.
             OnBoxHit?.Invoke(collision.impulse.magnitude);
 
-            // Haptic feedback plays only when the current mode id equals 1.
+            // Haptic feedback plays only in the Game mode.
             if (MainProcess.instance.currentMode().id == (int)UIManager.Screen.Game)
                 Vibration.Haptic(Haptic.FeedbackMode.Impact_Heavy);
         }

@@ -59,7 +59,7 @@ public class MissionsScreenBase : MonoBehaviour
 
     void OnModeEnterTransitionComplete(int mode)
     {
-        // Only mode 6 gives this screen focus; other modes' transitions are ignored.
+        // Only the MissionsProgress mode gives this screen focus; other modes' transitions are ignored.
         if(mode == (int)UIManager.Screen.MissionsProgress)
         {
             OnFocused();
@@ -68,7 +68,7 @@ public class MissionsScreenBase : MonoBehaviour
 
     void OnModeQuitTransitionComplete(int mode)
     {
-        // Leaving mode 6 ends the focus, which stops the countdown.
+        // Leaving the MissionsProgress mode ends the focus, which stops the countdown.
         if(mode == (int)UIManager.Screen.MissionsProgress)
         {
             OnHide();

@@ -62,7 +62,7 @@ namespace TrickShot
         #region public API
         public void CloseGame()
         {
-            // Ends the game before switching to mode 0 and focusing home, then closes this view.
+            // Ends the game before switching to the Start mode and focusing home, then closes this view.
             m_gameMode.EndGame();
             MainProcess.instance.SetMode((int)UIManager.Screen.Start);
             m_homePage.Focus();

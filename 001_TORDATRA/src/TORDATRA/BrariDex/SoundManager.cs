@@ -49,7 +49,7 @@ namespace TORDATRA.BrariDex {
 			_baseEfxVolume = _sfxSource[0].volume;
 			_baseMusicVolume = _musicSource.volume;
 
-			// Defaults to 3 (Both) when nothing is saved yet.
+			// Defaults to Both when nothing is saved yet.
 			_enabledSounds = (Sounds)PlayerPrefs.GetInt(ENABLED_SOUNDS_KEY, (int)Sounds.Both);
 			UpdatedMuteSettings();
 

@@ -313,7 +313,7 @@ namespace TORDATRA.BrariDex
         /// Unlock a random skin in a pool.
         /// </summary>
         /// <param name="poolName">Name of the pool.</param>
-        /// <param name="isFree">Is the unlock using currency ?</param>
+        /// <param name="isFree">Is the unlock free of currency?</param>
         /// <returns>Unlocked skin.</returns>
         public SkinData UnlockRandomSkin(string poolName = DEFAULT_POOL_NAME, bool isFree = false)
         {
@@ -437,7 +437,7 @@ namespace TORDATRA.BrariDex
         /// Unlock a specific skin (using currency).
         /// </summary>
         /// <param name="skin">Skin.</param>
-        /// <param name="isFree">Is the unlock using currency?</param>
+        /// <param name="isFree">Is the unlock free of currency?</param>
         public void UnlockSkin(SkinData skin, bool isFree = false)
         {
             if (IsSkinUnlockedInSave(skin))

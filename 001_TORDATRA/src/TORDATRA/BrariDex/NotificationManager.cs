@@ -14,7 +14,7 @@ namespace TORDATRA.BrariDex
     public class NotificationManager : SingletonMB<NotificationManager>
     {
         /// <summary>
-        /// The shown code never reads this field.
+        /// Set by the debug menu; nothing reads it.
         /// </summary>
         public int debugNotificationDelay;
         

@@ -4,18 +4,15 @@ public static class GameObjectUtils
 {
     public static Object InstantiatePrefab(Object original)
     {
-        var runtime = Application.isPlaying;
         return Object.Instantiate(original);
     }
 
     public static Object InstantiatePrefab(Object original, Transform parent)
     {
-        var runtime = Application.isPlaying;
         return Object.Instantiate(original, parent);
     }
     public static T InstantiatePrefab<T>(T original, Transform parent) where T : Object
     {
-        var runtime = Application.isPlaying;
         return Object.Instantiate(original, parent);
     }
 

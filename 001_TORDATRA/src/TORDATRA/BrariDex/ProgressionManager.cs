@@ -1088,7 +1088,6 @@ namespace TORDATRA.BrariDex
         {
             // Runs while MissionDay still holds the old day, so the missions processed here are
             // the ones that just ended.
-            int dayId = GetDailyMissionID();
             var missions = GetDailyMissions(_inGameData.MissionDay);
             for (int i = 0; i < MissionsPerDay; i++)
             {
@@ -1660,7 +1659,6 @@ namespace TORDATRA.BrariDex
 
         public int GetLevelsBeforeNextUnlockableSkin()
         {
-            int current = GetLevel();
             // 999 acts as "none found". Only skins not yet unlocked in the save are considered.
             int next = 999;
             foreach (var xpSkin in skinsToUnlock)
